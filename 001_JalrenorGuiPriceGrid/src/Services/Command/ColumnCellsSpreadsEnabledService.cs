@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using Jalrenor.Gui.Common.PriceGrid;
+using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
+using Jalrenor.Gui.PriceGrid.ViewModels.Column;
+
+namespace Jalrenor.Gui.PriceGrid.Services.Command;
+
+internal class ColumnCellsSpreadsEnabledService : IColumnCellsSpreadsEnabledService
+{
+    private const int SpreadCellCount = 2;
+
+    public void UpdateBandLiveColumnsCanSelectSpreads(IEnumerable<LivePriceHeaderBandInfo> livePriceHeaders)
+    {
+        // Columns with no selected cell are skipped and keep their previous CanSelectSpreads
+        // value.
+        foreach (ColumnInfo columnInfo in livePriceHeaders
+            .Select(header => header.LivePriceBandInfo.LivePriceColumnInfo)
+            .Where(columnInfo => HasSelected(columnInfo.Details())))
+        {
+            columnInfo.CanSelectSpreads = CanSelectSpreads(columnInfo);
+        }
+    }
+
+    private static bool HasSelected(BandInfoDetails bandInfoDetails)
+    {
+        // A null cell list counts as no selection.
+        return bandInfoDetails.PriceCells()
+            ?.Exists(priceCell => priceCell.IsSelected)
+            ?? false;
+    }
+
+    private static bool CanSelectSpreads(ColumnInfo columnInfo)
+    {
+        List<PriceCellViewModel> priceCells = columnInfo.Details().PriceCells();
+        int forwardCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Fwd && cell.IsSelected);
+        int spotCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Spot && cell.IsSelected);
+
+        // A spread needs exactly two selected cells of one tenor type: 2 Fwd and 0 Spot, or 0 Fwd
+        // and 2 Spot. 1 Fwd with 1 Spot, or 3 Fwd, gives false.
+        return forwardCount == SpreadCellCount && spotCount == 0
+               || forwardCount == 0 && spotCount == SpreadCellCount;
+    }
+}

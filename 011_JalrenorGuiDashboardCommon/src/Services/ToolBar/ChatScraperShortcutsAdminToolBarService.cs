@@ -1,0 +1,18 @@
+using System.Diagnostics.CodeAnalysis;
+using DJMJ.Extensions.DependencyInjection.Property.Library.Attributes;
+using Jalrenor.Gui.Dashboard.Common.Services.Navigation;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
+
+/// <summary>
+/// Adds no behaviour of its own. Everything comes from AdminUpdateToolBarServiceBase, built with
+/// the navigation menu service it is given.
+/// </summary>
+[ExcludeFromCodeCoverage]
+public class ChatScraperShortcutsAdminToolBarService : AdminUpdateToolBarServiceBase, IChatScraperShortcutsAdminToolBarService
+{
+    public ChatScraperShortcutsAdminToolBarService(INavigationMenuEnabledService navigationMenuService)
+        : base(navigationMenuService)
+    {
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using DJMJ.Extensions.DependencyInjection.Property.Library.Attributes;
+using Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar;
+using Prism.Commands;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
+
+/// <summary>
+/// Exposes update and undo clicks from the partition curve edit toolbar as streams.
+/// </summary>
+public class PartitionCurveEditorToolBarService : IPartitionCurveEditorToolBarService
+{
+    private readonly Subject<Unit> _update = new();
+    private readonly Subject<Unit> _undo = new();
+
+    private EditDialogToolBarViewModel _toolBar;
+    private bool _canUpdate;
+    private bool _canUndo;
+
+    public void Attach(EditDialogToolBarViewModel toolBar)
+    {
+        _toolBar = toolBar;
+
+        _toolBar.UpdateCommand = new DelegateCommand(() => _update.OnNext(Unit.Default), () => _canUpdate);
+        _toolBar.UndoCommand = new DelegateCommand(() => _undo.OnNext(Unit.Default), () => _canUndo);
+    }
+
+    public IObservable<Unit> Update => _update.AsObservable();
+
+    public IObservable<Unit> Undo => _undo.AsObservable();
+
+    /// <summary>
+    /// Before Attach both null checks skip the refresh. The stored flag is read whenever the
+    /// command's predicate next runs.
+    /// </summary>
+    public void SetCanUpdate(bool value)
+    {
+        _canUpdate = value;
+
+        _toolBar?.UpdateCommand?.RaiseCanExecuteChanged();
+    }
+
+    public void SetCanUndo(bool value)
+    {
+        _canUndo = value;
+
+        _toolBar?.UndoCommand?.RaiseCanExecuteChanged();
+    }
+}

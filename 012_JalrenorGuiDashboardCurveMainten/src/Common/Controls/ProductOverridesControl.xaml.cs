@@ -1,0 +1,21 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controls
+{
+    /// <summary>
+    /// Interaction logic for ProductOverridesControl.xaml
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public partial class ProductOverridesControl : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML-defined content; this class adds no logic of its own.
+        /// </summary>
+        public ProductOverridesControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Controls;
+
+namespace Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Views
+{
+    /// <summary>
+    /// Interaction logic for FxCurveEditorControl.xaml
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public partial class FxCurveEditorControl : UserControl
+    {
+        /// <summary>
+        /// The constructor only loads the XAML; this class sets no DataContext of its own.
+        /// </summary>
+        public FxCurveEditorControl() => InitializeComponent();
+    }
+}

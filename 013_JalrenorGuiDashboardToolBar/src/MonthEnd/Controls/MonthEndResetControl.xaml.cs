@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Controls;
+
+namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controls
+{
+    [ExcludeFromCodeCoverage]
+    public partial class MonthEndResetControl : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML layout; excluded from coverage as view-only code.
+        /// </summary>
+        public MonthEndResetControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace Jalrenor.Gui.Dashboard.Layout.Views
+{
+    /// <summary>
+    /// Interaction logic for DashboardPage8.xaml
+    /// </summary>
+    public partial class DashboardPage8 : UserControl
+    {
+        public DashboardPage8()
+        {
+            // Loads the XAML content; named elements are null before this.
+            InitializeComponent();
+        }
+    }
+}
