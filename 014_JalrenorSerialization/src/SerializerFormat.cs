@@ -1,0 +1,7 @@
+namespace Jalrenor.Serialization;
+
+public enum SerializerFormat
+{
+    Protobuf,
+    Json
+}

@@ -1,0 +1,15 @@
+// Stand-in for Outlook's enums used by the mail service.
+namespace Microsoft.Office.Interop.Outlook
+{
+    public enum OlItemType
+    {
+        olMailItem = 0
+    }
+
+    public enum OlImportance
+    {
+        olImportanceLow = 0,
+        olImportanceNormal = 1,
+        olImportanceHigh = 2
+    }
+}
