@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.Curve;
 
 namespace Jalrenor.Serialization;
@@ -26,7 +27,8 @@ public class FxPriceCurveSerializer : ISerializer<FxPriceCurve>
             Timestamp = PriceCurveSerializer.ToTimestamp(curve.Timestamp),
             Tradeable = curve.Tradeable,
             IsVisible = curve.IsVisible,
-            Stale = curve.Stale
+            Stale = curve.Stale,
+            MonthlyPrices = TenorPricesMapper.ToProto(curve.MonthlyPrices)
         };
     }
 
@@ -41,7 +43,8 @@ public class FxPriceCurveSerializer : ISerializer<FxPriceCurve>
             Timestamp = proto.Timestamp?.ToDateTime() ?? default,
             Tradeable = proto.Tradeable,
             IsVisible = proto.IsVisible,
-            Stale = proto.Stale
+            Stale = proto.Stale,
+            MonthlyPrices = TenorPricesMapper.FromProto(proto.MonthlyPrices, v => new MonthlyTenor(v))
         };
     }
 }

@@ -1,5 +1,6 @@
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
+using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.Curve;
 
 namespace Jalrenor.Serialization;
@@ -21,7 +22,13 @@ public class PriceCurveSerializer : ISerializer<PriceCurve>
         return new PriceCurveProto
         {
             Id = curve.Id,
-            Timestamp = ToTimestamp(curve.Timestamp)
+            Timestamp = ToTimestamp(curve.Timestamp),
+            Validity = (int)curve.Validity,
+            DailyPrices = TenorPricesMapper.ToProto(curve.DailyPrices),
+            WeeklyPrices = TenorPricesMapper.ToProto(curve.WeeklyPrices),
+            MonthlyPrices = TenorPricesMapper.ToProto(curve.MonthlyPrices),
+            QuarterlyPrices = TenorPricesMapper.ToProto(curve.QuarterlyPrices),
+            AnnualPrices = TenorPricesMapper.ToProto(curve.AnnualPrices)
         };
     }
 
@@ -30,7 +37,13 @@ public class PriceCurveSerializer : ISerializer<PriceCurve>
         return new PriceCurve
         {
             Id = proto.Id,
-            Timestamp = proto.Timestamp?.ToDateTime() ?? default
+            Timestamp = proto.Timestamp?.ToDateTime() ?? default,
+            Validity = (ValidityIndicator)proto.Validity,
+            DailyPrices = TenorPricesMapper.FromProto(proto.DailyPrices, v => new DailyTenor(v)),
+            WeeklyPrices = TenorPricesMapper.FromProto(proto.WeeklyPrices, v => new WeeklyTenor(v)),
+            MonthlyPrices = TenorPricesMapper.FromProto(proto.MonthlyPrices, v => new MonthlyTenor(v)),
+            QuarterlyPrices = TenorPricesMapper.FromProto(proto.QuarterlyPrices, v => new QuarterlyTenor(v)),
+            AnnualPrices = TenorPricesMapper.FromProto(proto.AnnualPrices, v => new AnnualTenor(v))
         };
     }
 

@@ -13,5 +13,6 @@ namespace Jalrenor.DataContracts.Curve
         public bool Tradeable { get; set; }
         public bool IsVisible { get; set; }
         public bool Stale { get; set; }
+        public TenorPrices<MonthlyTenor> MonthlyPrices { get; set; } = new TenorPrices<MonthlyTenor>();
     }
 }

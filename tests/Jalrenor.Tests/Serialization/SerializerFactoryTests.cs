@@ -27,11 +27,21 @@ public class SerializerFactoryTests
         var fx = new FxPriceCurve
         {
             Id = 4, ProductName = "EURUSD", PublisherId = 9, Publisher = "pub", Timestamp = Time,
-            Tradeable = true, IsVisible = true, Stale = true
+            Tradeable = true, IsVisible = true, Stale = true,
+            MonthlyPrices = new TenorPrices<MonthlyTenor>
+            {
+                Tenors = { new MonthlyTenor(202701), new MonthlyTenor(202702) },
+                BidPrices = { 1.1, null }, MidPrices = { 1.2, 1.3 }, AskPrices = { 1.3, 1.4 }
+            }
+        };
+        var curve = new PriceCurve
+        {
+            Id = 1, Timestamp = Time, Validity = ValidityIndicator.Stale,
+            DailyPrices = new TenorPrices<DailyTenor> { Tenors = { new DailyTenor(20270104) }, MidPrices = { 80.5 } }
         };
         var update = new MarketDataUpdate
         {
-            PriceCurves = { new PriceCurve { Id = 1, Timestamp = Time } },
+            PriceCurves = { curve },
             FxPriceCurves = { fx },
             Timestamp = Time
         };
@@ -40,8 +50,7 @@ public class SerializerFactoryTests
         var back = serializer.Deserialize(serializer.Serialize(update));
 
         Assert.Equal(Time, back.Timestamp);
-        Assert.Equal(1, Assert.Single(back.PriceCurves).Id);
-        Assert.Equal(Time, back.PriceCurves[0].Timestamp);
+        Assert.Equivalent(curve, Assert.Single(back.PriceCurves));
         var fxBack = Assert.Single(back.FxPriceCurves);
         Assert.Equivalent(fx, fxBack);
         var fxSerializer = _factory.Create<FxPriceCurve>();

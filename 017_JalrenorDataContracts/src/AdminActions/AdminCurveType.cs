@@ -1,0 +1,9 @@
+namespace Jalrenor.DataContracts.AdminActions;
+
+public enum AdminCurveType
+{
+    Price,
+    Manual,
+    Formula,
+    Fx
+}

@@ -1,0 +1,7 @@
+namespace Jalrenor.DataContracts.AdminActions;
+
+public enum OperationType
+{
+    Create,
+    Update
+}

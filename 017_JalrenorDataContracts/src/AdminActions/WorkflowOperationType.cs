@@ -1,0 +1,9 @@
+namespace Jalrenor.DataContracts.AdminActions;
+
+public enum WorkflowOperationType
+{
+    Approve,
+    Reject,
+    MarkForDelete,
+    CancelDraft
+}

@@ -1,0 +1,6 @@
+namespace Jalrenor.DataContracts.Configuration;
+
+public interface IConfigProvider
+{
+    JalrenorConfiguration Configuration { get; }
+}

@@ -1,0 +1,9 @@
+namespace Jalrenor.DataContracts.Curve;
+
+public enum CurveRegion
+{
+    Unspecified,
+    Americas,
+    Asia,
+    Europe
+}

@@ -1,0 +1,6 @@
+namespace Jalrenor.DataContracts;
+
+public enum CurveType
+{
+    Price
+}

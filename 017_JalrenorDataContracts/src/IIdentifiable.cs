@@ -1,0 +1,6 @@
+namespace Jalrenor.DataContracts;
+
+public interface IIdentifiable
+{
+    int Id { get; }
+}

@@ -1,0 +1,9 @@
+namespace Jalrenor.DataContracts;
+
+public enum PricingTenorGroupType
+{
+    MONTH,
+    ExpiryDates,
+    BidOffer,
+    NonTransacting
+}

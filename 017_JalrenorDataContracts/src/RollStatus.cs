@@ -1,0 +1,14 @@
+namespace Jalrenor.DataContracts;
+
+public enum RollStatus
+{
+    NotStarted,
+    RollTriggered,
+    ManualRolling,
+    AutoRoll,
+    Complete,
+    RollFailed,
+    ManualRollFailed,
+    AutoRollFailed,
+    Reset
+}

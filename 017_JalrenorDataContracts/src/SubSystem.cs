@@ -1,0 +1,11 @@
+namespace Jalrenor.DataContracts;
+
+public enum SubSystem
+{
+    None,
+    JalrenorGui,
+    PriceFeed,
+    ChatScraper,
+    RealTime,
+    RealTimeTraffic
+}

@@ -1,0 +1,9 @@
+namespace Jalrenor.DataContracts;
+
+public enum SubSystemStatus
+{
+    Ok,
+    Unavailable,
+    Warning,
+    ActionRequired
+}

@@ -1,0 +1,10 @@
+namespace Jalrenor.DataContracts;
+
+public enum UnitOfMeasure
+{
+    Unspecified,
+    Barrels,
+    MetricTonnes,
+    CubicMetres,
+    Gallons
+}

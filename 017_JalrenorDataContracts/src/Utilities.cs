@@ -1,0 +1,6 @@
+namespace Jalrenor.DataContracts;
+
+public static class Utilities
+{
+    public static bool NotIn<T>(T value, params T[] values) => !values.Contains(value);
+}

@@ -1,0 +1,22 @@
+using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.DerivedCurves;
+
+namespace Jalrenor.ServiceContracts.MonthEndRoll;
+
+public interface IMonthEndRollValidationService
+{
+    /// <summary>The month (its first day) the month-end roll on the given date belongs to.</summary>
+    DateOnly GetCurrentRollMonth(DateTime currentDate);
+
+    /// <summary>True when the roll month can be rolled on the given date, on any day of the month.</summary>
+    bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate);
+
+    /// <summary>True when the roll month can be rolled on the given date, within its last rollWindow days.</summary>
+    bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate, int rollWindow);
+
+    /// <summary>Errors of curves the roll sets to a flat price.</summary>
+    List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
+
+    /// <summary>Errors of manual curves the roll would leave without prices.</summary>
+    List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
+}

@@ -1,0 +1,43 @@
+using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.DerivedCurves;
+
+namespace Jalrenor.ServiceContracts.MonthEndRoll;
+
+/// <summary>
+/// The month-end roll of a month runs in that month, once: it may start while the month has not
+/// been rolled yet, was reset, or its last roll failed. Rolling drops every manual curve's tenors
+/// up to the roll month, and flat price curves take the price of their anchor reference curve.
+/// </summary>
+public class MonthEndRollValidationService : IMonthEndRollValidationService
+{
+    private static readonly RollStatus[] RollableStatuses =
+    [
+        RollStatus.NotStarted, RollStatus.Reset, RollStatus.RollFailed, RollStatus.ManualRollFailed, RollStatus.AutoRollFailed
+    ];
+
+    public DateOnly GetCurrentRollMonth(DateTime currentDate) => new(currentDate.Year, currentDate.Month, 1);
+
+    public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate)
+        => RollableStatuses.Contains(rollStatus) && GetCurrentRollMonth(currentDate) == rollMonth;
+
+    /// <summary>For example, a window of 3 for January allows 29, 30 and 31 January.</summary>
+    public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate, int rollWindow)
+        => CanMonthEndRoll(rollMonth, rollStatus, currentDate)
+           && DateOnly.FromDateTime(currentDate) >= rollMonth.AddMonths(1).AddDays(-rollWindow);
+
+    public List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
+        => manualCurveDefinitions
+           .Where(curve => curve.EomRollAnchorReferenceCurve is null)
+           .Select(curve => $"{curve.Name} has no anchor reference curve to take its flat price from")
+           .ToList();
+
+    /// <summary>A curve needs an override after the current roll month to keep prices after the roll.</summary>
+    public List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
+    {
+        var rollMonth = new MonthlyTenor(GetCurrentRollMonth(DateTime.Today).ToDateTime(TimeOnly.MinValue));
+        return manualCurveDefinitions
+               .Where(curve => !curve.Overrides.Exists(point => point.Tenor > rollMonth && point.Value.HasValue))
+               .Select(curve => $"{curve.Name} has no prices after {rollMonth.StartDate():MMM yyyy}")
+               .ToList();
+    }
+}

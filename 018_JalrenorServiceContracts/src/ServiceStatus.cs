@@ -1,0 +1,6 @@
+namespace Jalrenor.ServiceContracts;
+
+public enum ServiceStatus
+{
+    Starting
+}

@@ -1,0 +1,33 @@
+// Stand-in for the DevExpress MVVM NavigationViewModelBase: keeps property values in a store keyed by
+// the property named in the expression and raises PropertyChanged when a value changes.
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+namespace DevExpress.Mvvm
+{
+    public abstract class NavigationViewModelBase : INotifyPropertyChanged
+    {
+        private readonly Dictionary<string, object?> _values = new();
+
+        public event PropertyChangedEventHandler? PropertyChanged;
+
+        protected T GetProperty<T>(Expression<Func<T>> expression) =>
+            _values.TryGetValue(GetPropertyName(expression), out var value) ? (T)value! : default!;
+
+        protected bool SetProperty<T>(Expression<Func<T>> expression, T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(GetProperty(expression), value))
+            {
+                return false;
+            }
+
+            var name = GetPropertyName(expression);
+            _values[name] = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            return true;
+        }
+
+        private static string GetPropertyName<T>(Expression<Func<T>> expression) =>
+            ((MemberExpression)expression.Body).Member.Name;
+    }
+}
