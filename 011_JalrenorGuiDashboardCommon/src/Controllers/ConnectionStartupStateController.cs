@@ -166,7 +166,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Controllers
             ViewModel.ShowConnectionLost = false;
             ViewModel.ShowAuthorizationFailed = false;
             ViewModel.ShowAuthenticationFailed = false;
-            ViewModel.ShowAuthorizationFailed = false;
+            ViewModel.ShowSingleSignOnFailed = false;
             ViewModel.ShowObsoleteClientFailed = false;
         }
 

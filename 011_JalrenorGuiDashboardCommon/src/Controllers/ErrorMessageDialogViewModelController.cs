@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.ViewModels;

@@ -7,7 +7,7 @@ using Jalrenor.ServiceContracts;
 using log4net;
 using log4net.Appender;
 using log4net.Config;
-using log4net.Repository.Hierarchy;
+using ILoggerFactory = Jalrenor.ServiceContracts.ILoggerFactory;
 using Logger = Jalrenor.Gui.Common.Logger;
 
 namespace Jalrenor.Gui.Dashboard.Common.Services;

@@ -8,6 +8,7 @@ using Jalrenor.ServiceContracts;
 using log4net;
 using log4net.Appender;
 using log4net.Repository.Hierarchy;
+using ILoggerFactory = Jalrenor.ServiceContracts.ILoggerFactory;
 
 namespace Jalrenor.Gui.Dashboard.Common.Services;
 

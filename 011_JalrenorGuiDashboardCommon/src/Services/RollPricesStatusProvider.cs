@@ -153,7 +153,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Services
                 case RollStatus.ManualRollFailed:
                     return MonthEndRollPricesStatus.ManualRollFailed;
                 case RollStatus.ManualRolling:
-                    return MonthEndRollPricesStatus.AutoRollFailed;
+                    return MonthEndRollPricesStatus.Rolling;
                 default:
                     {
                         var canMonthEndRoll = rollWindow.HasValue ? _monthEndRollValidationService.CanMonthEndRoll(currentRollMonth, currentRollMonthStatus.RollStatus, _currentBusinessDateProvider.CurrentDate, rollWindow.Value)

@@ -4,7 +4,6 @@ using System.Reactive.Linq;
 using System.Windows.Threading;
 using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Dashboard.Common.Enums;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.Navigation;
 using Jalrenor.Gui.Dashboard.Layout.Enum;

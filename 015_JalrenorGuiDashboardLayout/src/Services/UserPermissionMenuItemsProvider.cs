@@ -1,6 +1,5 @@
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Comparers;
-using Jalrenor.Gui.Dashboard.Layout.Application.Constants;
 using Jalrenor.Gui.Dashboard.Layout.Enum;
 using Jalrenor.Gui.Dashboard.Layout.ViewModels;
 using System;

@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 
 namespace Jalrenor.Gui.Dashboard.Layout.Views
@@ -5,6 +6,7 @@ namespace Jalrenor.Gui.Dashboard.Layout.Views
     /// <summary>
     /// Interaction logic for DashboardPage8.xaml
     /// </summary>
+    [ExcludeFromCodeCoverage]
     public partial class DashboardPage8 : UserControl
     {
         public DashboardPage8()

@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 
 namespace Jalrenor.Gui.Dashboard.Layout.Views
@@ -5,6 +6,7 @@ namespace Jalrenor.Gui.Dashboard.Layout.Views
     /// <summary>
     /// Interaction logic for DashboardPage9.xaml
     /// </summary>
+    [ExcludeFromCodeCoverage]
     public partial class DashboardPage9 : UserControl
     {
         public DashboardPage9()

@@ -1,5 +1,6 @@
 // Stand-in for the DevExpress MVVM NavigationViewModelBase: keeps property values in a store keyed by
-// the property named in the expression and raises PropertyChanged when a value changes.
+// the property named in the expression and raises PropertyChanged when a value changes; holds the services
+// view behaviors register for it.
 using System.ComponentModel;
 using System.Linq.Expressions;
 
@@ -8,8 +9,18 @@ namespace DevExpress.Mvvm
     public abstract class NavigationViewModelBase : INotifyPropertyChanged
     {
         private readonly Dictionary<string, object?> _values = new();
+        private readonly Dictionary<Type, object> _services = new();
 
         public event PropertyChangedEventHandler? PropertyChanged;
+
+        /// <summary>
+        /// Gives the service a view behavior registered for this view model (e.g. a frame's navigation
+        /// service), or null while none is.
+        /// </summary>
+        protected T GetService<T>() where T : class =>
+            _services.TryGetValue(typeof(T), out var service) ? (T)service : null!;
+
+        internal void RegisterService(Type serviceType, object service) => _services[serviceType] = service;
 
         protected T GetProperty<T>(Expression<Func<T>> expression) =>
             _values.TryGetValue(GetPropertyName(expression), out var value) ? (T)value! : default!;

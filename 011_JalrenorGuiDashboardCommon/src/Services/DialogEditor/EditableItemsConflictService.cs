@@ -37,7 +37,7 @@ public class EditableItemsConflictService<TItem, TModel> : IEditableItemsConflic
 
         lines.AddRange(conflicts);
 
-        var dialogArgs = new ErrorMessageDialogArgs("Update Conflict", lines, showBorder: false);
+        var dialogArgs = new ErrorMessageDialogArgs("Update Conflict", lines, showSendFeedback: false);
 
         _messageDialogService.ShowDialog(dialogArgs);
     }

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using Jalrenor.Gui.Dashboard.Common.Services.Navigation.Contracts;
 
 namespace Jalrenor.Gui.Dashboard.Common.Services.Navigation;
 

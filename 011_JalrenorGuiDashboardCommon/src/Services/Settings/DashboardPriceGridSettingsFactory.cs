@@ -1,7 +1,6 @@
 using System.Windows;
 using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Dashboard.Common.Settings;
-using Jalrenor.ServiceContracts.AdjustedCurves;
 
 namespace Jalrenor.Gui.Dashboard.Common.Services.Settings;
 

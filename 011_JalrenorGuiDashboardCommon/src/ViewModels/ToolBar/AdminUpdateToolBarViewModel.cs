@@ -1,5 +1,4 @@
 using Prism.Commands;
-using Prism.Events;
 using Prism.Mvvm;
 
 namespace Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar

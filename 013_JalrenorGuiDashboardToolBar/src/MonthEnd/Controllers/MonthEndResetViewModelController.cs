@@ -71,8 +71,8 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
 
         private void OnRollPriceStatus(MonthEndRollPricesStatus monthEndRollPricesStatus)
         {
-            // Any status other than PartiallyRolled or FullyRolled disables the reset.
-            _canResetMonthEndRoll = monthEndRollPricesStatus.In(MonthEndRollPricesStatus.PartiallyRolled, MonthEndRollPricesStatus.FullyRolled);
+            // Only a completed or failed roll can be reset; any other status disables the reset.
+            _canResetMonthEndRoll = monthEndRollPricesStatus.In(MonthEndRollPricesStatus.ManualRollFailed, MonthEndRollPricesStatus.AutoRollFailed, MonthEndRollPricesStatus.Completed);
 
             ViewModel.MonthEndResetCommand.RaiseCanExecuteChanged();
         }

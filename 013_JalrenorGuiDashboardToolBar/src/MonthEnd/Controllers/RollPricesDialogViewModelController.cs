@@ -66,6 +66,7 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
             ViewModel.ShowProgress = false;
             ViewModel.ShowCompleted = false;
             ViewModel.ShowFailed = false;
+            ViewModel.ShowOkButton = false;
         }
 
 

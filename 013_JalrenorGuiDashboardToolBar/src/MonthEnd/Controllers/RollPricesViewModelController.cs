@@ -21,7 +21,7 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
 {
     /// <summary>
     /// Drives the month-end roll button and the last-roll and validation text. The command is
-    /// enabled only while the status is HasLastClosingDate and auto-roll is off.
+    /// enabled only while the status is NotRolled and auto-roll is off.
     /// </summary>
     internal sealed class RollPricesViewModelController : IRollPricesViewModelController
     {
@@ -96,18 +96,18 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
         private void OnMonthEndRollCommand()
         {
             // Disabled first so a second click cannot request another dialog. Cancel re-enables
-            // it; after confirming, only a later HasLastClosingDate status does.
+            // it; after confirming, only a later NotRolled status does.
             UpdateCanExecuteMonthEndRoll(false);
             _dialogConfirmationService.SetShowDialog();
         }
 
         private void OnRollPricesStatus(MonthEndRollPricesStatus rollPricesStatus, bool isAutoRoll)
         {
-            var canRoll = rollPricesStatus == MonthEndRollPricesStatus.HasLastClosingDate && !isAutoRoll;
+            var canRoll = rollPricesStatus == MonthEndRollPricesStatus.NotRolled && !isAutoRoll;
             UpdateCanExecuteMonthEndRoll(canRoll);
 
             // Everything is cleared first so only the current status shows. Statuses with no
-            // branch below, such as HasLastClosingDate, show nothing.
+            // branch below, such as NotRolled, show nothing.
             ViewModel.ShowLastRollCompleted = false;
             ViewModel.ShowLastRollFailed = false;
             ViewModel.ShowValidationFailed = false;
@@ -121,8 +121,8 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
                 return;
             }
 
-            // A status that does not exist is shown the same way as a failed roll.
-            if (rollPricesStatus.In(MonthEndRollPricesStatus.Failed, MonthEndRollPricesStatus.DoesNotExist))
+            // A failed manual or automatic roll is shown as a failed roll.
+            if (rollPricesStatus.In(MonthEndRollPricesStatus.ManualRollFailed, MonthEndRollPricesStatus.AutoRollFailed))
             {
                 ViewModel.ShowLastRollFailed = true;
                 ViewModel.LastRollText = GetLastRollText();
@@ -190,7 +190,7 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
                 _progressUpdateService.SetInProgress();
                 _log.Info("Month End - Rolling Price Curves..");
                 _updateDisposable.Disposable =
-                    _rollPricesUpdateService.UpdateMonthEndRoll(_schedulerProvider.TaskPool)
+                    _rollPricesUpdateService.UpdateMonthEndRoll(_schedulerProvider.TaskPool, false)
                         .ObserveOn(_schedulerProvider.Dispatcher)
                         .Subscribe(_ => OnUpdateMonthEndRollComplete(), OnUpdateMonthEndRollError);
             }
@@ -244,13 +244,13 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
         }
 
         /// <summary>
-        /// Auto-roll is on only when the first entry with category ExtSystem and name AutoRoll has
+        /// Auto-roll is on only when the first entry with category EOM and name AutoRoll has
         /// value "Y" in either case. If there is no such entry, auto-roll is off.
         /// </summary>
         private static bool GetIsAutoRollEnabled(IEnumerable<DynamicConfiguration> configurations)
         {
             var autoRollConfiguration = configurations
-                .FirstOrDefault(c => c.CategoryName == PermissionCategory.ExtSystem.ToString() &&
+                .FirstOrDefault(c => c.CategoryName == PermissionCategory.EOM.ToString() &&
                                  c.ConfigName == ConfigurationName.AutoRoll.ToString());
 
             return autoRollConfiguration != null && autoRollConfiguration.ConfigValue.ToUpper() == "Y";

@@ -8,6 +8,10 @@ namespace DevExpress.Xpf.Editors
     {
         public event EventHandler<OpenPopupEventArgs>? PopupOpening;
 
+        public bool IsPopupOpen => IsDropDownOpen;
+
+        public void ClosePopup(PopupCloseMode closeMode) => IsDropDownOpen = false;
+
         protected override void OnDropDownOpened(EventArgs e)
         {
             var args = new OpenPopupEventArgs();

@@ -4,7 +4,7 @@ using System.Windows;
 
 namespace DevExpress.Mvvm.UI.Interactivity
 {
-    public abstract class Behavior<T> : Freezable where T : DependencyObject
+    public abstract class Behavior<T> : Freezable, IAttachedObject where T : DependencyObject
     {
         public T AssociatedObject { get; private set; } = null!;
 

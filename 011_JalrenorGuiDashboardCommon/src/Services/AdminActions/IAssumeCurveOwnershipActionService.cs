@@ -1,0 +1,5 @@
+using Jalrenor.DataContracts.AdminActions;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.AdminActions;
+
+public interface IAssumeCurveOwnershipActionService : IAdminApiActionService<AssumeCurveOwnership>;

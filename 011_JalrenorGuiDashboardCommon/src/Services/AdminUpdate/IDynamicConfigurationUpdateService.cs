@@ -1,0 +1,5 @@
+using Jalrenor.DataContracts.Configuration;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
+
+public interface IDynamicConfigurationUpdateService : IAdminUpdateService<DynamicConfiguration>;

@@ -1,0 +1,5 @@
+using Jalrenor.DataContracts;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
+
+public interface IFxCurvePipsBufferUpdateService : IAdminUpdateService<FxCurvePipsBuffer>;

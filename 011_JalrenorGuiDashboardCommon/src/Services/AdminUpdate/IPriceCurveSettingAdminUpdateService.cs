@@ -1,0 +1,5 @@
+using Jalrenor.DataContracts.Curve;
+
+namespace Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
+
+public interface IPriceCurveSettingAdminUpdateService : IAdminUpdateService<PriceCurveSetting>;

@@ -1,0 +1,3 @@
+namespace Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
+
+public interface IManualCurveEditorToolBarService : ICurveEditorToolBarService;

@@ -1,0 +1,40 @@
+using System.Reflection;
+using Jalrenor.DataContracts;
+using Jalrenor.Serialization;
+using Microsoft.AspNetCore.SignalR.Client;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Serialization;
+
+namespace Jalrenor.Gui.Common.Services.Connection;
+
+/// <summary>
+/// Adds the user header and the client kind and version to the hub URL, speaks JSON with the shared
+/// settings, and reconnects by itself along the retry policy.
+/// </summary>
+public class AuthenticatedHubConnectionService : IAuthenticatedHubConnectionService
+{
+    private readonly IHubConnectionUserService _hubConnectionUserService;
+    private readonly IHubClientRetryPolicy _retryPolicy;
+    private readonly IContractResolver _contractResolver;
+
+    public AuthenticatedHubConnectionService(IHubConnectionUserService hubConnectionUserService,
+                                             IHubClientRetryPolicy retryPolicy,
+                                             IContractResolver contractResolver)
+    {
+        _hubConnectionUserService = hubConnectionUserService;
+        _retryPolicy = retryPolicy;
+        _contractResolver = contractResolver;
+    }
+
+    public HubConnection Create(string url)
+    {
+        var version = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "0.0.0.0";
+        var address = $"{url}?clientType={WebSocketClientType.Dashboard}&version={Uri.EscapeDataString(version)}";
+
+        return new HubConnectionBuilder()
+               .WithUrl(address, options => options.Headers[_hubConnectionUserService.HeaderName] = _hubConnectionUserService.UserName)
+               .AddNewtonsoftJsonProtocol(options => options.PayloadSerializerSettings = JsonSettingsFactory.Create(_contractResolver))
+               .WithAutomaticReconnect(_retryPolicy)
+               .Build();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Jalrenor.Gui.Common.Services;
+
+public interface ILocalTimeProvider
+{
+    TimeOnly LocalTime { get; }
+}

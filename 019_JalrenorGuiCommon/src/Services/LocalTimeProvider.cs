@@ -1,0 +1,6 @@
+namespace Jalrenor.Gui.Common.Services;
+
+public class LocalTimeProvider : ILocalTimeProvider
+{
+    public TimeOnly LocalTime => TimeOnly.FromDateTime(DateTime.Now);
+}

@@ -1,0 +1,16 @@
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+
+namespace Jalrenor.Gui.Common.Services;
+
+/// <summary>
+/// Checks the clock once a minute on the task pool, so a change of date shows within a minute.
+/// </summary>
+public class SystemDateProvider : ISystemDateProvider
+{
+    public IObservable<DateTime?> SystemDate { get; } =
+        Observable.Interval(TimeSpan.FromMinutes(1), TaskPoolScheduler.Default)
+                  .Select(_ => (DateTime?)DateTime.Today)
+                  .StartWith(DateTime.Today)
+                  .DistinctUntilChanged();
+}

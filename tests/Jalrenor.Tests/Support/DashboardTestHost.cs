@@ -1,0 +1,80 @@
+using System.Reactive.Linq;
+using Jalrenor.DataContracts.Configuration;
+using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Common.Services.Connection;
+using Jalrenor.Gui.Dashboard.Common;
+using Jalrenor.Gui.Dashboard.Common.Services;
+using Jalrenor.Gui.Dashboard.Mail;
+using Jalrenor.Serialization;
+using Jalrenor.ServiceContracts;
+using JalrenorServer;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Newtonsoft.Json.Serialization;
+using ServiceCollection.Extensions.Modules;
+
+namespace Jalrenor.Tests.Support;
+
+/// <summary>
+/// The backend stand-in on a free local port and a container registered as App does (its types, then the
+/// modules), with immediate schedulers in place of the UI ones.
+/// </summary>
+public sealed class DashboardTestHost : IAsyncDisposable
+{
+    public const string AdminUser = "admin";
+
+    private DashboardTestHost(StartedServer server, ServiceProvider services)
+    {
+        Server = server;
+        Services = services;
+    }
+
+    public StartedServer Server { get; }
+    public ServiceProvider Services { get; }
+    public ServerState State => Server.State;
+
+    public T Get<T>() where T : notnull => Services.GetRequiredService<T>();
+
+    /// <summary>
+    /// Starts the server and the container; with <paramref name="connect"/> the hub connections are started
+    /// and the current user has arrived before this returns.
+    /// </summary>
+    public static async Task<DashboardTestHost> StartAsync(Action<IServiceCollection>? registerModules = null, string userName = AdminUser, bool connect = true)
+    {
+        var server = JalrenorServerHost.Start();
+        var address = server.Address.TrimEnd('/');
+        var configuration = new JalrenorConfiguration
+        {
+            EnvironmentName = "TEST",
+            AdminApiBaseUrl = address + "/",
+            AdminApiHubUrl = address + "/hubs/adminapi",
+            CurvePublisherHubUrl = address + "/hubs/curvepublisher",
+            ReconnectDelaysSeconds = [0, 1],
+            UserName = userName
+        };
+
+        var services = new Microsoft.Extensions.DependencyInjection.ServiceCollection();
+        services.AddSingleton<ILoggerFactory, DashboardLoggerFactory>();
+        services.AddSingleton<IConfigProvider>(new TestConfigProvider(configuration));
+        services.AddSingleton<IContractResolver, CustomContractResolver>();
+        services.RegisterModule<MailModule>();
+        services.RegisterModule<CommonModule>();
+        registerModules?.Invoke(services);
+        services.Replace(ServiceDescriptor.Singleton<ISchedulerProvider, ImmediateSchedulerProvider>());
+        services.Replace(ServiceDescriptor.Singleton<IDispatcherExecutionService, ImmediateDispatcherExecutionService>());
+
+        var host = new DashboardTestHost(server, services.BuildServiceProvider());
+        if (connect)
+        {
+            host.Get<IInitializeConnectionsService>().InitializeConnections();
+            await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));
+        }
+        return host;
+    }
+
+    public async ValueTask DisposeAsync()
+    {
+        await Services.DisposeAsync();
+        await Server.DisposeAsync();
+    }
+}
