@@ -22,6 +22,9 @@ public class AdminApiHub : Hub
         {
             await Clients.Caller.SendAsync(topic, _state.Topic(topic));
         }
+
+        // The curve settings screen reads the curve groups without subscribing to them.
+        await Subscribe(nameof(ServerState.CurveGroups));
     }
 
     public async Task Subscribe(string topic)

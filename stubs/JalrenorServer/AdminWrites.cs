@@ -208,7 +208,9 @@ public class AdminWrites
         {
             lock (_state.Sync)
             {
-                var former = _state.PublisherTenorPremiums.Find(p => p.PriceCurveId == action.CurveId && p.PublisherId == action.CurrentPublisherId);
+                // The action names the new publisher; the former one is whoever publishes the curve until now.
+                var formerPublisherId = _state.PriceCurveSettings.Find(s => s.PriceCurveDefinitionId == action.CurveId)?.PublisherId;
+                var former = _state.PublisherTenorPremiums.Find(p => p.PriceCurveId == action.CurveId && p.PublisherId == formerPublisherId);
                 if (former != null && !_state.PublisherTenorPremiums.Exists(p => p.PriceCurveId == action.CurveId && p.PublisherId == caller.Id))
                 {
                     _state.PublisherTenorPremiums.Add(former with { Id = NextId(_state.PublisherTenorPremiums.Select(p => p.Id)), PublisherId = caller.Id });
@@ -255,10 +257,13 @@ public class AdminWrites
             else
             {
                 Workflow(_state.PriceCurveDefinitions, action, caller, d => d.Status, d => d.PendingCurveId);
+                _state.ManualCurveDefinitions.RemoveAll(m => !_state.PriceCurveDefinitions.Exists(c => c.Id == m.PriceCurveDefinitionId));
             }
         }
 
-        await _broadcaster.Topics(action.CurveType == AdminCurveType.Fx ? nameof(ServerState.FxCurveDefinitions) : nameof(ServerState.PriceCurveDefinitions));
+        await _broadcaster.Topics(action.CurveType == AdminCurveType.Fx
+            ? [nameof(ServerState.FxCurveDefinitions)]
+            : [nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions)]);
         await _broadcaster.Reprice();
         return null;
     }
@@ -355,9 +360,16 @@ public class AdminWrites
             {
                 curves[originalIndex] = Clone(curves[originalIndex], new { PendingCurveId = draft.Id });
             }
+
+            // A manual curve's draft is a manual curve too (the dashboard tells manual curves by their manual definitions).
+            if (a.CurveType == AdminCurveType.Manual)
+            {
+                _state.ManualCurveDefinitions.Add(new ManualCurveDefinition<MonthlyTenor>(draft.Id, draft.Name, draft.Description, draft.Id, caller.Id,
+                    [], null, DateTime.UtcNow, null, null, null, null, draft.AutoActivationHolidayCalendarId));
+            }
         }
 
-        await _broadcaster.Topics(nameof(ServerState.PriceCurveDefinitions));
+        await _broadcaster.Topics(nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions));
         return null;
     }
 
@@ -427,7 +439,8 @@ public class AdminWrites
     /// </summary>
     public async Task<AdminApiResult> MonthEndRoll(MonthEndRoll roll)
     {
-        var today = DateTime.Today;
+        // The roll month is that of the last weekday, as the dashboard counts it.
+        var today = DateTime.Today.AddDays(DateTime.Today.DayOfWeek switch { DayOfWeek.Saturday => -1, DayOfWeek.Sunday => -2, _ => 0 });
         var rollMonth = new DateOnly(today.Year, today.Month, 1);
         var rollTenor = new MonthlyTenor(today);
         List<ManualCurveDefinition<MonthlyTenor>> rolled = null;

@@ -501,7 +501,7 @@ internal sealed class CurveSettingsViewModelController : ICurveSettingsViewModel
     {
       _log.Info("Price Curve Settings Update Completed with Warning : " + actionCompleted.WarningMessage);
       ErrorMessageDialogService.ShowDialog(new ErrorMessageDialogArgs(
-        "Price Curve Updated with Warning(s)", actionCompleted.WarningMessage));
+        "Price Curve Updated with Warning(s)", actionCompleted.WarningMessage, true));
     }
 
     ViewModel.IsBusy = false;
@@ -514,7 +514,7 @@ internal sealed class CurveSettingsViewModelController : ICurveSettingsViewModel
     string[] exceptionMessages = ex.InnerException != null
       ? [ex.Message, ex.InnerException.Message]
       : [ex.Message];
-    ErrorMessageDialogService.ShowDialog(new ErrorMessageDialogArgs("Price Curve Settings Error", exceptionMessages));
+    ErrorMessageDialogService.ShowDialog(new ErrorMessageDialogArgs("Price Curve Settings Error", exceptionMessages, true));
 
     ViewModel.IsBusy = false;
   }

@@ -86,7 +86,7 @@ namespace Jalrenor.Gui.CurveSettings.Services
             {
                 viewModel.PublicationDetails().CurrentPublisherId = curvePublisher.Id;
                 viewModel.PublicationDetails().IsOwnedByCurrentUser = curvePublisher.Id == currentUserId;
-                viewModel.PublisherName = curvePublisher.UserName;
+                viewModel.PublisherName = curvePublisher.DisplayName;
             }
 
             viewModel.IsPublishable = isPublishable;

@@ -6,6 +6,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.Gui.CurveSettings.ViewModels;
+using Jalrenor.Gui.CurveSettings.Common;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminActions;
 using Jalrenor.ServiceContracts;
 using ILogger = Jalrenor.ServiceContracts.ILogger;
@@ -147,7 +148,7 @@ namespace Jalrenor.Gui.CurveSettings.Services
         /// </summary>
         private static ActionTargetType GetActionTargetType(CurvePublisherViewModel curvePublisher)
         {
-            return curvePublisher.PublisherType == CurvePublisherViewModel.Type.PriceCurve
+            return curvePublisher.PublisherType == CurvePublisherType.PriceCurve
                 ? ActionTargetType.PriceCurve
                 : ActionTargetType.FxCurve;
         }
@@ -158,7 +159,7 @@ namespace Jalrenor.Gui.CurveSettings.Services
         /// </summary>
         private static int GetCurveId(CurvePublisherViewModel curvePublisher)
         {
-            return curvePublisher.PublisherType == CurvePublisherViewModel.Type.PriceCurve
+            return curvePublisher.PublisherType == CurvePublisherType.PriceCurve
                 ? curvePublisher.PublicationDetails().PriceCurveId
                 : curvePublisher.PublicationDetails().FxCurveId;
         }

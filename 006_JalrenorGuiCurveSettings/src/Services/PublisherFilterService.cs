@@ -111,28 +111,28 @@ internal sealed class PublisherFilterService : IPublisherFilterService
         // publishes and ALL is off. In every other case the item starts selected.
         if (publisherId == currentUser.Id && _isPublisher && _allUsersSelectableItem.IsSelected == false)
         {
-            item = new SelectableUserItem(userNameFormat, isSelectable: false, publisherId)
+            item = new SelectableUserItem(userNameFormat, isGroupingItem: false, publisherId)
             {
                 IsSelected = true
             };
         }
         else if (_isPublisher == false && _allUsersSelectableItem.IsSelected)
         {
-            item = new SelectableUserItem(userNameFormat, isSelectable: false, publisherId)
+            item = new SelectableUserItem(userNameFormat, isGroupingItem: false, publisherId)
             {
                 IsSelected = true
             };
         }
         else if(_isPublisher && _allUsersSelectableItem.IsSelected == false)
         {
-            item = new SelectableUserItem(userNameFormat, isSelectable: false, publisherId)
+            item = new SelectableUserItem(userNameFormat, isGroupingItem: false, publisherId)
             {
                 IsSelected = false
             };
         }
         else
         {
-            item = new SelectableUserItem(userNameFormat, isSelectable: false, publisherId)
+            item = new SelectableUserItem(userNameFormat, isGroupingItem: false, publisherId)
             {
                 IsSelected = true
             };

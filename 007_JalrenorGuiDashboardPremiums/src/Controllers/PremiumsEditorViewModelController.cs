@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Dashboard.Common.Models;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
 using Jalrenor.Gui.Dashboard.Common.Services.ToolBar;

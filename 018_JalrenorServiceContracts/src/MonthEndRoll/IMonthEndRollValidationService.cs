@@ -14,9 +14,9 @@ public interface IMonthEndRollValidationService
     /// <summary>True when the roll month can be rolled on the given date, within its last rollWindow days.</summary>
     bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate, int rollWindow);
 
-    /// <summary>Errors of curves the roll sets to a flat price.</summary>
+    /// <summary>Names of the curves the roll sets to a flat price that fail its check.</summary>
     List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 
-    /// <summary>Errors of manual curves the roll would leave without prices.</summary>
+    /// <summary>Names of the manual curves the roll would leave without prices.</summary>
     List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 }

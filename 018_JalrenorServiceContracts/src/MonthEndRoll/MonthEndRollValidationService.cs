@@ -28,7 +28,7 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
     public List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
         => manualCurveDefinitions
            .Where(curve => curve.EomRollAnchorReferenceCurve is null)
-           .Select(curve => $"{curve.Name} has no anchor reference curve to take its flat price from")
+           .Select(curve => curve.Name)
            .ToList();
 
     /// <summary>A curve needs an override after the current roll month to keep prices after the roll.</summary>
@@ -37,7 +37,7 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
         var rollMonth = new MonthlyTenor(GetCurrentRollMonth(DateTime.Today).ToDateTime(TimeOnly.MinValue));
         return manualCurveDefinitions
                .Where(curve => !curve.Overrides.Exists(point => point.Tenor > rollMonth && point.Value.HasValue))
-               .Select(curve => $"{curve.Name} has no prices after {rollMonth.StartDate():MMM yyyy}")
+               .Select(curve => curve.Name)
                .ToList();
     }
 }

@@ -35,8 +35,10 @@ public class PackageInfoProvider : IPackageInfoProvider
 
     /// <summary>
     /// Kept apart so that a failure to load the Windows runtime surfaces here, inside the try.
-    /// Package.Current throws when the process has no package identity.
+    /// Package.Current throws when the process has no package identity. Off Windows the Windows runtime is not touched:
+    /// its half-made module would crash the process when finalized.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private static PackageVersion CurrentPackageVersion() => Package.Current.Id.Version;
+    private static PackageVersion CurrentPackageVersion() =>
+        OperatingSystem.IsWindows() ? Package.Current.Id.Version : throw new PlatformNotSupportedException();
 }

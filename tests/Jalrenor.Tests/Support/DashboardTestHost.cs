@@ -23,13 +23,15 @@ public sealed class DashboardTestHost : IAsyncDisposable
 {
     public const string AdminUser = "admin";
 
+    private bool _serverRunning = true;
+
     private DashboardTestHost(StartedServer server, ServiceProvider services)
     {
         Server = server;
         Services = services;
     }
 
-    public StartedServer Server { get; }
+    public StartedServer Server { get; private set; }
     public ServiceProvider Services { get; }
     public ServerState State => Server.State;
 
@@ -39,7 +41,9 @@ public sealed class DashboardTestHost : IAsyncDisposable
     /// Starts the server and the container; with <paramref name="connect"/> the hub connections are started
     /// and the current user has arrived before this returns.
     /// </summary>
-    public static async Task<DashboardTestHost> StartAsync(Action<IServiceCollection>? registerModules = null, string userName = AdminUser, bool connect = true)
+    /// <param name="reconnectDelaysSeconds">The automatic reconnect's delays (default 0 and 1 second).</param>
+    public static async Task<DashboardTestHost> StartAsync(Action<IServiceCollection>? registerModules = null, string userName = AdminUser, bool connect = true,
+                                                           List<int>? reconnectDelaysSeconds = null)
     {
         var server = JalrenorServerHost.Start();
         var address = server.Address.TrimEnd('/');
@@ -49,7 +53,7 @@ public sealed class DashboardTestHost : IAsyncDisposable
             AdminApiBaseUrl = address + "/",
             AdminApiHubUrl = address + "/hubs/adminapi",
             CurvePublisherHubUrl = address + "/hubs/curvepublisher",
-            ReconnectDelaysSeconds = [0, 1],
+            ReconnectDelaysSeconds = reconnectDelaysSeconds ?? [0, 1],
             UserName = userName
         };
 
@@ -72,9 +76,34 @@ public sealed class DashboardTestHost : IAsyncDisposable
         return host;
     }
 
+    /// <summary>Stops the server: the client's connections drop and new ones are refused.</summary>
+    public async Task StopServerAsync()
+    {
+        _serverRunning = false;
+        await StopAsync(Server);
+    }
+
+    /// <summary>Stops without waiting for the connections still open to close by themselves.</summary>
+    private static async Task StopAsync(StartedServer server)
+    {
+        using var shortShutdown = new CancellationTokenSource(TimeSpan.FromSeconds(1));
+        await server.App.StopAsync(shortShutdown.Token);
+        await server.DisposeAsync();
+    }
+
+    /// <summary>Starts a fresh server (seed state) on the same port after <see cref="StopServerAsync"/>.</summary>
+    public void RestartServer()
+    {
+        Server = JalrenorServerHost.Start(Server.Address);
+        _serverRunning = true;
+    }
+
     public async ValueTask DisposeAsync()
     {
         await Services.DisposeAsync();
-        await Server.DisposeAsync();
+        if (_serverRunning)
+        {
+            await StopAsync(Server);
+        }
     }
 }

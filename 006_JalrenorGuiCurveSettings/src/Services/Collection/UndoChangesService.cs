@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Jalrenor.DataContracts;
 using Jalrenor.Gui.CurveSettings.ViewModels;
+using Jalrenor.Gui.CurveSettings.Common;
 
 namespace Jalrenor.Gui.CurveSettings.Services.Collection;
 
@@ -23,7 +24,7 @@ internal class UndoChangesService : IUndoChangesService
             {
                 // Values are restored from the saved setting held in PublicationDetails. Any type
                 // other than Price is treated as an FX curve.
-                if (curvePublisher.PublisherType == CurveType.Price)
+                if (curvePublisher.PublisherType == CurvePublisherType.PriceCurve)
                 {
                     this._viewModelUpdateService.UpdateViewModelFromPriceCurve(
                         curvePublisher,

@@ -28,7 +28,7 @@ namespace Jalrenor.Gui.CurveSettings.Services.GridUpdate
 				if (curvePublisher == null)
 				{
 					_log.Warn($"No Matching CurvePublisher Row found for PublisherTenorPremiums {kvp.Key}");
-					return;
+					continue;
 				}
 
 				UpdateCurvePublisher(curvePublisher, kvp.Value, userId);

@@ -63,6 +63,7 @@ public class DashboardPriceGridSettingsFactory : IDashboardPriceGridSettingsFact
       PriceColumnSettings = priceColumnSettings,
       ShowPriceDirection = priceGridSettings.ShowPriceDirection,
       HeaderAlignment = priceGridSettings.HeaderAlignment,
+      ColumnWidth = priceGridSettings.ColumnWidth
     };
   }
 

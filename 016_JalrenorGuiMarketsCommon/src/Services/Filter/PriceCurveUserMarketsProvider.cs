@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.Curve;
+using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.PriceGrid.Model;
 using Jalrenor.Gui.Markets.Common.Models;

@@ -167,7 +167,7 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
                 // A curve with no price curve setting counts as hidden, which makes it neither
                 // selected nor selectable. Manual markets are matched by PriceCurveId and the
                 // others by LinkedCurve.Id.
-                bool visibility = priceCurveSettings.FirstOrDefault(pcs => pcs.Id == curveId)?.IsVisible ?? false;
+                bool visibility = priceCurveSettings.FirstOrDefault(pcs => pcs.PriceCurveDefinitionId == curveId)?.IsVisible ?? false;
                 um.IsSelected = filter.Contains(um.LinkedCurve) & visibility;
                 um.CanSelect = CanSelect(um, publicationCurveIds) & visibility;
             }

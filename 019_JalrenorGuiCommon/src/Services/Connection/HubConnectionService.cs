@@ -63,9 +63,13 @@ public class HubConnectionService : IHubConnectionService
         Client.On(ConnectionsExceededMethod, OnConnectionsExceeded);
     }
 
+    /// <summary>
+    /// A retry reports no start-up state until it has a result, so the other hub's earlier failure
+    /// is not reported again while this one connects.
+    /// </summary>
     public async Task StartAsync()
     {
-        _startupStateService.SetState(new HubConnectionStartupArgs(HubConnectingState.Connecting));
+        _startupStateService.SetState(new HubConnectionStartupArgs(_startupStateService.Current == null ? HubConnectingState.Connecting : HubConnectingState.NotSet));
         _runStateService.SetState(HubConnectionRunState.Connecting);
 
         try

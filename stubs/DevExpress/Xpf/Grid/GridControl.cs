@@ -52,6 +52,20 @@ namespace DevExpress.Xpf.Grid
 
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
 
+        /// <summary>Pauses refreshing the rows from the source until EndDataUpdate.</summary>
+        public void BeginDataUpdate()
+        {
+            _updateDeferral ??= Items.DeferRefresh();
+        }
+
+        public void EndDataUpdate()
+        {
+            _updateDeferral?.Dispose();
+            _updateDeferral = null;
+        }
+
+        private IDisposable? _updateDeferral;
+
         internal void FocusRow(int rowHandle)
         {
             if (rowHandle < 0 || rowHandle >= VisibleRowCount)

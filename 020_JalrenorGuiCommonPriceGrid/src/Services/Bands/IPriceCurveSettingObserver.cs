@@ -1,0 +1,11 @@
+using Jalrenor.DataContracts.Curve;
+
+namespace Jalrenor.Gui.Common.PriceGrid.Services.Bands;
+
+public interface IPriceCurveSettingObserver
+{
+    /// <summary>
+    /// The publication setting of the curve, null while it has none; emits on change only.
+    /// </summary>
+    IObservable<PriceCurveSetting> Observe(int curveId);
+}

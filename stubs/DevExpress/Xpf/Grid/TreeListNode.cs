@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress TreeListNode: a row of a tree view by its key, expanded or not.
+namespace DevExpress.Xpf.Grid
+{
+    public class TreeListNode
+    {
+        public TreeListNode(object content)
+        {
+            Content = content;
+        }
+
+        public object Content { get; }
+
+        public bool IsExpanded { get; set; }
+    }
+}

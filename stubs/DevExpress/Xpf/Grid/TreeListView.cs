@@ -1,0 +1,62 @@
+// Stand-in for the DevExpress TreeListView: a grid view whose rows are found by a key member (KeyFieldName, a
+// dotted path on the row); it keeps a node per key, moves to and scrolls to rows, and raises ShowGridMenu when
+// its grid opens a column menu (the owner calls ShowColumnMenu).
+namespace DevExpress.Xpf.Grid
+{
+    public class TreeListView : DataViewBase
+    {
+        private readonly Dictionary<object, TreeListNode> _nodes = new();
+
+        public event EventHandler<GridMenuEventArgs>? ShowGridMenu;
+
+        public string KeyFieldName { get; set; } = string.Empty;
+
+        public string ParentFieldName { get; set; } = string.Empty;
+
+        public TreeListNode? GetNodeByKeyValue(object keyValue)
+        {
+            var row = Grid?.Items.Cast<object>().FirstOrDefault(item => Equals(GetKey(item), keyValue));
+            if (row == null)
+            {
+                return null;
+            }
+
+            if (!_nodes.TryGetValue(keyValue, out var node) || !ReferenceEquals(node.Content, row))
+            {
+                node = new TreeListNode(row);
+                _nodes[keyValue] = node;
+            }
+
+            return node;
+        }
+
+        public void MoveLastRow()
+        {
+            FocusedRowHandle = (Grid?.VisibleRowCount ?? 0) - 1;
+        }
+
+        public void ScrollIntoView(object row)
+        {
+            Grid?.ScrollIntoView(row);
+        }
+
+        /// <summary>Raises ShowGridMenu for a column menu; true when a handler kept the menu closed.</summary>
+        public bool ShowColumnMenu(GridColumn column)
+        {
+            var args = new GridMenuEventArgs(GridMenuType.Column, new GridMenuInfo(column));
+            ShowGridMenu?.Invoke(this, args);
+            return args.Handled;
+        }
+
+        private object? GetKey(object row)
+        {
+            object? value = row;
+            foreach (var name in KeyFieldName.Split('.', StringSplitOptions.RemoveEmptyEntries))
+            {
+                value = value?.GetType().GetProperty(name)?.GetValue(value);
+            }
+
+            return value;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Reactive.Linq;
+using Jalrenor.DataContracts.Curve;
+using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
+using Jalrenor.Gui.Markets.Common.Services.Filter;
+
+namespace Jalrenor.Tests.MarketsCommon;
+
+[Collection(MarketsPage.SettingsFile)]
+public class UserMarketsTests
+{
+    [Fact]
+    public async Task Markets_come_from_the_users_curves_and_follow_a_publication_change()
+    {
+        await using var host = await MarketsPage.StartHostAsync();
+        using var page = new MarketsPage(host, MarketsPage.Brent, MarketsPage.Gasoil);
+
+        var loaded = await page.Next(UserMarketsFilterUpdateReason.MarketsLoaded);
+        Assert.Equal([MarketsPage.Brent, MarketsPage.Gasoil], loaded.UserMarkets.Select(m => m.LinkedCurve));
+        var all = await page.Markets.UserMarkets.FirstAsync(m => m != null);
+        Assert.Contains(all, m => m.IsManual && m.Name == "Brent Manual" && m.CanSelect && !m.IsSelected);
+
+        // The publisher hides Gasoil: it leaves the page and the page's saved filter.
+        var gasoil = host.State.PriceCurveSettings.Single(s => s.PriceCurveDefinitionId == 2);
+        var hidden = new PriceCurveSetting(2, gasoil.PublisherId, gasoil.IsPublishable, gasoil.IsTradeable, false, gasoil.UseInactivityTimeout,
+            gasoil.IsExternallySourced, gasoil.ExternallySourcedInactivityTimeoutMinutes, gasoil.ParentCurveDefinitionId, gasoil.Status) { Id = gasoil.Id };
+        await host.Get<IPriceCurveSettingAdminUpdateService>().Update(hidden, host.Get<ISchedulerProvider>().TaskPool);
+
+        var changed = await page.Next(UserMarketsFilterUpdateReason.PublicationSettings);
+        Assert.Equal([MarketsPage.Brent], changed.UserMarkets.Select(m => m.LinkedCurve));
+        Assert.Equal([MarketsPage.Brent], page.SavedFilter());
+    }
+}
