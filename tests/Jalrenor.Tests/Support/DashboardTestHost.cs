@@ -83,11 +83,13 @@ public sealed class DashboardTestHost : IAsyncDisposable
         await StopAsync(Server);
     }
 
-    /// <summary>Stops without waiting for the connections still open to close by themselves.</summary>
+    /// <summary>
+    /// Stops at once, aborting the open connections: a graceful stop would still answer a quick reconnect over a
+    /// kept-alive HTTP connection, and waits for open connections to close.
+    /// </summary>
     private static async Task StopAsync(StartedServer server)
     {
-        using var shortShutdown = new CancellationTokenSource(TimeSpan.FromSeconds(1));
-        await server.App.StopAsync(shortShutdown.Token);
+        await server.App.StopAsync(new CancellationToken(canceled: true));
         await server.DisposeAsync();
     }
 

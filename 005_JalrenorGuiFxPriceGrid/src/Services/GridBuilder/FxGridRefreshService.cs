@@ -111,8 +111,6 @@ internal sealed class FxGridRefreshService : IFxGridRefreshService
         // Subscribers run on the thread that signalled stream readiness; the controller moves to
         // the dispatcher itself.
         _fxPriceGridInitialized.OnNext(fxPriceGridArgs);
-
-        _semaphoreSlim.Release();
     }
 
     /// <inheritdoc />

@@ -50,12 +50,12 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers
             // user arrives. All streams are observed on the dispatcher because they touch bound
             // view model state.
             curveControlService.CurrentUser.Where(user => user != null).ObserveOn(_schedulerProvider.Dispatcher).Subscribe(OnCurrentUser).AddTo(_disposables);
-            rollPricesStatusProvider.RollPricesStatus.ObserveOn(_schedulerProvider.Dispatcher).Subscribe(OnRollPriceStatus).AddTo(_disposables);
             _dialogConfirmationService.ConfirmReset.ObserveOn(_schedulerProvider.Dispatcher).Subscribe(_ => OnDialogConfirmMonthEndRollReset()).AddTo(_disposables);
 
             // _canResetMonthEndRoll stays false until the first roll status arrives, so the
             // command starts disabled.
             ViewModel.MonthEndResetCommand = new DelegateCommand(OnMonthEndRollResetCommand, () => _canResetMonthEndRoll);
+            rollPricesStatusProvider.RollPricesStatus.ObserveOn(_schedulerProvider.Dispatcher).Subscribe(OnRollPriceStatus).AddTo(_disposables);
         }
 
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]

@@ -23,6 +23,11 @@ namespace DevExpress.Xpf.Grid
             Grid?.BeginEdit();
         }
 
+        public void ScrollIntoView(object row)
+        {
+            Grid?.ScrollIntoView(row);
+        }
+
         private static void OnFocusedRowHandleChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             ((DataViewBase)obj).Grid?.FocusRow((int)args.NewValue);

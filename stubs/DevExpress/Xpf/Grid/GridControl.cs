@@ -29,6 +29,8 @@ namespace DevExpress.Xpf.Grid
 
         public event EventHandler<PastingFromClipboardEventArgs>? PastingFromClipboard;
 
+        public event EventHandler<SelectedItemChangedEventArgs>? SelectedItemChanged;
+
         public DataViewBase View
         {
             get => (DataViewBase)GetValue(ViewProperty);
@@ -87,6 +89,18 @@ namespace DevExpress.Xpf.Grid
                 View.FocusedRowHandle = CurrentItem == null ? -1 : Items.IndexOf(CurrentItem);
             }
         }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (!Equals(_selectedItem, SelectedItem))
+            {
+                _selectedItem = SelectedItem;
+                SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(SelectedItem));
+            }
+        }
+
+        private object? _selectedItem;
 
         private void OnPaste(object sender, ExecutedRoutedEventArgs e)
         {

@@ -35,9 +35,10 @@ namespace DevExpress.Xpf.Grid
             FocusedRowHandle = (Grid?.VisibleRowCount ?? 0) - 1;
         }
 
-        public void ScrollIntoView(object row)
+        /// <summary>The cells the grid has selected, each by the handle (position) of its row.</summary>
+        public List<GridCell> GetSelectedCells()
         {
-            Grid?.ScrollIntoView(row);
+            return Grid?.SelectedCells.Select(cell => new GridCell(Grid.Items.IndexOf(cell.Item))).ToList() ?? [];
         }
 
         /// <summary>Raises ShowGridMenu for a column menu; true when a handler kept the menu closed.</summary>

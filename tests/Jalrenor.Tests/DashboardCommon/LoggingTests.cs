@@ -1,0 +1,26 @@
+using Jalrenor.ServiceContracts;
+using Jalrenor.Tests.Support;
+
+namespace Jalrenor.Tests.DashboardCommon;
+
+/// <summary>log4net is configured process-wide by every DashboardLoggerFactory, so this runs alone.</summary>
+[CollectionDefinition(nameof(LoggingTests), DisableParallelization = true)]
+public class LoggingCollection;
+
+/// <summary>Job 6: logging through DashboardLoggerFactory writes where common.config says.</summary>
+[Collection(nameof(LoggingTests))]
+public class LoggingTests
+{
+    [Fact]
+    public async Task LoggedLines_GoToTheLogFileUnderTheSettingsFolder()
+    {
+        using var app = new TempAppFolder();
+        await using var host = await DashboardTestHost.StartAsync(app.Register, connect: false);
+        var marker = Guid.NewGuid().ToString("N");
+
+        host.Get<ILoggerFactory>().Create(typeof(LoggingTests)).Warn("marker " + marker);
+
+        using var log = new StreamReader(File.Open(Path.Combine(app.Folder, "Logs", "JalrenorDashboard.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+        Assert.Contains($"WARN  {typeof(LoggingTests).FullName} - marker {marker}", log.ReadToEnd());
+    }
+}

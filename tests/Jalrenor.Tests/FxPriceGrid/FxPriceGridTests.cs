@@ -1,0 +1,72 @@
+using System.Reactive.Concurrency;
+using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.AdminActions;
+using Jalrenor.DataContracts.Curve;
+using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Fx.PriceGrid;
+using Jalrenor.Gui.Fx.PriceGrid.Controllers;
+using Jalrenor.Gui.Fx.PriceGrid.Services.GridBuilder;
+using Jalrenor.Tests.Support;
+using Microsoft.Extensions.DependencyInjection;
+using ServiceCollection.Extensions.Modules;
+
+namespace Jalrenor.Tests.FxPriceGrid;
+
+public class FxPriceGridTests
+{
+    /// <summary>
+    /// The grid samples definitions (5 s) and each curve (1 s) on the task pool scheduler, which an immediate
+    /// scheduler cannot time, so the controller and its refresh service get a real pool.
+    /// </summary>
+    private sealed class PoolSchedulerProvider : ISchedulerProvider
+    {
+        public IScheduler Dispatcher => Scheduler.Immediate;
+        public IScheduler TaskPool => TaskPoolScheduler.Default;
+    }
+
+    private static async Task Until(Func<bool> condition)
+    {
+        for (var waited = 0; !condition(); waited += 50)
+        {
+            Assert.True(waited < 30000, "timed out");
+            await Task.Delay(50);
+        }
+    }
+
+    [Fact]
+    public async Task Grid_IsBuiltFromTheFxCurves_TicksAndIsRebuiltOnANewDefinition()
+    {
+        IServiceCollection registered = null!;
+        await using var host = await DashboardTestHost.StartAsync(s =>
+        {
+            s.RegisterModule<FxPriceGridModule>();
+            registered = s;
+        });
+        Type Implementation<T>() => registered.Last(d => d.ServiceType == typeof(T)).ImplementationType!;
+        var schedulers = new PoolSchedulerProvider();
+        var refresh = ActivatorUtilities.CreateInstance(host.Services, Implementation<IFxGridRefreshService>(), schedulers);
+        using var controller = (IFxPriceGridViewModelController)ActivatorUtilities.CreateInstance(
+            host.Services, Implementation<IFxPriceGridViewModelController>(), refresh, schedulers);
+        var vm = controller.ViewModel;
+        Assert.Equal("Loading FX Prices...", vm.BusyText);
+
+        await Until(() => !vm.IsBusy);
+        Assert.Equal(new[] { "Tenor", "PriceCells[0]", "PriceCells[1]" }, vm.ColumnInfos.Select(c => c.BindingPath));
+        Assert.Equal(new[] { null, "EUR/USD", "GBP/USD" }, vm.ColumnInfos.Select(c => c.Header));
+        Assert.Equal(13, vm.FxPriceRows.Count);
+        Assert.Equal("M202612", vm.FxPriceRows[0].Tenor);
+        var eurUsd = vm.FxPriceRows[0].PriceCells[0];
+        Assert.Equal(1.085, (eurUsd.Bid!.Value + eurUsd.Ask!.Value) / 2, 9);
+
+        // A 50 pips buffer in every period re-prices the curve at mid -/+ 0.005.
+        var periods = new[] { new PipsBufferPeriod(true, TimeSpan.Zero, 50), new PipsBufferPeriod(false, TimeSpan.Zero, 50) };
+        await host.Get<IAdminApiServiceClient>().Update(new List<FxCurvePipsBuffer> { new(1, periods, EntityStatus.Active) });
+        await Until(() => Math.Abs(eurUsd.Bid!.Value - 1.080) < 1e-9);
+        Assert.Equal(1.090, eurUsd.Ask!.Value, 9);
+
+        await host.Get<IAdminApiServiceClient>().Action(new List<ManageFxCurveDefinitionAction> { new(OperationType.Create, 0, 4, 1, 24) });
+        await Until(() => vm.ColumnInfos.Count == 4);
+        Assert.Equal("4/USD", vm.ColumnInfos[3].Header);
+        Assert.Equal(3, vm.FxPriceRows[0].PriceCells.Count);
+    }
+}
