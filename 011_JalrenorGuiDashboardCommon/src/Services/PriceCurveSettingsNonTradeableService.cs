@@ -111,7 +111,9 @@ namespace Jalrenor.Gui.Dashboard.Common.Services
                             , pc.IsVisible
                             , pc.UseInactivityTimeout
                             , pc.IsExternallySourced
-                            , pc.ExternallySourcedInactivityTimeoutMinutes))
+                            , pc.ExternallySourcedInactivityTimeoutMinutes
+                            , pc.ParentCurveDefinitionId
+                            , pc.Status))
                     .ToList();
             }
         }

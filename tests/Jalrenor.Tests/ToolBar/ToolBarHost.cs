@@ -1,0 +1,60 @@
+using System.Reactive.Linq;
+using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.Configuration;
+using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Common.Services.Connection;
+using Jalrenor.Gui.Dashboard.Common.Services;
+using Jalrenor.Gui.Dashboard.ToolBar;
+using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
+using Jalrenor.Tests.Support;
+using JalrenorServer;
+using ServiceCollection.Extensions.Modules;
+
+namespace Jalrenor.Tests.ToolBar;
+
+/// <summary>The test host with ToolBarModule registered; the server state can be set before the hubs connect.</summary>
+internal static class ToolBarHost
+{
+    /// <summary>The roll month the program works on (its current business date's month).</summary>
+    public static readonly DateOnly RollMonth = new(new CurrentBusinessDateProvider().CurrentDate.Year, new CurrentBusinessDateProvider().CurrentDate.Month, 1);
+
+    public static async Task<DashboardTestHost> StartAsync(Action<ServerState>? before = null, string userName = DashboardTestHost.AdminUser)
+    {
+        var host = await DashboardTestHost.StartAsync(s => s.RegisterModule<ToolBarModule>(), userName, connect: false);
+        before?.Invoke(host.State);
+        host.Get<IInitializeConnectionsService>().InitializeConnections();
+        await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));
+        return host;
+    }
+
+    /// <summary>The current roll month is not rolled yet and the roll window is open.</summary>
+    public static void NotRolled(ServerState state)
+    {
+        state.MonthEndRollStatus.RemoveAll(s => s.RollMonth == RollMonth);
+        var window = state.Configuration.FindIndex(c => c.ConfigName == nameof(ConfigurationName.RollWindow));
+        state.Configuration[window] = new DynamicConfiguration(state.Configuration[window].Id, nameof(PermissionCategory.CurveAdministration), nameof(ConfigurationName.RollWindow), "31");
+    }
+
+    /// <summary>The current roll month has been rolled.</summary>
+    public static void Rolled(ServerState state) =>
+        state.MonthEndRollStatus.Add(new MonthEndRollStatus(RollMonth, RollStatus.Complete, DateTime.Now));
+
+    public static RollStatus? ServerRollStatus(DashboardTestHost host) =>
+        host.State.MonthEndRollStatus.SingleOrDefault(s => s.RollMonth == RollMonth)?.RollStatus;
+
+    /// <summary>Writes to the server fail with access denied from now on.</summary>
+    public static void DenyAccess(DashboardTestHost host) => host.State.Users.RemoveAll(u => u.UserName == DashboardTestHost.AdminUser);
+
+    /// <summary>The roll status has been worked out from the server's data and the roll button is enabled.</summary>
+    public static Task UntilRollEnabled(DashboardTestHost host, RollPricesViewModel rollPrices) =>
+        Until(() => host.Get<IRollPricesStatusProvider>().GetLatestMonthEndRollStatus() != null && rollPrices.MonthEndRollCommand.CanExecute());
+
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var waited = 0; !condition(); waited += 50)
+        {
+            Assert.True(waited < 20000, "timed out");
+            await Task.Delay(50);
+        }
+    }
+}
