@@ -11,7 +11,7 @@ using DevExpress.Xpf.Grid;
 public static class BandVisibleIndexBehavior
 {
     public static readonly DependencyProperty VisibleIndexProperty = DependencyProperty.RegisterAttached(
-        nameof(VisibleIndex),
+        "VisibleIndex",
         typeof(int),
         typeof(BandVisibleIndexBehavior),
         new UIPropertyMetadata(0, OnVisibleIndexChanged));

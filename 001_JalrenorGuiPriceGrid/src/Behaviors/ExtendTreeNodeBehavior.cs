@@ -9,7 +9,7 @@ using DevExpress.Xpf.Grid;
 public static class ExtendTreeNodeBehavior
 {
     public static readonly DependencyProperty NodesProperty = DependencyProperty.RegisterAttached(
-        nameof(Nodes),
+        "Nodes",
         typeof(IList<string>),
         typeof(ExtendTreeNodeBehavior),
         new UIPropertyMetadata(null, OnNodesChanged));

@@ -8,7 +8,7 @@ using DevExpress.Xpf.Grid;
 public static class GridControlBeginDataUpdateBehavior
 {
     public static readonly DependencyProperty BeginDataUpdateProperty = DependencyProperty.RegisterAttached(
-        nameof(BeginDataUpdate),
+        "BeginDataUpdate",
         typeof(bool),
         typeof(GridControlBeginDataUpdateBehavior),
         new UIPropertyMetadata(false, OnBeginDataUpdateChanged));

@@ -9,7 +9,7 @@ using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
 public static class TreeListViewScrollToRowBehavior
 {
     public static readonly DependencyProperty RowProperty = DependencyProperty.RegisterAttached(
-        nameof(Row),
+        "Row",
         typeof(TenorPriceRowViewModel),
         typeof(TreeListViewScrollToRowBehavior),
         new UIPropertyMetadata(null, OnRowChanged));

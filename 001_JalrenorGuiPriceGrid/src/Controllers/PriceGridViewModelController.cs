@@ -200,7 +200,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
             // Startup loads never reach this controller; every other reason is handled on the
             // dispatcher.
             priceGridLoad
-                .Where(args => args.Reason != PriceGridLoadReason.Startup)
+                .Where(args => args.Reason != PriceGridLoadReason.NotSet)
                 .ObserveOn(_schedulerProvider.Dispatcher)
                 .Subscribe(OnPriceGridLoad)
                 .AddTo(_disposables);
@@ -686,7 +686,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
                     bandHeaderInfos);
             // Only tenor rows selected in the grid are exported.
             tenors = (from row in _dataSource.Items()
-                where row.RowTenorType == RowTenorType.Tenor && row.Tenor.IsSelected
+                where row.RowTenorType == RowTenorType.Monthly && row.Tenor.IsSelected
                 select row.RowTenor).ToList();
         }
 
@@ -698,7 +698,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
                 kvp => kvp.Key,
                 kvp => kvp.Value
                     .Where(pc =>
-                        (pc.PriceCellInfo().TenorType == RowTenorType.Tenor) &&
+                        (pc.PriceCellInfo().TenorType == RowTenorType.Monthly) &&
                         (pc.LivePrice != null))
                     .Select(pc =>
                         new TenorPriceCell(

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 /// <summary>
 /// Defines the <see cref="PriceGridLoadReason" />.
 /// </summary>
-[ExcludeFromCodeCoverage]
 public enum PriceGridLoadReason
 {
     /// <summary>

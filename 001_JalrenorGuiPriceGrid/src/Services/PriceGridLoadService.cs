@@ -67,7 +67,7 @@ namespace Jalrenor.Gui.PriceGrid.Services
             _pageNumber = pageNumber;
 
             _connectionRunStateMonitor.RunState
-                .Where(runState => runState is SystemRunConnectState.Running or SystemRunConnectState.Failed)
+                .Where(runState => runState is SystemRunConnectState.Connected or SystemRunConnectState.FailedStartup)
                 .Take(1)
                 .ObserveOn(_schedulerProvider.TaskPool)
                 .SubscribeSynch(_synch, runState => OnInitialConnectionRunState(runState, filter))
@@ -80,7 +80,7 @@ namespace Jalrenor.Gui.PriceGrid.Services
 
             // On a failed startup, an empty list is published and the stream completes. No filter,
             // month-end or reconnect subscriptions are made, so the grid never reloads afterwards.
-            if (runConnectState is SystemRunConnectState.Failed)
+            if (runConnectState is SystemRunConnectState.FailedStartup)
             {
                 _loadGrid.OnNext(new PriceGridLoadArgs(new List<UserMarket>(), PriceGridLoadReason.FailedStartup));
                 _loadGrid.OnCompleted();
@@ -90,7 +90,7 @@ namespace Jalrenor.Gui.PriceGrid.Services
             // Only the first Manual filter update counts as the initial load. Non-Manual updates
             // that arrive before it are dropped.
             filter
-                .Where(args => args.Reason == UserMarketsFilterUpdateReason.Manual)
+                .Where(args => args.Reason == UserMarketsFilterUpdateReason.MarketsLoaded)
                 .Take(1)
                 .ObserveOn(_schedulerProvider.TaskPool)
                 .SubscribeSynch(_synch, args => OnMarketsLoaded(args.UserMarkets, filter))
@@ -114,14 +114,14 @@ namespace Jalrenor.Gui.PriceGrid.Services
             // Running publish Reconnected.
             _connectionRunStateMonitor.RunState
                 .Skip(1)
-                .Where(runState => runState == SystemRunConnectState.Running)
+                .Where(runState => runState == SystemRunConnectState.Reconnected)
                 .Subscribe(_ => Publish(PriceGridLoadReason.Reconnected))
                 .AddTo(_disposables);
 
             // After the initial load, only non-Manual filter updates trigger a reload. Later
             // Manual updates are not republished here.
             filter
-                .Where(args => args.Reason != UserMarketsFilterUpdateReason.Manual)
+                .Where(args => args.Reason != UserMarketsFilterUpdateReason.MarketsLoaded)
                 .ObserveOn(_schedulerProvider.TaskPool)
                 .SubscribeSynch(_synch, args => Publish(GetPriceGridLoadReason(args.Reason), args.UserMarkets))
                 .AddTo(_disposables);
@@ -150,9 +150,9 @@ namespace Jalrenor.Gui.PriceGrid.Services
         {
             return userMarketsFilterUpdateReason switch
             {
-                UserMarketsFilterUpdateReason.RemovedCurves => PriceGridLoadReason.RemovedCurves,
+                UserMarketsFilterUpdateReason.ManualSelectionRemovedCurvesOnly => PriceGridLoadReason.RemovedCurves,
                 UserMarketsFilterUpdateReason.PublicationSettings => PriceGridLoadReason.PublicationSettings,
-                UserMarketsFilterUpdateReason.CurvesDeleted => PriceGridLoadReason.CurvesDeleted,
+                UserMarketsFilterUpdateReason.SelectedCurveDefinitionRemoved => PriceGridLoadReason.CurvesDeleted,
                 _ => PriceGridLoadReason.ManualFilter
             };
         }

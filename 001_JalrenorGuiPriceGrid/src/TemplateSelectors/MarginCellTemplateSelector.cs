@@ -30,7 +30,7 @@ namespace Jalrenor.Gui.PriceGrid.TemplateSelectors
                     return MonthlyCellTemplate;
                 case RowTenorType.Quarterly:
                     return QuarterlyCellTemplate;
-                case RowTenorType.Yearly:
+                case RowTenorType.Annual:
                     return YearlyCellTemplate;
                 // Tenor types without a case fall back to the monthly template, not to
                 // DefaultTemplate.

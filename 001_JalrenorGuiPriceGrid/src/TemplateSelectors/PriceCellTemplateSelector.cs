@@ -27,7 +27,7 @@ namespace Jalrenor.Gui.PriceGrid.TemplateSelectors
 
             // PriceCellInfo() is called once for each comparison, so the two checks rely on it
             // returning the same tenor both times.
-            if (priceCell.PriceCellInfo().TenorType == RowTenorType.Yearly)
+            if (priceCell.PriceCellInfo().TenorType == RowTenorType.Annual)
                 return YearlyPriceCellTemplate;
             if (priceCell.PriceCellInfo().TenorType == RowTenorType.Quarterly)
                 return QuarterlyPriceCellTemplate;

@@ -28,7 +28,7 @@ namespace Jalrenor.Gui.PriceGrid.Views
                 return; 
 
             // Marking the event handled stops the menu opening, so only price columns show it.
-            if (columnInfo.ColumnType != ColumnType.PriceColumn)
+            if (columnInfo.ColumnType != ColumnType.LivePrice)
                 e.Handled = true;
         }
     }

@@ -36,7 +36,7 @@ internal sealed class LivePriceColumnInfoController : ILivePriceColumnInfoContro
 
     public LivePriceColumnInfoController()
     {
-        ViewModel = new ColumnInfo(Markets.Common.Common.ColumnType.LivePrices, this)
+        ViewModel = new ColumnInfo(Markets.Common.Common.ColumnType.LivePrice, this)
         {
             SetColumnAveragesCommand = new DelegateCommand(OnSetColumnAveragesCommand),
             SetColumnSpreadsCommand = new DelegateCommand(OnSetColumnSpreadsCommand, () => ViewModel.CanSelectSpreads),
@@ -70,7 +70,7 @@ internal sealed class LivePriceColumnInfoController : ILivePriceColumnInfoContro
             // selected Spot-tenor cell. Every other cell is set back to false, so each run
             // replaces the previous average selection instead of adding to it.
             priceCell.LivePrice.IsSelectedAverage = priceCell.LivePrice.IsSelectedMonthByQuarter ||
-                                                    (priceCell.PriceCellInfo().TenorType is Common.PriceGrid.RowTenorType.Spot && priceCell.IsSelected);
+                                                    (priceCell.PriceCellInfo().TenorType is RowTenorType.Monthly && priceCell.IsSelected);
         });
     }
 
@@ -120,7 +120,7 @@ internal sealed class LivePriceColumnInfoController : ILivePriceColumnInfoContro
             // Month-by-quarter marking and the selected border are cleared on every cell, so
             // choosing spreads discards any quarter selection.
             priceCell.LivePrice.IsSelectedSpread = priceCell.LivePrice.IsSelected &&
-                priceCell.PriceCellInfo().TenorType.In(Common.PriceGrid.RowTenorType.Cash, Common.PriceGrid.RowTenorType.Spot);
+                priceCell.PriceCellInfo().TenorType.In(RowTenorType.Monthly, RowTenorType.Quarterly);
             priceCell.LivePrice.IsSelectedMonthByQuarter = false;
             priceCell.LivePrice.SelectedCellBorderType = Markets.Common.Common.SelectedCellBorderType.None;
         });

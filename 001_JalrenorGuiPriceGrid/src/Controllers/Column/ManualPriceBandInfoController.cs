@@ -58,7 +58,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers.Column
 
 			ViewModel = new ManualPriceBandInfo(this)
 			{
-				ManualPriceColumnInfo = new ColumnInfo(ColumnType.Manual),
+				ManualPriceColumnInfo = new ColumnInfo(ColumnType.ManualPrice),
 				UndoOverridesCommand = new DelegateCommand(OnUndoCurveOverridesCommand),
 				UpdateOverridesCommand = new DelegateCommand(OnSaveCurveOverridesCommand),
 				PasteFromClipboardCommand = new DelegateCommand<PriceCellViewModel>(OnPasteFromClipboardCommand)

@@ -45,7 +45,7 @@ internal sealed class PremiumsBandInfoController : IPremiumsBandInfoController, 
         // every price cell in the band, not only on the column the command came from.
         ViewModel = new PremiumsBandInfo(this)
         {
-            BidMarginColumnInfo = new ColumnInfo(ColumnType.PremiumsBid)
+            BidMarginColumnInfo = new ColumnInfo(ColumnType.Margin)
             {
                 Header = "Bid",
                 SetMarginParentCommand = new DelegateCommand(OnSetMarginParentCommand, () => ViewModel.CanSetMarginParent),
@@ -55,7 +55,7 @@ internal sealed class PremiumsBandInfoController : IPremiumsBandInfoController, 
                 ClearMarginDependenciesCommand = new DelegateCommand(OnClearMarginDependenciesCommand,
                     () => ViewModel.CanClearMarginDependencies),
             },
-            AskMarginColumnInfo = new ColumnInfo(ColumnType.PremiumsBid)
+            AskMarginColumnInfo = new ColumnInfo(ColumnType.Margin)
             {
                 Header = "Ask",
                 SetMarginParentCommand = new DelegateCommand(OnSetMarginParentCommand, () => ViewModel.CanSetMarginParent),

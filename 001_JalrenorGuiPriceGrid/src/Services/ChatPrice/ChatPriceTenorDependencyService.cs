@@ -11,12 +11,12 @@ internal class ChatPriceTenorDependencyService : IChatPriceTenorDependencyServic
     /// </summary>
     public void UpdateDependencies(List<PriceCellViewModel> priceCells, PriceCellViewModel priceCell)
     {
-        if (priceCell.PriceCellInfo().TenorType == RowTenorType.Year)
+        if (priceCell.PriceCellInfo().TenorType == RowTenorType.Annual)
         {
             UpdateTenors(GetTenorsByYear(priceCells, priceCell), priceCell.ManualOverride.UseChatPrice);
         }
 
-        if (priceCell.PriceCellInfo().TenorType == RowTenorType.Quarter)
+        if (priceCell.PriceCellInfo().TenorType == RowTenorType.Quarterly)
         {
             UpdateTenors(GetTenorsByQuarter(priceCells, priceCell), priceCell.ManualOverride.UseChatPrice);
         }
@@ -31,7 +31,7 @@ internal class ChatPriceTenorDependencyService : IChatPriceTenorDependencyServic
     {
         return priceCells.SkipWhile(cell => cell.PriceCellInfo().TenorValue != priceCell.PriceCellInfo().TenorValue)
                          .Skip(1)
-                         .TakeWhile(cell => cell.PriceCellInfo().TenorType == RowTenorType.Quarter || cell.PriceCellInfo().TenorType == RowTenorType.Month);
+                         .TakeWhile(cell => cell.PriceCellInfo().TenorType == RowTenorType.Quarterly || cell.PriceCellInfo().TenorType == RowTenorType.Monthly);
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ internal class ChatPriceTenorDependencyService : IChatPriceTenorDependencyServic
     {
         return priceCells.SkipWhile(cell => cell.PriceCellInfo().TenorValue != priceCell.PriceCellInfo().TenorValue)
                          .Skip(1)
-                         .TakeWhile(cell => cell.PriceCellInfo().TenorType == RowTenorType.Month);
+                         .TakeWhile(cell => cell.PriceCellInfo().TenorType == RowTenorType.Monthly);
     }
 
     private static void UpdateTenors(IEnumerable<PriceCellViewModel> priceCells, bool useChatPrice)

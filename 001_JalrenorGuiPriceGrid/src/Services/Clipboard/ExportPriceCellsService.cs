@@ -47,8 +47,8 @@ internal class ExportPriceCellsService : IExportPriceCellsService
 
         foreach ((var key, var cells) in priceCellLookup)
         {
-            var selectedCells = cells.Where(pc => pc.PriceCellInfo().CellType == ColumnType.Price &&
-                                                  pc.PriceCellInfo().TenorType == RowTenorType.Month &&
+            var selectedCells = cells.Where(pc => pc.PriceCellInfo().CellType == ColumnType.LivePrice &&
+                                                  pc.PriceCellInfo().TenorType == RowTenorType.Monthly &&
                                                   pc.IsSelected).ToList();
 
             if (selectedCells.Count > 0)

@@ -54,7 +54,7 @@ internal class PriceGridClipboardService : IPriceGridClipboardService
                           else
                           {
                               return kvp.Value
-                                        .Where(cell => cell.PriceCellInfo().TenorType == RowTenorType.Month && cell.IsSelected)
+                                        .Where(cell => cell.PriceCellInfo().TenorType == RowTenorType.Monthly && cell.IsSelected)
                                         .Select(cell => cell.MidPrice)
                                         .ToList();
                           }

@@ -47,7 +47,7 @@ internal class CellHighlightService : ICellHighlightService
         // Clears every highlighted MarketParameter cell, selected or not, so a highlight left
         // after its selection moved is removed too.
         priceCurveLookup
-            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.MarketParameter)
+            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.PriceCurve)
             .SelectMany(l => l.Value)
             .Where(pc => pc.LivePrice.IsHighlighted)
             .ToList()
@@ -57,7 +57,7 @@ internal class CellHighlightService : ICellHighlightService
     public bool CanHighlightPriceCells(Dictionary<LinkedCurve, List<PriceCellViewModel>> priceCurveLookup)
     {
         return priceCurveLookup
-            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.MarketParameter)
+            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.PriceCurve)
             .SelectMany(l => l.Value)
             .Any(pc => pc.IsSelected);
     }
@@ -74,7 +74,7 @@ internal class CellHighlightService : ICellHighlightService
         {
             // Only Price column cells count: a selected cell of another column type neither marks
             // the row nor gets its highlight changed.
-            List<PriceCellViewModel> priceCells = row.PriceCells.Where(pc => pc.PriceCellInfo().CellType == ColumnType.Price)
+            List<PriceCellViewModel> priceCells = row.PriceCells.Where(pc => pc.PriceCellInfo().CellType == ColumnType.LivePrice)
                 .ToList();
 
             // Rows with no selected price cell are skipped, so clearing only affects rows that
@@ -112,7 +112,7 @@ internal class CellHighlightService : ICellHighlightService
     private static List<PriceCellViewModel> GetSelectedCells(Dictionary<LinkedCurve, List<PriceCellViewModel>> priceCurveLookup)
     {
         return priceCurveLookup
-            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.MarketParameter)
+            .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.PriceCurve)
             .SelectMany(l => l.Value)
             .Where(pc => pc.IsSelected)
             .ToList();

@@ -33,8 +33,8 @@ internal class ColumnCellsSpreadsEnabledService : IColumnCellsSpreadsEnabledServ
     private static bool CanSelectSpreads(ColumnInfo columnInfo)
     {
         List<PriceCellViewModel> priceCells = columnInfo.Details().PriceCells();
-        int forwardCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Fwd && cell.IsSelected);
-        int spotCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Spot && cell.IsSelected);
+        int forwardCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Monthly && cell.IsSelected);
+        int spotCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Quarterly && cell.IsSelected);
 
         // A spread needs exactly two selected cells of one tenor type: 2 Fwd and 0 Spot, or 0 Fwd
         // and 2 Spot. 1 Fwd with 1 Spot, or 3 Fwd, gives false.

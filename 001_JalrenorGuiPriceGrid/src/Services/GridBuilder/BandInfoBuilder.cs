@@ -81,7 +81,7 @@ internal class BandInfoBuilder : IBandInfoBuilder
         bandController.ViewModel.Header = item.Name;
         bandController.ViewModel.CurveGroup = item.CurveGroup;
         // Index 2 gives "PriceCells[2]", the same form the manual branch builds.
-        string bindingPath = string.Format($"{nameof(PriceRow.PriceCells)}[{index}]", CultureInfo.InvariantCulture);
+        string bindingPath = string.Format($"{nameof(TenorPriceRowViewModel.PriceCells)}[{index}]", CultureInfo.InvariantCulture);
 
         // The VisibleIndex values set in these calls put price at 0, change-on-close at 1 and
         // premiums at 2.
@@ -161,7 +161,7 @@ internal class BandInfoBuilder : IBandInfoBuilder
         bandController.ViewModel.Header = item.Name;
         bandController.ViewModel.CurveGroup = item.CurveGroup;
 
-        string bindingPath = $"{nameof(PriceRow.PriceCells)}[{index}]";
+        string bindingPath = $"{nameof(TenorPriceRowViewModel.PriceCells)}[{index}]";
 
         EnrichManualPriceBandInfo(bandController.ViewModel.ManualPriceBandInfo, item.CurveGroup, bindingPath, index, details);
         EnrichChatPriceBandInfo(bandController.ViewModel.ChatPriceBandInfo, item.CurveGroup, bindingPath, index, details);

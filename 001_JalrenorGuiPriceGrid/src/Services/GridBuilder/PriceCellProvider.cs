@@ -21,7 +21,7 @@ internal class PriceCellProvider : IPriceCellProvider {
     /// same precision.
     /// </summary>
     public PriceCellViewModel CreatePriceCell(TenorEnvelope tenorEnvelope, LinkedCurve linkedCurve, int precision) {
-        var pciState = new PriceCellInfo(linkedCurve, ColumnType.Live, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
+        var pciState = new PriceCellInfo(linkedCurve, ColumnType.LivePrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
         PriceCellViewModel priceCellVm = PriceCellFactory.Create().ViewModel;
 
         LivePriceViewModel lp = priceCellVm.LivePrice;
@@ -35,7 +35,7 @@ internal class PriceCellProvider : IPriceCellProvider {
         TenorPremiumViewModel tp = priceCellVm.TenorPremium;
         // Margins can be applied only on Core tenor rows. Every other tenor type gets a cell with
         // margins disabled.
-        tp.Model().CanApplyMargins = tenorEnvelope.TenorType == RowTenorType.Core;
+        tp.Model().CanApplyMargins = tenorEnvelope.TenorType == RowTenorType.Monthly;
         tp.BidMargin.TenorType = tenorEnvelope.TenorType;
         tp.AskMargin.TenorType = tenorEnvelope.TenorType;
         tp.BidMargin.Precision = precision;
@@ -51,7 +51,7 @@ internal class PriceCellProvider : IPriceCellProvider {
     /// PriceCellFactory. None of the live price or margin setup above applies to them.
     /// </summary>
     public PriceCellViewModel CreateManualPriceCell(TenorEnvelope tenorEnvelope, LinkedCurve linkedCurve, int precision) {
-        PriceCellInfo pciState = new(linkedCurve, ColumnType.Manual, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
+        PriceCellInfo pciState = new(linkedCurve, ColumnType.ManualPrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
         ManualOverrideViewModel manualOverrideViewModel = ManualOverrideFactory.Create().ViewModel;
         manualOverrideViewModel.Precision = precision;
         // A new manual cell starts out valid and allowed to use a chat price.

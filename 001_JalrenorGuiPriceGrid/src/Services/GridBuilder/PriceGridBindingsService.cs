@@ -118,7 +118,7 @@ internal class PriceGridBindingsService : IPriceGridBindingsService {
         } else {
             // Rows are pushed to the data source only when at least one envelope is not Unchanged.
             // An all-Unchanged list leaves the rows as they are.
-            if (tenorPriceRowEnvelopes.Exists(env => env.RefreshStatus != DataRowRefreshStatus.Unchanged)) {
+            if (tenorPriceRowEnvelopes.Exists(env => env.RefreshStatus != RowRefreshStatus.Retain)) {
                 PerformanceLogger.Log(_log, GetType().Name, "Updating Data Source with Added/Deleted items");
                 DataSourceService.UpdateDataSourceItems(dataSource, tenorPriceRowEnvelopes);
             }

@@ -128,9 +128,11 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
             IList<LivePriceHeaderBandInfo> livePriceBands, IList<ManualPriceHeaderBandInfo> manualPriceBands,
             ITenorPriceRowDataSource dataSource)
         {
+            var taken = false;
             try
             {
                 ObtainSemaphore(TimeSpan.Zero);
+                taken = true;
                 _log.Info("Semaphore obtained");
                 UnsubscribeBandUpdates(livePriceBands, manualPriceBands);
 
@@ -162,7 +164,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
             }
             finally
             {
-                Semaphore.Release();
+                if (taken) Semaphore.Release();
             }
         }
 
@@ -175,11 +177,13 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
         {
             return Observable.Create<PriceGridRefreshArgs>(obs =>
             {
+                var taken = 0;
                 var disposable = Scheduler.Schedule(_schedulerProvider.TaskPool, () =>
                 {
                     try
                     {
                         ObtainSemaphore(timeout);
+                        if (Interlocked.Exchange(ref taken, 1) == 2) { ReleaseSemaphore(); return; }
                         _priceGridRefreshService.RefreshPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService, userMarkets, priceGrid, priceGridRows, refreshAllPrices)
                             .SubscribeWithEx(obs.OnNext, ex =>
                             {
@@ -199,7 +203,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
                 // RefreshPriceGrid is running.
                 return () =>
                 {
-                    ReleaseSemaphore();
+                    if (Interlocked.Exchange(ref taken, 2) == 1) ReleaseSemaphore();
                     disposable.Dispose();
                 };
             });
@@ -228,11 +232,13 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
         {
             return Observable.Create<Unit>(obs =>
             {
+                var taken = 0;
                 var disposable = Scheduler.Schedule(_schedulerProvider.TaskPool, () =>
                 {
                     try
                     {
                         ObtainSemaphore(timeout);
+                        if (Interlocked.Exchange(ref taken, 1) == 2) { ReleaseSemaphore(); return; }
                         _priceGridReconnectService.ReconnectPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService,
                             userMarkets, livePriceBands, manualPriceBands, curveLookup)
                             .SubscribeWithEx(_ => { obs.OnNext(Unit.Default); },
@@ -251,7 +257,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
 
                 return () =>
                 {
-                    ReleaseSemaphore();
+                    if (Interlocked.Exchange(ref taken, 2) == 1) ReleaseSemaphore();
                     disposable.Dispose();
                 };
             });

@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 namespace Jalrenor.Gui.PriceGrid.Services.GridSettings;
 
 internal sealed class BandHeaderAlignmentService(

@@ -1,4 +1,3 @@
-using Jalrenor.Gui.Common.PriceGrid.Extensions.PriceCellViewModelExtensions;
 
 namespace Jalrenor.Gui.PriceGrid.Services.GridSettings;
 

@@ -5,7 +5,6 @@ using System.Reactive.Subjects;
 using DevExpress.Xpf.Grid;
 using Jalrenor.Gui.Dashboard.Common.Settings;
 using Jalrenor.Gui.Markets.Common.Services.DataSource;
-using Jalrenor.Gui.PriceGrid.Common.Events;
 using Jalrenor.Gui.PriceGrid.ViewModels;
 using Jalrenor.Gui.PriceGrid.ViewModels.Display;
 

@@ -54,7 +54,7 @@ internal sealed class PriceColumnAdjustedWidthService : IPriceColumnAdjustedWidt
 		// Only tenor and derived-curve price columns with a non-zero adjusted width are kept.
 		// ToDictionary throws if two of them share a LinkedCurve.
 		return (from ci in columnInfos
-			where ci.ColumnType.In(ColumnType.TenorPrice, ColumnType.DerivedCurvePrice)
+			where ci.ColumnType.In(ColumnType.LivePrice, ColumnType.ManualPrice)
 			where !ci.AdjustedWidth.Equals(0.0)
 			select ci).ToDictionary((ColumnInfo ci) => ci.Details().LinkedCurve, (ColumnInfo ci) => ci.AdjustedWidth);
 	}

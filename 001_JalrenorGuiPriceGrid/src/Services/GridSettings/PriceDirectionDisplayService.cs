@@ -66,7 +66,7 @@ internal sealed class PriceDirectionDisplayService : IPriceDirectionDisplayServi
 	{
 		// Only TenorPrice cells are changed; derived-curve cells keep their setting. ToList runs
 		// the query before any cell is changed.
-		rows.SelectMany((TenorPriceRowViewModel row) => row.PriceCells).Where((PriceCellViewModel cell) => cell.PriceCellInfo().CellType == ColumnType.TenorPrice).Select((PriceCellViewModel cell) => cell.LivePrice).ToList().ForEach(delegate(LivePriceViewModel pc)
+		rows.SelectMany((TenorPriceRowViewModel row) => row.PriceCells).Where((PriceCellViewModel cell) => cell.PriceCellInfo().CellType == ColumnType.LivePrice).Select((PriceCellViewModel cell) => cell.LivePrice).ToList().ForEach(delegate(LivePriceViewModel pc)
 		{
 			pc.ShowPriceDirection = showPriceDirection;
 		});

@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 namespace Jalrenor.Gui.PriceGrid.Services.GridSummary;
 
 /// <summary>

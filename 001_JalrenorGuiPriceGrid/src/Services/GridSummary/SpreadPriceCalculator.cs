@@ -1,4 +1,3 @@
-using Jalrenor.Gui.Common.PriceGrid.Utilities.RowTenor;
 
 namespace Jalrenor.Gui.PriceGrid.Services.GridSummary;
 
@@ -14,8 +13,8 @@ internal class SpreadPriceCalculator : ISpreadPriceCalculator
     /// cells lack exactly two usable mids.
     /// </summary>
     private static decimal? Calculate(IReadOnlyList<PriceCellViewModel> priceCells) =>
-        GetSpreadByTenorType(priceCells, RowTenorType.Year) ??
-        GetSpreadByTenorType(priceCells, RowTenorType.BusinessDay);
+        GetSpreadByTenorType(priceCells, RowTenorType.Monthly) ??
+        GetSpreadByTenorType(priceCells, RowTenorType.Quarterly);
 
     private static decimal? GetSpreadByTenorType(
         IEnumerable<PriceCellViewModel> priceCells,

@@ -33,7 +33,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridUpdate
                 priceCell.ManualOverride.UseChatPrice = tenors.Exists(t => t.Key == priceCell.PriceCellInfo().Tenor.Key);
 
                 // When Chat, we need to update dependencies as well
-                if (priceCell.PriceCellInfo().TenorType is RowTenorType.Quarter or RowTenorType.Calendar)
+                if (priceCell.PriceCellInfo().TenorType is RowTenorType.Quarterly or RowTenorType.Annual)
                 {
                     _chatPriceTenorDependencyService.UpdateDependencies(priceCells, priceCell);
                 }

@@ -97,7 +97,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridUpdate
         {
             if (midPrice is not null && midPriceServer is not null && midPrice == midPriceServer)
             {
-                return Markets.Common.Common.PriceDirection.NotSet;
+                return Markets.Common.Common.PriceDirection.None;
             }
             return midPriceServer > midPrice ? Markets.Common.Common.PriceDirection.Up : Markets.Common.Common.PriceDirection.Down;
         }

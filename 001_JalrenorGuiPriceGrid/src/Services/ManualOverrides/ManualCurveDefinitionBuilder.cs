@@ -62,7 +62,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.ManualOverrides
                 // Only month-end rows with a monthly tenor and a mid price become overrides. A
                 // cell without a price is left out rather than sent as an empty point.
                 var priceCurveOverrides = priceCells
-                    .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.MonthEnd 
+                    .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.Monthly 
                                  && pc.PriceCellInfo().MonthlyTenor.HasValue 
                                  && pc.MidPrice.HasValue)
                     .Select(GetCurvePoint)

@@ -1,11 +1,9 @@
 using Jalrenor.DataContracts.DerivedCurves;
-using Jalrenor.DataContracts.UpdateStatus;
 using Jalrenor.Gui.Common.Exceptions;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
 using Jalrenor.ServiceContracts;
-using Jalrenor.ServiceContracts.Commands;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;

@@ -21,6 +21,29 @@ namespace Jalrenor.Gui.PriceGrid.Services.MonthEnd
         private readonly ILogger _log;
         private bool _disposed;
 
+        /// <summary>
+        /// Watches the roll status of the current roll month (NotStarted while it has none) and
+        /// publishes it when it turns Complete.
+        /// </summary>
+        public MonthEndRollCompletedService(
+            ICurveControlService curveControlService,
+            ICurrentBusinessDateProvider currentBusinessDateProvider,
+            IMonthEndRollValidationService monthEndRollValidationService,
+            ILoggerFactory loggerFactory)
+        {
+            _log = loggerFactory.Create(GetType().Name);
+            _completed = new Subject<MonthEndRollStatus>();
+            _disposable = curveControlService.MonthEndRollStatusOnUpdate
+                .Select(statusList =>
+                {
+                    var rollMonth = monthEndRollValidationService.GetCurrentRollMonth(currentBusinessDateProvider.CurrentDate);
+                    return GetCurrentMonthRollStatus(rollMonth, statusList) ?? new MonthEndRollStatus(rollMonth, RollStatus.NotStarted, DateTime.MinValue);
+                })
+                .Buffer(2, 1)
+                .Where(pair => pair.Count == 2 && pair[0].RollStatus != RollStatus.Complete && pair[1].RollStatus == RollStatus.Complete)
+                .Subscribe(pair => _completed.OnNext(pair[1]));
+        }
+
         [ExcludeFromCodeCoverage]
         ~MonthEndRollCompletedService()
         {

@@ -32,7 +32,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Premiums
         /// </summary>
         private static bool IsMonthlyTenor(PriceCellInfo priceCellInfo)
         {
-            if (priceCellInfo.TenorType == RowTenorType.Tenor)
+            if (priceCellInfo.TenorType == RowTenorType.Monthly)
             {
                 return priceCellInfo.MonthlyTenor.HasValue;
             }

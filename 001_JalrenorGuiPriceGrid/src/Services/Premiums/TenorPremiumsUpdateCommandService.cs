@@ -55,7 +55,7 @@ internal sealed class TenorPremiumsUpdateCommandService : ITenorPremiumsUpdateCo
         // Cells of other row types, and cells without a premium id, take no part in choosing the
         // id.
         var ids = priceCells
-            .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.PremiumByTenor)
+            .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.Monthly)
             .Where(pc => pc.TenorPremium.Model().PublisherTenorPremiumId.HasValue)
             .Select(pc => pc.TenorPremium.Model().PublisherTenorPremiumId.Value)
             .Distinct()

@@ -80,7 +80,7 @@ internal sealed class AutoSaveOverridesService : IAutoSaveOverridesService, IDis
         _autoSaveDisposable.Disposable = _bandInfo
                                         .ObservePropertyChanged(vm => vm.CanUpdateOverrides)
                                         .Where(vm => vm.CanUpdateOverrides && !vm.IsPasteFromClipboard)
-                                        .Subscribe(vm => { vm.UpdateOverridesCommand.Execute(); });
+                                        .Subscribe(vm => { vm.UpdateOverridesCommand.Execute(null); });
     }
 
     /// <summary>

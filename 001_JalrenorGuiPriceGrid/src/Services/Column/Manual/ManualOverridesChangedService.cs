@@ -55,7 +55,7 @@ internal sealed class ManualOverridesChangedService : IManualOverridesChangedSer
         // Only month rows that carry an override are tracked; other tenors are neither watched nor
         // validated here.
         _manualCells = _bandInfo.Details().PriceCells()
-            .Where(pc => pc.PriceCellInfo().TenorType is RowTenorType.Month && pc.ManualOverride != null)
+            .Where(pc => pc.PriceCellInfo().TenorType is RowTenorType.Monthly && pc.ManualOverride != null)
             .Select(pc => pc.ManualOverride)
             .ToList();
 

@@ -21,7 +21,7 @@ internal class PasteManualOverridesService : IPasteManualOverridesService
     public void PastePriceCells(PriceCellViewModel priceCellViewModel, List<PriceCellViewModel> priceCells)
     {
         // A paste must start from a month row.
-        if (priceCellViewModel.PriceCellInfo().TenorType is not RowTenorType.Month)
+        if (priceCellViewModel.PriceCellInfo().TenorType is not RowTenorType.Monthly)
         {
             return;
         }
@@ -32,7 +32,7 @@ internal class PasteManualOverridesService : IPasteManualOverridesService
             return;
         }
 
-        var filteredMonthsPriceCells = priceCells.Where(cell => cell.PriceCellInfo().TenorType is RowTenorType.Month).ToList();
+        var filteredMonthsPriceCells = priceCells.Where(cell => cell.PriceCellInfo().TenorType is RowTenorType.Monthly).ToList();
         var filteredSelectedPriceCells = filteredMonthsPriceCells.Where(pc => pc.IsSelected).ToList();
 
         // One selected month fills consecutive months from the target. Several selected months

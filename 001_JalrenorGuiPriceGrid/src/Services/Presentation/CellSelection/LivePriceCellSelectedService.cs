@@ -25,7 +25,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
 
             priceCell.LivePrice.IsSelected = true;
 
-            if (priceCell.PriceCellInfo().TenorType == RowTenorType.Yearly)
+            if (priceCell.PriceCellInfo().TenorType == RowTenorType.Annual)
             {
                 SetMonthlyPriceCellsByYear(priceGrid, tenorIdentifier, priceCellIndex);
             }
@@ -96,18 +96,18 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
         {
             if (priceCells.Count == 1)
             {
-                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.Both;
+                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.All;
             }
             else if (priceCells.Count == 2)
             {
-                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.Left;
-                priceCells[1].SelectedCellBorderType = SelectedCellBorderType.Right;
+                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.Top;
+                priceCells[1].SelectedCellBorderType = SelectedCellBorderType.Bottom;
             }
             else if (priceCells.Count == 3)
             {
-                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.Left;
-                priceCells[1].SelectedCellBorderType = SelectedCellBorderType.Middle;
-                priceCells[2].SelectedCellBorderType = SelectedCellBorderType.Right;
+                priceCells[0].SelectedCellBorderType = SelectedCellBorderType.Top;
+                priceCells[1].SelectedCellBorderType = SelectedCellBorderType.Sides;
+                priceCells[2].SelectedCellBorderType = SelectedCellBorderType.Bottom;
             }
         }
     }

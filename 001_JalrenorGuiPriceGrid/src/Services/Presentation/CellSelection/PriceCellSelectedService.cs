@@ -53,18 +53,18 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
 
                 switch (cell.ColumnType)
                 {
-                    case ColumnType.Live:
+                    case ColumnType.LivePrice:
                         _livePriceCellSelectedService.UpdateCellSelection(priceCell, priceGrid, tenorIdentifier, cell.PriceCellIndex);
                         break;
 
-                    case ColumnType.Manual:
+                    case ColumnType.ManualPrice:
                         _manualOverrideCellSelectedService.UpdateCellSelection(priceCell);
                         break;
 
                     // Premium cells and their monthly cells are marked only when every non-tenor
                     // point shares one price cell index, so a selection spanning several columns
                     // marks no premiums.
-                    case ColumnType.Override:
+                    case ColumnType.Margin:
                         if (cellPoints.Select(cp => cp.PriceCellIndex).Distinct().Count() == 1)
                         {
                             _tenorPremiumCellSelectedService.UpdateCellSelection(priceCell, priceGrid, tenorIdentifier, cell.PriceCellIndex);
@@ -77,8 +77,8 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
                     default:
                         throw new System.InvalidOperationException("Unknown Column Type");
                     // Bid and Ask cells take no extra marking.
-                    case ColumnType.Bid:
-                    case ColumnType.Ask:
+                    case ColumnType.ChatPrice:
+                    case ColumnType.ChangeOnClose:
                         break;
                 }
                

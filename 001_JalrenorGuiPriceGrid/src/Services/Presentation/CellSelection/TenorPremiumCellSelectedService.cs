@@ -61,7 +61,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
         {
             // Every monthly row under the quarter must have a price cell at index, or the indexer
             // throws.
-            return priceGrid.Where(r => r.ParentTenor == quarterlyTenor && r.RowTenorType == RowTenorType.Tenor)
+            return priceGrid.Where(r => r.ParentTenor == quarterlyTenor && r.RowTenorType == RowTenorType.Monthly)
                 .Select(r => r.PriceCells[index].TenorPremium).ToList();
         }
 

@@ -8,18 +8,13 @@ using Jalrenor.DataContracts.Curve;
 using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Common.Exceptions;
 using Jalrenor.Gui.Common.Extensions;
-using Jalrenor.Gui.Common.Models;
 using Jalrenor.Gui.Common.PriceGrid;
-using Jalrenor.Gui.Common.PriceGrid.Models;
 using Jalrenor.Gui.Common.PriceGrid.ViewModels;
 using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Common.ViewModels;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
-using Jalrenor.Gui.Markets.Common.ViewModels.Services;
 using Jalrenor.Gui.PriceGrid.Services.Premiums;
 using Jalrenor.Gui.PriceGrid.ViewModels.Column;
-using Jalrenor.ServiceContracts.Provider;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums

@@ -5,16 +5,13 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Extensions;
-using Jalrenor.Gui.Common.Models;
 using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Gui.Common.PriceGrid.Services.Premiums;
 using Jalrenor.Gui.Common.PriceGrid.ViewModels;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
-using Jalrenor.Gui.Markets.Common.ViewModels.Services;
 using Jalrenor.Gui.PriceGrid.Services.Premiums;
 using Jalrenor.Gui.PriceGrid.ViewModels.Column;
-using Jalrenor.ServiceContracts.Provider;
 
 namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums
 {
@@ -89,7 +86,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums
                 // Keyed by tenor value. Two parent rows with the same tenor value make
                 // ToDictionary throw.
                 var dictionary = priceCells
-                    .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.Parent)
+                    .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.Monthly)
                     .ToDictionary(pc => pc.PriceCellInfo().TenorValue);
 
                 foreach (var tenorPremium in tenorPremiums)

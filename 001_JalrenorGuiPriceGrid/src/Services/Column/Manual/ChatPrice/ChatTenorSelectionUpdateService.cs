@@ -1,4 +1,3 @@
-using Jalrenor.DataContracts.Extensions;
 using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services;

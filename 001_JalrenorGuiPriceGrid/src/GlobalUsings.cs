@@ -1,0 +1,21 @@
+// Namespaces the files without their own using lines (converters, grid settings and summary services) rely on.
+global using System.Globalization;
+global using System.Reactive;
+global using System.Reactive.Concurrency;
+global using System.Reactive.Disposables;
+global using System.Reactive.Linq;
+global using System.Windows;
+global using System.Windows.Data;
+global using Jalrenor.DataContracts;
+global using Jalrenor.DataContracts.DerivedCurves;
+global using Jalrenor.Gui.Common.Extensions;
+global using Jalrenor.Gui.Common.PriceGrid;
+global using Jalrenor.Gui.Common.Services;
+global using Jalrenor.Gui.Dashboard.Common.Services.Settings;
+global using Jalrenor.Gui.Dashboard.Common.Settings;
+global using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
+global using Jalrenor.Gui.PriceGrid.Services.DataSource;
+global using Jalrenor.Gui.PriceGrid.Services.GridBuilder;
+global using Jalrenor.Gui.PriceGrid.ViewModels;
+global using Jalrenor.Gui.PriceGrid.ViewModels.Column;
+global using Jalrenor.Gui.PriceGrid.ViewModels.Display;

@@ -1,0 +1,75 @@
+using Jalrenor.Gui.PriceGrid.ViewModels.Column;
+using Jalrenor.Tests.MarketsCommon;
+using static Jalrenor.Tests.PriceGrid.PriceGridPage;
+
+namespace Jalrenor.Tests.PriceGrid;
+
+[Collection(MarketsPage.SettingsFile)]
+public class PriceGridTests
+{
+    [Fact]
+    public async Task The_grid_builds_from_the_users_markets_with_the_servers_live_prices()
+    {
+        await using var host = await StartHostAsync();
+        using var page = new PriceGridPage(host, Brent, BrentManual);
+        await page.Shown();
+
+        var live = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<LivePriceHeaderBandInfo>());
+        Assert.Equal("Brent Monthly", live.Header);
+        Assert.Single(page.ViewModel.BandHeaderInfos.OfType<ManualPriceHeaderBandInfo>());
+        Assert.True(page.ViewModel.ShowAddRowButton);
+        Assert.Equal(76m, page.Months(Brent)[0].LivePrice.MidPrice.Value);
+    }
+
+    [Fact]
+    public async Task A_manual_override_is_published_to_the_server()
+    {
+        await using var host = await StartHostAsync();
+        using var page = new PriceGridPage(host, Brent, BrentManual);
+        await page.Shown();
+        var band = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<ManualPriceHeaderBandInfo>()).ManualPriceBandInfo;
+        var month = page.Months(BrentManual)[0];
+
+        month.ManualOverride.MidPrice = 81.25m;
+        await Until(() => band.CanUpdateOverrides);
+        band.UpdateOverridesCommand.Execute(null);
+
+        await Until(() => host.State.ManualCurveDefinitions.Single(m => m.Id == 3).Overrides
+            .Any(p => p.Tenor.Key == month.PriceCellInfo().Tenor.Key && p.Value == 81.25));
+    }
+
+    [Fact]
+    public async Task A_tenor_premium_edit_is_published_to_the_server()
+    {
+        await using var host = await StartHostAsync();
+        using var page = new PriceGridPage(host, Brent);
+        await page.Shown();
+        var header = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<LivePriceHeaderBandInfo>());
+        await Until(() => header.CanShowPremiums);
+        header.ShowPremiums = true;
+        await Until(() => page.Months(Brent).Any(c => c.TenorPremium.Model().PublisherTenorPremiumId == 1));
+        var month = page.Months(Brent).First(c => c.TenorPremium.Model().PublisherTenorPremiumId == 1);
+
+        month.TenorPremium.BidMargin.Margin.Value = 0.5m;
+        await Until(() => header.PremiumsBandInfo.UpdatePremiumsCommand.CanExecute());
+        header.PremiumsBandInfo.UpdatePremiumsCommand.Execute();
+
+        await Until(() => host.State.PublisherTenorPremiums.Any(p => p.PriceCurveId == 1 &&
+            p.TenorPremiums.Any(t => t.Tenor.Key == month.PriceCellInfo().Tenor.Key && t.BidMargin == 0.5)));
+    }
+
+    [Fact]
+    public async Task Choosing_the_chat_price_for_a_tenor_saves_the_users_chat_tenors()
+    {
+        await using var host = await StartHostAsync();
+        using var page = new PriceGridPage(host, Brent, BrentManual);
+        await page.Shown();
+        var month = page.Months(BrentManual)[0];
+        await Until(() => month.ManualOverride.CanUseChatPrice);
+
+        month.ManualOverride.UseChatPrice = true;
+
+        await Until(() => host.State.Users.Single(u => u.UserName == "admin").ChatTenorSelections
+            .Any(s => s.PriceCurveDefinitionId == 3 && s.Tenor == month.PriceCellInfo().Tenor.Key));
+    }
+}
