@@ -30,6 +30,7 @@ namespace Jalrenor.Gui.Dashboard.Common {
         Unset,
         Normal,
         Collapsed,
-        Expanded
+        Expanded,
+        Maximised
     }
 }

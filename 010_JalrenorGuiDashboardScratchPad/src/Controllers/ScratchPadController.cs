@@ -244,7 +244,7 @@ internal sealed class ScratchPadController : IScratchPadController, IDisposable
         foreach((int worksheetId, Dictionary<CellPoint, IList<TenorPriceCell>> priceCellsByCellPoint) in priceCellsByWorksheetLocations)
         {
             Dictionary<CellPoint, BindingList<PriceValue>> bindingValuesByCellPoint = CreateWorksheetBindings(priceCellsByCellPoint);
-            ViewModel.WorksheetDataBindingsUpdate = new(WorksheetDataBindingsUpdateAction.Update, worksheetId, bindingValuesByCellPoint);
+            ViewModel.WorksheetDataBindingsUpdate = new(WorksheetDataBindingsUpdateAction.Update, worksheetId, bindingValuesByCellPoint, null);
         }
     }
 

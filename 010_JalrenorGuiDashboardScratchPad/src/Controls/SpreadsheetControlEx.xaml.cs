@@ -435,7 +435,7 @@ public class SpreadsheetControlEx : SpreadsheetControl
 
         // Clear ignores WorksheetId. It empties bindings and used ranges on every sheet and drops
         // the whole cached map.
-        if (worksheetBindingsUpdate.UpdateAction == UpdateActions.Clear)
+        if (worksheetBindingsUpdate.UpdateAction == WorksheetDataBindingsUpdateAction.Clear)
         {
             ClearBindings(spreadsheet);
         }

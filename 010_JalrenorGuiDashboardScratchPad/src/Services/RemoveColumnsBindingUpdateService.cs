@@ -2,6 +2,7 @@
 
 using Jalrenor.Gui.Dashboard.ScratchPad.Common;
 using DevExpress.Spreadsheet;
+using Jalrenor.Gui.Dashboard.ScratchPad.Services.Commands;
 
 namespace Jalrenor.Gui.Dashboard.ScratchPad.Services;
 

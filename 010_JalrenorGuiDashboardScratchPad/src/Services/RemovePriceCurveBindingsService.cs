@@ -1,6 +1,7 @@
 using Jalrenor.Gui.Dashboard.ScratchPad.Common;
 using Jalrenor.Gui.Markets.Common.Models;
 using Jalrenor.Gui.Markets.Common.ViewModels.Price;
+using Jalrenor.Gui.Dashboard.ScratchPad.Services.Commands;
 
 namespace Jalrenor.Gui.Dashboard.ScratchPad.Services;
 

@@ -46,7 +46,7 @@ internal class ScratchPadSettingsRestorationService : IScratchPadSettingsRestora
         IReadOnlyDictionary<LinkedCurve, List<TenorPriceCell>> lookup)
     {
         // Only the Live definition of a curve is looked up.
-        var link = new LinkedCurve(item.CurveId, PriceCurveDefinitionType.Live);
+        var link = new LinkedCurve(item.CurveId, PriceCurveDefinitionType.PriceCurve);
         if (!lookup.TryGetValue(link, out var priceCells)) return null;
         // Takes the first cell with a matching tenor, or null if none matches.
         return priceCells.FirstOrDefault(pc => pc.Tenor == item.Tenor);

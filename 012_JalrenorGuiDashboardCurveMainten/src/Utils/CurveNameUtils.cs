@@ -8,7 +8,7 @@ internal static class CurveNameUtils
     /// Suffix match ignores case, so "Brent_draft" yields "Brent". A null name throws; on failure
     /// parsed is null.
     /// </summary>
-    public static bool TryParseDraft(string name,out string parsed)
+    public static bool TryParseDraft(this string name,out string parsed)
     {
         if (!name.EndsWith(DraftPostfix, StringComparison.InvariantCultureIgnoreCase))
         {

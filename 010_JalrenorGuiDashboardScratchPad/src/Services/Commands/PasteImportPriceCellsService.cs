@@ -24,7 +24,7 @@ internal class PasteImportPriceCellsService : IPasteImportPriceCellsService
             return [];
         }
 
-        var monthPriceRows = tenorPriceRows.Where(row => row.RowTenorType == RowTenorType.Month).ToList();
+        var monthPriceRows = tenorPriceRows.Where(row => row.RowTenorType == RowTenorType.Monthly).ToList();
         var lastBoundColumnIndex = boundPriceCellRanges.Keys.Max(r => r.ColumnIndex);
         // Every bound column lies left of the copy area, so no column has prices to extend.
         if (lastBoundColumnIndex < copyArea.LeftColumnIndex)

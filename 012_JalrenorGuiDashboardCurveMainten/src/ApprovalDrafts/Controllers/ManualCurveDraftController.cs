@@ -84,7 +84,7 @@ public sealed class ManualCurveDraftController : IManualCurveDraftController
         ViewModel.ManualCurve.CurveTypes = Enum.GetValues<CurveType>();
         // Unspecified and NotSet are left out of the choices; curve types keep every value.
         ViewModel.ManualCurve.CurveRegions = Enum.GetValues<CurveRegion>().Except(new[] { CurveRegion.Unspecified }).ToList();
-        ViewModel.ManualCurve.UnitsOfMeasure = Enum.GetValues<UnitOfMeasure>().Except(new[] { UnitOfMeasure.NotSet }).ToList();
+        ViewModel.ManualCurve.UnitsOfMeasure = Enum.GetValues<UnitOfMeasure>().Except(new[] { UnitOfMeasure.Unspecified }).ToList();
     }
 
     private void Initialize()
@@ -168,7 +168,7 @@ public sealed class ManualCurveDraftController : IManualCurveDraftController
                 .ObserveOn(_schedulerProvider.Dispatcher)
                 .Subscribe(curve =>
                 {
-                    var item = new PriceCurveDefinitionStatusItem(curve!, isNew: false, isChanged: true, isValid: true);
+                    var item = new PriceCurveDefinitionStatusItem(curve!, isDraftOtherUser: true);
                     // The editor's curve list holds just this one draft, already selected.
                     ViewModel.ManualCurve.PriceCurveDefinitions = new CollectionView(new[] { item });
                     ViewModel.ManualCurve.SelectedCurveDefinitionStatus = item;

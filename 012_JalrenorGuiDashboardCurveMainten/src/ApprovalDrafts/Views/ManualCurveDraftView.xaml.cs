@@ -1,4 +1,3 @@
-using Jalrenor.Gui.Common.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ApprovalDrafts.Controllers;
 using System.Diagnostics.CodeAnalysis;
 

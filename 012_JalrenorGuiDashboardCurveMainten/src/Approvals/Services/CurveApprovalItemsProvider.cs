@@ -50,10 +50,13 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
             // Every source starts with an empty list, so CombineLatest emits at once instead of
             // waiting for manual, calculated and FX definitions to arrive. Manual and calculated
             // items travel together as the first argument of SortCurveApprovalItems.
+            var sent = new HashSet<CurveApprovalItem>();
             return ManualCurveApprovalItems(dataSource)
                 .CombineLatest(FormulaCurveApprovalItems(dataSource), (manual, formula) => manual.Concat(formula))
                 .StartWith(Enumerable.Empty<CurveApprovalItem>())
-                .CombineLatest(FxCurveApprovalItems(), SortCurveApprovalItems);
+                .CombineLatest(FxCurveApprovalItems(), SortCurveApprovalItems)
+                // A source that did not change sends its earlier rows again, which the refresh disposes; they go in as copies of the rows on screen.
+                .Select(items => items.ConvertAll(i => !sent.Add(i) && TryGetExitingItem(dataSource, i.Id, out var copy) && sent.Add(copy) ? copy : i));
         }
 
         private IObservable<IEnumerable<CurveApprovalItem>> ManualCurveApprovalItems(ICurveApprovalItemsDataSource dataSource)
@@ -107,7 +110,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
                     // Once the definition is Enabled again, a pending item moves to its outcome.
                     // For example, ApprovalPending becomes Approved and RejectionPending becomes
                     // Rejected.
-                    if (priceCurveDefinition.Status == EntityStatus.Enabled && !ApprovalCompleted(item.Status) && TryGetCompletedApprovalStatus(item, out var updatedStatus))
+                    if (priceCurveDefinition.Status == EntityStatus.Active && !ApprovalCompleted(item.Status) && TryGetCompletedApprovalStatus(item, out var updatedStatus))
                     {
                         // The item has completed the approval process
                         item.Status = updatedStatus;
@@ -234,10 +237,10 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
         {
             switch (status)
             {
-                case EntityStatus.Draft:
+                case EntityStatus.PendingNew:
                     actionType = CurveApprovalActionType.Create;
                     return true;
-                case EntityStatus.ModifyDraft:
+                case EntityStatus.PendingUpdate:
                     actionType = CurveApprovalActionType.Update;
                     return true;
                 case EntityStatus.DeleteDraft:

@@ -33,7 +33,7 @@ public class CurveApprovalsUpdateService : ICurveApprovalsUpdateService
         {
             CurveApprovalItemType.Manual => AdminCurveType.Manual,
             CurveApprovalItemType.Fx => AdminCurveType.Fx,
-            CurveApprovalItemType.Calculated => AdminCurveType.Calculated,
+            CurveApprovalItemType.Calculated => AdminCurveType.Formula,
             _ => throw new InvalidOperationException($"Unsupported CurveApprovalItemType {item.ItemType}")
         };
 

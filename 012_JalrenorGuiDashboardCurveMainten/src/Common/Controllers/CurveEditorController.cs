@@ -182,11 +182,11 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
             ViewModel.CurveTypes = Enum.GetValues<CurveType>();
 
             ViewModel.CurveRegions = Enum.GetValues<CurveRegion>()
-                .Except(new[] { CurveRegion.None })
+                .Except(new[] { CurveRegion.Unspecified })
                 .ToList();
 
             ViewModel.UnitsOfMeasure = Enum.GetValues<UnitOfMeasure>()
-                .Except(new[] { UnitOfMeasure.None })
+                .Except(new[] { UnitOfMeasure.Unspecified })
                 .ToList();
         }
 

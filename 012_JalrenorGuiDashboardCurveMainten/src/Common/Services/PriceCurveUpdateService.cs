@@ -1,4 +1,5 @@
 using System.Reactive.Concurrency;
+using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminActions;
@@ -20,7 +21,7 @@ public class PriceCurveUpdateService : IPriceCurveUpdateService
     public IObservable<AdminApiActionCompleted> CreatePriceCurveDefinition(PriceCurveViewModel priceCurve, AdminCurveType adminCurveType, string priceFormula, 
         ManualCurveOptionalFlags optionalFlags, IScheduler scheduler)
     {
-        ManagePriceCurveDefinitionAction action = GetAction(priceCurve, adminCurveType, optionalFlags, OperationType.Add, priceFormula);
+        ManagePriceCurveDefinitionAction action = GetAction(priceCurve, adminCurveType, optionalFlags, OperationType.Create, priceFormula);
         return _actionService.Update(action, scheduler);
     }
 

@@ -11,7 +11,6 @@ using ILogger = Jalrenor.ServiceContracts.ILogger;
 using Microsoft.Extensions.DependencyInjection;
 using Prism.Commands;
 using DynamicData;
-using Jalrenor.Gui.Common.DataContracts;
 using Jalrenor.Gui.Common.Extensions;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services;

@@ -17,7 +17,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services
             // empties the generated name.
             viewModel.FxCurve.BaseCurrencyCode = viewModel.BaseCurrencyCodes.FirstOrDefault(ccy => ccy.Id == fxCurveDefinition.BaseCurrencyId);
             viewModel.FxCurve.QuoteCurrencyCode = viewModel.QuoteCurrencyCodes.FirstOrDefault(ccy => ccy.Id == fxCurveDefinition.QuoteCurrencyId);
-            viewModel.FxCurve.PeriodCount = fxCurveDefinition.PeriodCount - 17;
+            viewModel.FxCurve.PeriodCount = fxCurveDefinition.PeriodCount;
         }
 
         /// <summary>

@@ -136,11 +136,11 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
         ViewModel.CurveTypes = Enum.GetValues<CurveType>();
         ViewModel.CurveRegions = Enum
             .GetValues<CurveRegion>()
-            .Except([CurveRegion.Undefined])
+            .Except([CurveRegion.Unspecified])
             .ToList();
         ViewModel.UnitsOfMeasure = Enum
             .GetValues<UnitOfMeasure>()
-            .Except([UnitOfMeasure.Undefined])
+            .Except([UnitOfMeasure.Unspecified])
             .ToList();
     }
 
@@ -313,7 +313,8 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             // its draft state reset, and the editor is locked back to read-only.
             if (selectedId != null && ViewModel.IsDraftSelected && _curveControlService
                     .GetPriceCurveDefinitionsSnapshot()
-                    .FirstOrDefault(curve => curve.PendingCurveId == selectedId) == null)
+                    .FirstOrDefault(curve => curve.PendingCurveId == selectedId) == null
+                && items.FirstOrDefault(item => item.Id == selectedId)?.CurveDefinition.Status != EntityStatus.PendingNew)
             {
                 ClearDraftChanges();
                 ViewModel.CurveFieldsEnabled = false;
@@ -740,7 +741,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             new ErrorMessageDialogArgs(
                 "Manual Price Curve Update Completed with Warnings",
                 actionCompleted.WarningMessage,
-                failedToSaveFormatting: true));
+                showSendFeedback: true));
     }
 
     private void ResetFromManualCurveUpdateCompleted()
@@ -775,7 +776,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             new ErrorMessageDialogArgs(
                 "Manual Price Curve Update Failed",
                 error.Message,
-                failedToSaveFormatting: true));
+                showSendFeedback: true));
 
         ViewModel.IsReadonly = false;
         ViewModel.CurveFieldsEnabled = true;
@@ -857,7 +858,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
                 new ErrorMessageDialogArgs(
                     "Draft Curve Deletion Completed Completed with Warnings",
                     actionCompleted.WarningMessage,
-                    failedToSaveFormatting: true));
+                    showSendFeedback: true));
         }
 
         ClearEditor();
@@ -875,7 +876,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             new ErrorMessageDialogArgs(
                 "Manual Price Curve Update Failed",
                 error.Message,
-                failedToSaveFormatting: true));
+                showSendFeedback: true));
 
         // The draft differences hidden when the prompt opened are shown again.
         RestoreDraftChanges();

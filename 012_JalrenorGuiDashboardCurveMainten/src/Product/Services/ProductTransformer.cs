@@ -5,33 +5,6 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.Product.ViewModels;
 
 namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services;
 
-/// <summary>
-/// Interface defining methods for transforming product data between different representations.
-/// (e.g., from model to UI view model)
-/// </summary>
-internal interface IProductTransformer
-{
-    /// <summary>
-    /// Transforms product data from the model to the view model, mapping relevant product properties, curve groups,
-    /// currency codes and density information to their corresponding representations in the editor view model.
-    /// Clears the view model if the provided product is null (e.g., after product creation or deletion).
-    /// </summary>
-    /// <param name="viewModel">The view model to be updated with the product data.</param>
-    /// <param name="product">The product data to transform.</param>
-    /// <param name="curveGroups">Collection of all available curve groups.</param>
-    /// <param name="currencyCodes">Collection of all available currency codes.</param>
-    void TransformProduct(ProductEditorViewModel viewModel,
-                          ProductDefinition? product,
-                          List<CurveGroup> curveGroups,
-                          List<CurrencyCode> currencyCodes);
-
-    /// <summary>
-    /// Removes all of the current values in the viewmodel (e.g., after product deletion).
-    /// </summary>
-    /// <param name="viewModel">The view model to be updated.</param>
-    void ClearProduct(ProductEditorViewModel viewModel);
-}
-
 /// <inheritdoc />
 internal class ProductTransformer : IProductTransformer
 {

@@ -6,20 +6,6 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.Product.ViewModels;
 
 namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services;
 
-/// <summary>
-/// Interface defining methods for observing changes to unset fields in a product view model.
-/// </summary>
-internal interface IProductUnsetFieldsService
-{
-    /// <summary>
-    /// Observes changes to fields that were previously unset in the view model.
-    /// </summary>
-    /// <param name="viewModel">The view model containing the product data.</param>
-    /// <param name="unsetFields">List of property names that were previously unset.</param>
-    /// <returns>An observable that emits when any of the unset fields change.</returns>
-    IObservable<Unit> ObserveUnsetFields(ProductViewModel viewModel, IList<string> unsetFields);
-}
-
 /// <inheritdoc />
 internal class ProductUnsetFieldsService : IProductUnsetFieldsService
 {

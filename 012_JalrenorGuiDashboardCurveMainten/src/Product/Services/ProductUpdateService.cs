@@ -7,33 +7,6 @@ using System.Reactive.Concurrency;
 
 namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services;
 
-/// <summary>
-/// Interface defining methods and events for updating a product.
-/// </summary>
-public interface IProductUpdateService
-{
-    /// <summary>
-    /// Updates an existing product definition in the database based on the provided data from <see cref="ProductViewModel"/>.
-    /// </summary>
-    /// <param name="productViewModel">The view model containing the updated product details.</param>
-    /// <param name="productDefinitionId">The unique identifier of the product definition to update.</param>
-    /// <param name="scheduler">The scheduler on which the API call should be executed.</param>
-    /// <returns>
-    /// An observable that emits an object when the update process starts, and returns an observable when the API call is completed.
-    /// </returns>
-    IObservable<AdminApiActionCompleted> UpdateProductDefinition(ProductViewModel productViewModel, int productDefinitionId, IScheduler scheduler);
-
-    /// <summary>
-    /// Creates a new product definition to the database based on the provided data from <see cref="ProductViewModel"/>.
-    /// </summary>
-    /// <param name="productViewModel">The view model containing the updated product details.</param>
-    /// <param name="scheduler">The scheduler on which the API call should be executed.</param>
-    /// <returns>
-    /// An observable that emits an <see cref="AdminApiActionCompleted"/> object when the API call is completed.
-    /// </returns>
-    IObservable<AdminApiActionCompleted> CreateProductDefinition(ProductViewModel productViewModel, IScheduler scheduler);
-}
-
 /// <inheritdoc />
 public class ProductUpdateService : IProductUpdateService
 {

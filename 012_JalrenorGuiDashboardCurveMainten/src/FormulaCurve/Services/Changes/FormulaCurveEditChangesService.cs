@@ -5,7 +5,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Extensions;
-using Jalrenor.Gui.Dashboard.Common.Services.Funnel;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.ViewModels;

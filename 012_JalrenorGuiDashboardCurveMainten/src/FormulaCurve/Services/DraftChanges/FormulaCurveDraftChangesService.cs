@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Jalrenor.DataContracts.Curve;
-using Jalrenor.Gui.Dashboard.Common.Services.Funnel;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.DraftChanges;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services.Changes;

@@ -16,8 +16,8 @@ internal class FormulaCurveValidationRuleProvider : IFormulaCurveValidationRuleP
     public Dictionary<string, IList<IValidationRule>> GetRules()
     {
         ValidationRules.Clear();
-        // Rules are keyed by the view model type name.
-        ValidationRules.Add(nameof(FormulaCurveViewModel), [
+        // Rules are keyed by the validated property name.
+        ValidationRules.Add(nameof(FormulaCurveViewModel.PriceFormula), [
             new PriceFormulaRule()
         ]);
         

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Linq;
 using Jalrenor.Gui.Common.Extensions;
-using Jalrenor.Gui.Dashboard.Common.Services.Funnel;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Validation;
-using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services.Formatting;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Services.Validation;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
@@ -56,7 +54,7 @@ public class FormulaCurveValidationService(
                     {
                         // A thrown validation error comes back through the out parameter instead
                         // of escaping the subscription callback.
-                        ValidateAndUpdateErrors(formulaCurve, property, out var validationException);
+                        ValidateAndUpdateErrors(FormulaCurveEditor.PriceCurveEditor.PriceCurve, property, out var validationException);
 
                         // A failure is pushed as OnError, which ends this stream. Otherwise the
                         // property name is emitted after its errors are updated.
@@ -83,7 +81,7 @@ public class FormulaCurveValidationService(
         => viewModel.ObservePropertyChanged(propertyName)
             .Select(_ => new ValidationProperty(propertyName, getter()));
 
-    private void ValidateAndUpdateErrors(FormulaCurveViewModel formulaCurve, ValidationProperty validationProperty,
+    private void ValidateAndUpdateErrors(DialogViewModelBase formulaCurve, ValidationProperty validationProperty,
         out Exception? exception)
     {
         try

@@ -6,25 +6,6 @@ using Jalrenor.Gui.Common.Extensions;
 
 namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services.Validation;
 
-/// <summary>
-/// Interface defining the contract for product validation.
-/// </summary>
-public interface IProductValidationService
-{
-    /// <summary>
-    /// Performs validation on the specified product editor view model and observes changes to the properties.
-    /// </summary>
-    /// <param name="viewModel">The product editor view model to be validated.</param>
-    /// <returns>An observable sequence that yields the name of the property being validated.</returns>
-    IObservable<string> ObserveValidation(ProductEditorViewModel viewModel);
-
-    /// <summary>
-    /// Removes all errors from the product view model.
-    /// </summary>
-    /// <param name="viewModel">The product view model containing the errors to remove.</param>
-    void ClearErrors(ProductEditorViewModel viewModel);
-}
-
 /// <inheritdoc />
 internal class ProductValidationService : IProductValidationService
 {

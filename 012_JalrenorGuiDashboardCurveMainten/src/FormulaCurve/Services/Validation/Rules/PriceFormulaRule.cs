@@ -7,10 +7,10 @@ public class PriceFormulaRule : IValidationRule
 {
     private const string ErrorText = "Invalid Formula";
     /// <summary>
-    /// A null or non-string value counts as empty and gives a valid result.
+    /// A null or non-string value counts as empty and gives the error.
     /// </summary>
     public ValidationResult Validate(object? value) =>
         string.IsNullOrEmpty(value as string) 
-            ? ValidationResult.ValidResult
-            : new ValidationResult(false, ErrorText);
+            ? new ValidationResult(false, ErrorText)
+            : ValidationResult.ValidResult;
 }

@@ -1,0 +1,7 @@
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services;
+
+namespace Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services;
+
+public interface IFormulaCurveUnsetFieldsProvider : ICurveUnsetFieldsProvider
+{
+}

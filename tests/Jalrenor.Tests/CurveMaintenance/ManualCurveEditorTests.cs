@@ -1,0 +1,60 @@
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.AdminActions;
+using Jalrenor.DataContracts.Curve;
+using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Controllers;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Validation;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
+using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+
+namespace Jalrenor.Tests.CurveMaintenance;
+
+public class ManualCurveEditorTests
+{
+    [Fact]
+    public async Task NewCurve_IsValidated_SavedAsManualDraft_AndTheDraftCancelled()
+    {
+        await using var host = await Start();
+        var snapshot = host.Get<IManualPriceCurveDefinitionsSnapshot>();
+        await Until(() => snapshot.PriceCurveDefinitions?.Any() == true);
+        var vm = host.Get<IManualCurveEditorController>().ViewModel;
+        using var validation = host.Get<IManualPriceCurveValidationService>().ObserveValidation(vm).Subscribe();
+        var curve = vm.ManualPriceCurve;
+
+        curve.Name = "brent manual";
+        Assert.Contains("Duplicte Curve Name", curve.Errors["Name"]);
+        curve.Name = "";
+        Assert.Equal(["Name cannot be blank"], curve.Errors["Name"]);
+
+        curve.Name = "Brent Test";
+        curve.Description = "Brent test curve";
+        curve.CurveType = CurveType.Price;
+        curve.CurveRegion = CurveRegion.Europe;
+        curve.DsxUnitOfMeasure = UnitOfMeasure.Barrels;
+        curve.DsxLotSize = 1000;
+        curve.ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0]);
+        Assert.False(curve.HasErrors);
+
+        await host.Get<IManualPriceCurveUpdateService>().CreateManualPriceCurveDefinition(curve, vm.ManualCurveOptionalFlags, Scheduler.Immediate);
+        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Brent Test");
+        Assert.Equal((EntityStatus.PendingNew, 1), (draft.Status, draft.ActionedByUserId));
+        await Until(() => host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot()?.Any(c => c.Id == draft.Id) == true);
+
+        await host.Get<ICurveDeletionService>().CancelCurve(draft.Id, AdminCurveType.Price, Scheduler.Immediate);
+        Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Test");
+    }
+
+    [Fact]
+    public async Task Delete_MarksTheCurveAsADeleteDraft()
+    {
+        await using var host = await Start();
+
+        await host.Get<ICurveDeletionService>().DeleteCurve(3, AdminCurveType.Price, Scheduler.Immediate);
+
+        Assert.Equal(EntityStatus.DeleteDraft, host.State.PriceCurveDefinitions.Single(c => c.Id == 3).Status);
+    }
+}
