@@ -130,6 +130,7 @@ public class CommonModule : Module
         services.AddSingleton<ISetSpreadMultiplierActionService, SetSpreadMultiplierActionService>();
         services.AddSingleton<IAssumeCurveOwnershipActionService, AssumeCurveOwnershipActionService>();
         services.AddSingleton<IBetaUserService, BetaUserService>();
+        services.AddSingleton<ICurrentBaseUserProvider, CurrentBaseUserProvider>();
         services.AddSingleton<IAdminApiHubConnection, AdminApiHubConnection>();
         services.AddSingleton<ICurvePublisherHubSubscriber, CurvePublisherHubSubscriber>();
         services.AddSingleton<IAdminApiConnectionService, AdminApiConnectionService>();

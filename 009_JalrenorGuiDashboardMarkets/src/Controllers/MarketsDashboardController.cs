@@ -25,7 +25,7 @@ namespace Jalrenor.Gui.Dashboard.Markets.Controllers
 
     /// <summary>
     /// Builds a markets dashboard page only when two things are true: its page number is among the
-    /// loaded pages, and the connection has reached Complete or Directory.
+    /// loaded pages, and the connection has reached Connected or Reconnected.
     /// </summary>
     internal sealed class MarketsDashboardController : IMarketsDashboardController
     {
@@ -86,9 +86,9 @@ namespace Jalrenor.Gui.Dashboard.Markets.Controllers
                 .Where(value => value == true)
                 .Take(1);
 
-            // Only the first Complete or Directory state is used; later state changes are ignored.
+            // Only the first Connected or Reconnected state is used; later state changes are ignored.
             var connectionStateObservable = connectionRunStateMonitor.RunState.Where(state =>
-                    state.In(SystemRunConnectState.Complete, SystemRunConnectState.Directory))
+                    state.In(SystemRunConnectState.Connected, SystemRunConnectState.Reconnected))
                 .Take(1);
 
             // Zip pairs the single value from each side, so OnDashboardReady runs exactly once

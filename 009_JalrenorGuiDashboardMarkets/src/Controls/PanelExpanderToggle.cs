@@ -45,19 +45,19 @@ namespace Jalrenor.Gui.Dashboard.Markets.Controls
             switch (toggle.InitialToggleState)
             {
                 // The panel starts expanded and only the restore button is offered.
-                case ExpanderToggleState.ShowRestorePanelButton:
+                case ExpanderToggleState.Maximised:
                     toggle.ExpandPanel = true;
                     toggle.ShowExpandPanelButton = false;
                     toggle.ShowRestorePanelButton = true;
                     break;
-                case ExpanderToggleState.ShowExpandPanelButton:
+                case ExpanderToggleState.Collapsed:
                     toggle.ExpandPanel = false;
                     toggle.ShowExpandPanelButton = true;
                     toggle.ShowRestorePanelButton = false;
                     break;
                 // The panel starts expanded but still offers the expand button, not the restore
                 // button.
-                case ExpanderToggleState.Default:
+                case ExpanderToggleState.Expanded:
                     toggle.ExpandPanel = true;
                     toggle.ShowExpandPanelButton = true;
                     toggle.ShowRestorePanelButton = false;

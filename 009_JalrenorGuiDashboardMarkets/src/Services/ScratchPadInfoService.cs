@@ -86,6 +86,28 @@ namespace Jalrenor.Gui.Dashboard.Markets.Services
 
         //_____________________________________________________________________
 
+        /// <inheritdoc />
+        public void AttachMarketsDashboard(MarketsDashboardViewModel marketsDashboard)
+        {
+            // Follows each build of the page: while its price grid, filter or display settings
+            // are missing (an empty page, or between a removal and a re-add) no popup shows.
+            IObservable<MarketsDashboardViewModel> built = marketsDashboard
+                .ObservePropertiesChanged(vm => vm.PriceGrid, vm => vm.MarketsFilter, vm => vm.GridDisplaySettings)
+                .StartWith(marketsDashboard);
+
+            IObservable<bool> Popup(Func<IObservable<bool>, MarketsDashboardViewModel, IObservable<bool>> observe) => built
+                .Select(vm => vm.PriceGrid != null && vm.MarketsFilter != null && vm.GridDisplaySettings != null
+                    ? observe(ObserveDashboardReady(vm), vm)
+                    : Observable.Return(false))
+                .Switch()
+                .DistinctUntilChanged();
+
+            Popup(ObserveShowScratchPadNavigation).Subscribe(_showScratchPadNavigationPopup.OnNext).AddTo(_disposables);
+            Popup(ObserveShowScratchPadHelp).Subscribe(_showScratchPadHelpPopup.OnNext).AddTo(_disposables);
+        }
+
+        //_____________________________________________________________________
+
         private IObservable<bool> ObserveDashboardReady(MarketsDashboardViewModel marketsDashboard)
         {
             //Wait until the page page is current

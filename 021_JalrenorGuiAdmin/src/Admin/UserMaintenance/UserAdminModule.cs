@@ -1,0 +1,22 @@
+using System.Diagnostics.CodeAnalysis;
+using Jalrenor.Gui.Admin.UserMaintenance.Views;
+using Microsoft.Extensions.DependencyInjection;
+using ServiceCollection.Extensions.Modules;
+
+namespace Jalrenor.Gui.Admin.UserMaintenance;
+
+/// <summary>
+/// Registers the view the layout's UserAdminPage hosts. The toolbar service of
+/// this page is registered by the dashboard's common module.
+/// </summary>
+[ExcludeFromCodeCoverage]
+public class UserAdminModule : Module
+{
+    protected override void Load(IServiceCollection services)
+    {
+        base.Load(services);
+
+        // Singletons: a view can have only one parent, its page.
+        services.AddSingleton<UserAdminView>();
+    }
+}
