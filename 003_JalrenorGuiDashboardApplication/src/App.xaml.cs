@@ -213,8 +213,8 @@ public partial class App : System.Windows.Application
     {
         // _log is null when OnStartup returned early because setup failed.
         _log?.Info("Exiting Application...");
-        AppHost.Dispose();
         await AppHost.StopAsync();
+        AppHost.Dispose();
         base.OnExit(e);
     }
 

@@ -24,7 +24,7 @@ public static class GridCellSelectedBehavior
         return (DelegateCommand<IList<DailyPriceRowViewModel>>?)target.GetValue(SelectedCellsCommandProperty);
     }
 
-    public static void SetSelectedCellsCommand(DependencyObject target, DelegateCommand<IList<TenorPremiumViewModel>>? value)
+    public static void SetSelectedCellsCommand(DependencyObject target, DelegateCommand<IList<DailyPriceRowViewModel>>? value)
     {
         target.SetValue(SelectedCellsCommandProperty, value);
     }

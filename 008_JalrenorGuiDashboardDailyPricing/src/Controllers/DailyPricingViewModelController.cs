@@ -116,13 +116,13 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
 
             // Each Connected or ConnectedDegraded value emitted by RunState starts a load through
             // OnConnected.
-            connectionRunStateMonitor.RunState.Where(state => state.In(SystemRunConnectState.Connected, SystemRunConnectState.ConnectedDegraded))
+            connectionRunStateMonitor.RunState.Where(state => state.In(SystemRunConnectState.Connected, SystemRunConnectState.Reconnected))
                 .ObserveOn(_schedulerProvider.Dispatcher)
                 .Subscribe(_ => OnConnected())
                 .AddTo(_disposables);
 
             // On startup failure no grid is loaded; only the busy indicator is removed.
-            connectionRunStateMonitor.RunState.Where(state => state == SystemRunConnectState.StartupFailed)
+            connectionRunStateMonitor.RunState.Where(state => state == SystemRunConnectState.FailedStartup)
                 .ObserveOn(_schedulerProvider.Dispatcher)
                 .Subscribe(_ => OnFailedStartup())
                 .AddTo(_disposables);
@@ -264,7 +264,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             }
             catch (Exception e)
             {
-                _log.Error("Failed to load Daily Prices : " + e.Message);
+                _log.Error("Failed to load Daily Prices : " + e);
                 var errorMessageDialogArgs = new ErrorMessageDialogArgs(
                     "Failed to Load Daily Price Curve",
                     new List<string>
@@ -295,7 +295,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             UpdateCommands();
 
             // Only Business tenor streams feed the lookup service and the rebuild.
-            var occurLivePriceStreams = livePriceStreams.Where(s => s.GetDetails().TenorType == TenorType.Business).ToList();
+            var occurLivePriceStreams = livePriceStreams.Where(s => s.GetDetails().TenorType == TenorType.Daily).ToList();
             LivePriceStreamLookupService.Update(occurLivePriceStreams);
 
             // Manual override and tenor premium subscriptions are always dropped before the grid
@@ -311,7 +311,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
                 UnsubscribeTenorPremiumUpdates();
             }
 
-            if (args.RefreshAction == DailyPriceGridRefreshAction.Rebuild)
+            if (args.RefreshAction == DailyPriceDataRefreshAction.Rebuild)
             {
                 RebuildPriceGrid(args, occurLivePriceStreams, efpMonthItems);
             }
@@ -346,6 +346,10 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             ViewModel.SetMarginChildrenCommand.RaiseCanExecuteChanged();
             ViewModel.SetMarginChildrenBelowParentCommand.RaiseCanExecuteChanged();
             ViewModel.ClearMarginDependenciesCommand.RaiseCanExecuteChanged();
+            ViewModel.SetEfpParentCommand.RaiseCanExecuteChanged();
+            ViewModel.SetEfpChildrenCommand.RaiseCanExecuteChanged();
+            ViewModel.SetEfpChildrenBelowParentCommand.RaiseCanExecuteChanged();
+            ViewModel.ClearEfpDependenciesCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
@@ -506,7 +510,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
         {
             // New rows are anchored on the last business-day row. With no such row the command
             // does nothing and leaves subscriptions untouched.
-            var last = DataSourceService.DataSource.Items().LastOrDefault(i => i.RowTenorType == RowTenorType.Business);
+            var last = DataSourceService.DataSource.Items().LastOrDefault(i => i.IsBusinessDay);
 
             if (last == null)
             {

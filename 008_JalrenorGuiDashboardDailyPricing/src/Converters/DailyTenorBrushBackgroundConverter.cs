@@ -26,8 +26,8 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Converters
 
             return rowType switch
             {
-                RowTenorType.Daily => DailyBrush,
-                RowTenorType.Weekly => WeeklyBrush,
+                RowTenorType.DailyTenor => DailyBrush,
+                RowTenorType.WeeklyTenor => WeeklyBrush,
                 _ => null
             };
         }

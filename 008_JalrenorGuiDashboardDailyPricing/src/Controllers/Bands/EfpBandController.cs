@@ -10,7 +10,7 @@ using Prism.Commands;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers.Bands;
 
-internal sealed class EfpBandController : IEfpBandController
+internal sealed class EfpBandController : IEfpBandController, IDisposable
 {
     /// <summary>
     /// The three services below are owned here: they are disposed with this controller.

@@ -90,7 +90,7 @@ internal class DailyPriceGridClipboardService : IDailyPriceGridClipboardService
         out int fromSelectedCount)
     {
         var businessDayRows = priceRows
-            .Where(row => row.RowTenorType == RowTenorType.Daily && row.IsBusinessDay)
+            .Where(row => row.RowTenorType == RowTenorType.DailyTenor && row.IsBusinessDay)
             .ToList();
 
         var selectedRowIndex = businessDayRows.IndexOf(selectedRow);
@@ -143,7 +143,7 @@ internal class DailyPriceGridClipboardService : IDailyPriceGridClipboardService
         // This filter must match the one in ClipboardPriceRangesExceedsPriceGridRange, or the
         // indices drift apart.
         var businessDayRows = priceRows
-            .Where(row => row.RowTenorType == RowTenorType.Daily && row.IsBusinessDay)
+            .Where(row => row.RowTenorType == RowTenorType.DailyTenor && row.IsBusinessDay)
             .ToList();
 
         var selectedRowIndex = businessDayRows.IndexOf(selectedRow);

@@ -34,7 +34,7 @@ internal class BandBuilder : IBandBuilder
         // The tenor header band is always first, ahead of every curve band.
         var bands = new List<ViewModels.Bands.BandHeader>
         {
-            new(ViewModels.Bands.BandHeaderType.TenorHeader)
+            new(BandHeaderType.TenorHeader)
         };
 
         // Manual Curve header band

@@ -11,11 +11,6 @@ using DataContracts.Curve;
 
 using Gui.Dashboard.DailyPricing.Models;
 
-interface ILivePriceCellsUpdateService
-{
-    void UpdatePriceCells(IList<LivePriceCell> priceCells, PriceCurve priceCurve, IDispatcherExecutionService dispatcher);
-}
-
 /// <summary>
 /// Copies a server price curve into grid cells. Info() is written at once; the visible cell
 /// properties change through the dispatcher only when they differ.

@@ -13,11 +13,6 @@ using DataContracts;
 using DataContracts.Curve;
 using DataContracts.DerivedCurves;
 
-interface ILivePriceCurvesService
-{
-    IObservable<List<ILivePriceStreamService>> GenerateLivePrices(int parentCurveId, int monthlyCurveId);
-}
-
 sealed class LivePriceCurvesService : ILivePriceCurvesService
 {
     public LivePriceCurvesService(ICurveControlService curveControlService,
@@ -63,7 +58,7 @@ sealed class LivePriceCurvesService : ILivePriceCurvesService
             .Union(monthlyCurveDefinition.Where(m => m.Id == monthlyCurveId))
             .Select(curveDefinition => new PriceCurveDetails(
                 PriceCurveType.Base,
-                new LinkedCurve(curveDefinition.Id, PriceCurveDefinitionType.Base),
+                new LinkedCurve(curveDefinition.Id, PriceCurveDefinitionType.PriceCurve),
                 curveDefinition.ProductDefinition.Precision)
             {
                 Name = curveDefinition.Name,

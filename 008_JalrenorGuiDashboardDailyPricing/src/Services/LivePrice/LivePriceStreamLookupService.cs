@@ -8,12 +8,6 @@ using static System.Reactive.Linq.Observable;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.LivePrice
 {
-    public interface ILivePriceStreamLookupService
-    {
-        IObservable<Dictionary<LinkedCurve, ILivePriceStreamService>> LivePriceStreams { get; }
-        void Update(IList<ILivePriceStreamService> livePriceStreams);
-    }
-
     class LivePriceStreamLookupService : ILivePriceStreamLookupService
     {
         /// <summary>

@@ -8,11 +8,6 @@ using System.Reactive.Linq;
 
 using ILogger = ServiceContracts.ILogger;
 
-public interface IPublisherTenorPremiumProvider
-{
-    IObservable<PublisherTenorPremium> GetCurrentPublisherTenorPremium(int curveId, IObservable<int> publisherId);
-}
-
 class PublisherTenorPremiumProvider : IPublisherTenorPremiumProvider
 {
     public PublisherTenorPremiumProvider(ICurveControlService curveControlService, ServiceContracts.ILoggerFactory loggerFactory)

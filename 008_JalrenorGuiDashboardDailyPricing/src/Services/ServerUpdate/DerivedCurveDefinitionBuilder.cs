@@ -16,7 +16,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.ServerUpdate
             // entry per point, so its indices line up with curvePoints.
             var curvePoints = new List<CurvePoint<DailyTenor>>();
             var efpNarratives = new List<EfpNarrative<DailyTenor>>();
-            foreach (var priceRow in priceRows.Where(row => row.RowTenorType == RowTenorType.Daily))
+            foreach (var priceRow in priceRows.Where(row => row.RowTenorType == RowTenorType.DailyTenor))
             {
                 var midPoint = priceRow.ManualPriceCell.MidPrice;
                 if (midPoint != null)

@@ -30,7 +30,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.TenorPremiums
                 : publisherTenorPremium.TenorPremiums[publisherTenorPremium.TenorPremiums.Count - 1].Tenor;
 
             // Only Tenor rows are touched; other row types keep their margins.
-            foreach (var dailyPrice in dailyPrices.Where(row => row.RowTenorType == RowTenorType.Tenor))
+            foreach (var dailyPrice in dailyPrices.Where(row => row.RowTenorType == RowTenorType.DailyTenor))
             {
                 // Matched by tenor key. If keys are duplicated, the first entry wins.
                 var tenorPremium = publisherTenorPremium.TenorPremiums
@@ -46,7 +46,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.TenorPremiums
                 else
                 {
                     // optional tenors
-                    var zeroMargin = !dailyPrice.IsExtended ? 0.00M : null;
+                    decimal? zeroMargin = !dailyPrice.IsExtended ? 0.00M : null;
 
                     // Unmatched rows: non-extended rows get 0.00 margins, and extended (optional)
                     // rows get null.

@@ -4,18 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Disposables;
 using DynamicData;
-using Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.Common;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels.Bands;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.Overrides;
-
-public interface IManualOverridesChangedService
-{
-    void AttachBandInfo(ManualOverridesBand band);
-    void SubscribeUpdates(IObservable<IChangeSet<DailyPriceRowViewModel>> dailyPrices);
-    void UnsubscribeUpdates();
-}
 
 /// <summary>
 /// Flags the band and every manual price cell while any cell has a pending manual change.

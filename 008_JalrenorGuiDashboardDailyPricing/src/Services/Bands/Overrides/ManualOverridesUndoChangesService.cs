@@ -4,11 +4,6 @@ using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.Overrides;
 
-public interface IManualOverridesUndoChangesService
-{
-    void UndoChanges(IList<DailyPriceRowViewModel> dailyPrices);
-}
-
 internal class ManualOverridesUndoChangesService : IManualOverridesUndoChangesService
 {
     public void UndoChanges(IList<DailyPriceRowViewModel> dailyPrices)

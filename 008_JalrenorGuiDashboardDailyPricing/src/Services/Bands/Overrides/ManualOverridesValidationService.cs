@@ -4,18 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Disposables;
 using DynamicData;
-using Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.Common;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels.Bands;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.Overrides;
-
-public interface IManualOverridesValidationService
-{
-    void AttachBandInfo(ManualOverridesBand band);
-    void SubscribeUpdates(IObservable<IChangeSet<DailyPriceRowViewModel>> dailyPrices);
-    void UnsubscribeUpdates();
-}
 
 /// <summary>
 /// Marks each manual price cell valid or invalid and sets the band's error state. The band has

@@ -20,13 +20,6 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.TenorPremiums;
 
-public interface ITenorPremiumsSpinUpdateService
-{
-    void AttachBandInfo(TenorPremiumsBandHeader band);
-    void SubscribeUpdates(IList<DailyPriceRowViewModel> dailyPriceRows);
-    void UnsubscribeUpdates();
-}
-
 /// <summary>
 /// Watches tenor premium spins on a band's rows and pushes parent margins to linked rows straight
 /// away. After spinning pauses, it sends the band's premiums to the server.

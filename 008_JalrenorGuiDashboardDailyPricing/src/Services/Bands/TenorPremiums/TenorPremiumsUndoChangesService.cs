@@ -4,11 +4,6 @@ using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.TenorPremiums;
 
-public interface ITenorPremiumsUndoChangesService
-{
-    void UndoChanges(IList<DailyPriceRowViewModel> dailyPrices);
-}
-
 internal class TenorPremiumsUndoChangesService : ITenorPremiumsUndoChangesService
 {
     public void UndoChanges(IList<DailyPriceRowViewModel> dailyPrices)

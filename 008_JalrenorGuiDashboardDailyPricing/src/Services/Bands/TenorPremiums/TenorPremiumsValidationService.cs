@@ -11,13 +11,6 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.Bands.TenorPremiums;
 
-public interface ITenorPremiumsValidationService
-{
-    void AttachBandInfo(TenorPremiumsBandHeader band);
-    void SubscribeUpdates(IObservable<IChangeSet<DailyPriceRowViewModel>> dailyPrices);
-    void UnsubscribeUpdates();
-}
-
 /// <summary>
 /// Keeps the band's HasErrors in step with margin errors and premium continuity across all rows.
 /// </summary>

@@ -14,7 +14,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Services.TenorPremiums.Calculators
         /// </summary>
         public bool CheckPremiumsContinuity(IList<DailyPriceRowViewModel> dailyPrices)
         {
-            var daily = dailyPrices.Where(row => row.RowTenorType == RowTenorType.Daily)
+            var daily = dailyPrices.Where(row => row.RowTenorType == RowTenorType.DailyTenor)
                .ToList();
 
             var maxTenorList = daily.Where(dp => dp.TenorPremium.BidMargin.Margin.Value != null
