@@ -1,29 +1,16 @@
-using System.Reactive.Concurrency;
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Fx.PriceGrid;
 using Jalrenor.Gui.Fx.PriceGrid.Controllers;
-using Jalrenor.Gui.Fx.PriceGrid.Services.GridBuilder;
 using Jalrenor.Tests.Support;
-using Microsoft.Extensions.DependencyInjection;
 using ServiceCollection.Extensions.Modules;
 
 namespace Jalrenor.Tests.FxPriceGrid;
 
 public class FxPriceGridTests
 {
-    /// <summary>
-    /// The grid samples definitions (5 s) and each curve (1 s) on the task pool scheduler, which an immediate
-    /// scheduler cannot time, so the controller and its refresh service get a real pool.
-    /// </summary>
-    private sealed class PoolSchedulerProvider : ISchedulerProvider
-    {
-        public IScheduler Dispatcher => Scheduler.Immediate;
-        public IScheduler TaskPool => TaskPoolScheduler.Default;
-    }
-
     private static async Task Until(Func<bool> condition)
     {
         for (var waited = 0; !condition(); waited += 50)
@@ -36,17 +23,8 @@ public class FxPriceGridTests
     [Fact]
     public async Task Grid_IsBuiltFromTheFxCurves_TicksAndIsRebuiltOnANewDefinition()
     {
-        IServiceCollection registered = null!;
-        await using var host = await DashboardTestHost.StartAsync(s =>
-        {
-            s.RegisterModule<FxPriceGridModule>();
-            registered = s;
-        });
-        Type Implementation<T>() => registered.Last(d => d.ServiceType == typeof(T)).ImplementationType!;
-        var schedulers = new PoolSchedulerProvider();
-        var refresh = ActivatorUtilities.CreateInstance(host.Services, Implementation<IFxGridRefreshService>(), schedulers);
-        using var controller = (IFxPriceGridViewModelController)ActivatorUtilities.CreateInstance(
-            host.Services, Implementation<IFxPriceGridViewModelController>(), refresh, schedulers);
+        await using var host = await DashboardTestHost.StartAsync(s => s.RegisterModule<FxPriceGridModule>());
+        using var controller = host.Get<IFxPriceGridViewModelController>();
         var vm = controller.ViewModel;
         Assert.Equal("Loading FX Prices...", vm.BusyText);
 

@@ -11,9 +11,15 @@ using Jalrenor.Gui.Markets.Common.Models;
 using Jalrenor.Gui.Markets.Common.Services.DataSource;
 using Jalrenor.Gui.Markets.Common.Services.ScratchPad;
 using Jalrenor.Gui.Markets.Common.ViewModels.Price;
+using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
+using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid.Model;
+using Jalrenor.DataContracts;
+using System.Windows;
 using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Tests.DashboardCommon;
 using Jalrenor.Tests.Support;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using ServiceCollection.Extensions.Modules;
 
 namespace Jalrenor.Tests.ScratchPad;
@@ -36,9 +42,11 @@ public class ScratchPadTests
         public required IScratchPadClipboard Clipboard { get; init; }
         public required IScratchPadController Controller { get; init; }
         public Worksheet Sheet { get; } = new Workbook().Worksheets.ActiveWorksheet;
+        /// <summary>The price grid's rows as the last start gave them to the scratch pad.</summary>
+        public ITenorPriceRowDataSource Rows { get; private set; } = null!;
 
         /// <summary>The page's scratch pad as the markets dashboard service initializes it.</summary>
-        public static async Task<Pad> StartAsync(TempAppFolder app)
+        public static async Task<Pad> StartAsync(TempAppFolder app, Action<IServiceCollection>? register = null)
         {
             var host = await DashboardTestHost.StartAsync(s =>
             {
@@ -46,6 +54,7 @@ public class ScratchPadTests
                 s.RegisterModule<PriceGridCommonModule>();
                 s.RegisterModule<MarketsCommonModule>();
                 s.RegisterModule<ScratchPadModule>();
+                register?.Invoke(s);
             }, connect: false);
             var settings = host.Get<IDashboardSettingsService>();
             settings.InitializeWithDefaultSettings(Page);
@@ -62,7 +71,8 @@ public class ScratchPadTests
         public IScratchPadController Restart(IScratchPadController? controller = null, IScratchPadPriceCurvesService? curves = null)
         {
             controller ??= Controller;
-            controller.Initialize(Page, Host.Get<IServiceFactory<ITenorPriceRowDataSource>>().Create(),
+            Rows = Host.Get<IServiceFactory<ITenorPriceRowDataSource>>().Create();
+            controller.Initialize(Page, Rows,
                 Host.Get<IServiceFactory<IScratchPadFormatSettingsService>>().Create(), curves ?? Curves, Clipboard);
             return controller;
         }
@@ -184,6 +194,56 @@ public class ScratchPadTests
         Assert.Equal([Saved(1, 4, brent)], pad.Saved());
 
         vm.RemoveWorksheetCommand.Execute(pad.Sheet.Id);
+        Assert.Empty(pad.Saved());
+    }
+
+    /// <summary>A monthly price-grid row, with Brent's live price when one is given.</summary>
+    private static TenorPriceRowViewModel Row(int month, decimal? price = null)
+    {
+        var tenor = new MonthlyTenor(month);
+        var row = new TenorPriceRowViewModel(new TenorEnvelope(tenor));
+        if (price is null) { return row; }
+        var live = new LivePriceViewModel();
+        live.MidPrice.Value = price;
+        var cell = new PriceCellViewModel(null!, live, null!, null!);
+        cell.SetPriceCellInfo(new PriceCellInfo(Brent, Gui.Markets.Common.Common.ColumnType.LivePrice, RowTenorType.Monthly, month, tenor));
+        row.PriceCells.Add(cell);
+        return row;
+    }
+
+    private static DragFillRangeArgs FillDown(Pad pad) =>
+        new(pad.Sheet.Id, pad.Sheet.Range.FromLTRB(1, 2, 1, 4), pad.Sheet.Range.FromLTRB(1, 5, 1, 6), pad.Bind());
+
+    [Fact]
+    public async Task A_start_with_a_saved_scratch_pad_file_loads_the_sheet_from_it()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        var file = Path.Combine(app.Folder, "TEST", "ScratchPadSettings_1.xlsx");
+        Directory.CreateDirectory(Path.GetDirectoryName(file)!);
+        File.WriteAllBytes(file, []);
+
+        pad.Curves.UpdatePriceCurves(new() { [Brent] = Prices(70.5m) });
+
+        Assert.Equal(file, pad.Controller.ViewModel.DocumentSourcePath);
+    }
+
+    [Fact]
+    public async Task Drag_fill_down_extends_the_binding_with_the_grid_next_months_and_clearing_it_removes_it()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        var brent = Import(pad);
+        pad.Rows.RefreshItems([Row(202603, 71.5m), Row(202604, 72m), Row(202605, 72.5m)]);
+        var vm = pad.Controller.ViewModel;
+
+        vm.DragFillRangeCommand.Execute(FillDown(pad));
+        var filled = brent.Concat(pad.Rows.Items().Skip(1).Select(r => new TenorPriceCell(Brent.Id, r.TenorValue, r.PriceCells[0].LivePrice.MidPrice)));
+        Assert.Equal([Saved(1, 2, filled)], pad.Saved());
+
+        vm.ClearContentsCommand.Execute(new ClearContentsArgs(pad.Sheet.Id, pad.Bind(), pad.Sheet.Range.FromLTRB(1, 2, 1, 6)));
         Assert.Empty(pad.Saved());
     }
 }
