@@ -6,8 +6,8 @@ using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services.Settings;
-using Jalrenor.Gui.Dashboard.ToolBar.Markets.ViewModels;
 using Jalrenor.Gui.Markets.Common;
+using Jalrenor.Gui.Markets.Common.Common;
 using Jalrenor.Gui.Markets.Common.Controllers;
 using Jalrenor.Gui.Markets.Common.Services.DataSource;
 using Jalrenor.Gui.Markets.Common.Services.Filter;
@@ -15,6 +15,7 @@ using Jalrenor.Gui.Markets.Common.Services.ScratchPad;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
 using Jalrenor.Gui.PriceGrid;
 using Jalrenor.Gui.PriceGrid.Controllers;
+using Jalrenor.Gui.PriceGrid.Common;
 using Jalrenor.Gui.PriceGrid.Controllers.Display;
 using Jalrenor.Gui.PriceGrid.Services;
 using Jalrenor.Gui.PriceGrid.ViewModels;
@@ -34,12 +35,13 @@ internal sealed class PriceGridPage : IDisposable
     public const int PageNumber = 1;
     public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
     public static readonly LinkedCurve Brent = new(1, PriceCurveDefinitionType.PriceCurve);
+    public static readonly LinkedCurve Gasoil = new(2, PriceCurveDefinitionType.PriceCurve);
     public static readonly LinkedCurve BrentManual = new(3, PriceCurveDefinitionType.Manual);
 
     private readonly CompositeDisposable _services;
 
     /// <summary>Markets pages list only curves priced by expiry dates, so Brent, Gasoil and the Brent manual curve are.</summary>
-    public static async Task<DashboardTestHost> StartHostAsync()
+    public static async Task<DashboardTestHost> StartHostAsync(Action<IServiceCollection>? replace = null, List<int>? reconnectDelaysSeconds = null)
     {
         var host = await DashboardTestHost.StartAsync(s =>
         {
@@ -48,13 +50,17 @@ internal sealed class PriceGridPage : IDisposable
             s.RegisterModule<PriceGridModule>();
             s.RegisterModule<Jalrenor.Gui.Dashboard.ToolBar.ToolBarModule>();
             s.AddTransient<IRemovePriceBandService, RemovePriceBandService>();
-        }, connect: false);
-        host.State.PriceCurveDefinitions = host.State.PriceCurveDefinitions.Select(c => c.Id is 1 or 2 or 3
-            ? AdminWrites.Clone(c, new { ProductDefinition = new { PricingTenorGroup = PricingTenorGroupType.ExpiryDates } }) : c).ToList();
+            replace?.Invoke(s);
+        }, connect: false, reconnectDelaysSeconds: reconnectDelaysSeconds);
+        PriceByExpiryDates(host.State);
         host.Get<IInitializeConnectionsService>().InitializeConnections();
         await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(Wait);
         return host;
     }
+
+    public static void PriceByExpiryDates(ServerState state) =>
+        state.PriceCurveDefinitions = state.PriceCurveDefinitions.Select(c => c.Id is 1 or 2 or 3
+            ? AdminWrites.Clone(c, new { ProductDefinition = new { PricingTenorGroup = PricingTenorGroupType.ExpiryDates } }) : c).ToList();
 
     public PriceGridPage(DashboardTestHost host, params LinkedCurve[] shown)
     {
@@ -66,9 +72,10 @@ internal sealed class PriceGridPage : IDisposable
         var filter = host.Get<IServiceFactory<IMarketsFilterViewModelController>>().Create();
         Grid = host.Get<IServiceFactory<IPriceGridViewModelController>>().Create();
         var display = host.Get<IServiceFactory<IGridDisplaySettingsController>>().Create();
-        var toolBar = new PriceGridToolBarViewModel(Disposable.Empty) { PageNumber = PageNumber };
+        // As the markets dashboard does: the grid's own toolbar is the page's, shared with the filter and display settings.
+        var toolBar = Grid.ViewModel.ToolBar;
+        toolBar.PageNumber = PageNumber;
         filter.ViewModel.ToolBar = toolBar;
-        Grid.ViewModel.ToolBar = toolBar;
         display.ViewModel.ToolBar = toolBar;
 
         var dataSource = host.Get<IServiceFactory<ITenorPriceRowDataSource>>().Create();
@@ -82,7 +89,8 @@ internal sealed class PriceGridPage : IDisposable
 
         markets.Initialize(PageNumber, filter.DataSource, manualFilterChanged, removeBand);
         Grid.ViewModel.GridDisplaySettings = display.ViewModel;
-        Grid.Initialize(PageNumber, dataSource, removeBand, host.Get<IScratchPadPriceCurvesService>(), host.Get<IScratchPadClipboard>(), load.LoadGrid);
+        ScratchPad = host.Get<IScratchPadClipboard>();
+        Grid.Initialize(PageNumber, dataSource, removeBand, host.Get<IScratchPadPriceCurvesService>(), ScratchPad, load.LoadGrid);
         load.Initialize(reasons.UserMarketsFilter, PageNumber);
         reasons.Initialize(markets);
         updateSettings.Initialize(reasons, PageNumber);
@@ -92,6 +100,15 @@ internal sealed class PriceGridPage : IDisposable
     public IPriceGridViewModelController Grid { get; }
 
     public PriceGridViewModel ViewModel => Grid.ViewModel;
+
+    public IScratchPadClipboard ScratchPad { get; }
+
+    /// <summary>Where a cell sits in the grid, as the view reports a selected cell.</summary>
+    public GridCellPoint Point(PriceCellViewModel cell, ColumnType columnType = ColumnType.LivePrice)
+    {
+        var row = ViewModel.TenorPriceRows.First(r => r.PriceCells.Contains(cell));
+        return new GridCellPoint(ViewModel.TenorPriceRows.IndexOf(row), columnType, row.PriceCells.IndexOf(cell));
+    }
 
     /// <summary>The monthly cells of a curve's column, in grid order.</summary>
     public List<PriceCellViewModel> Months(LinkedCurve curve) =>
