@@ -264,7 +264,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             }
             catch (Exception e)
             {
-                _log.Error("Failed to load Daily Prices : " + e);
+                _log.Error("Failed to load Daily Prices : " + e.Message);
                 var errorMessageDialogArgs = new ErrorMessageDialogArgs(
                     "Failed to Load Daily Price Curve",
                     new List<string>

@@ -78,7 +78,7 @@ internal class DailyPriceCurveUpdateService : IDailyPriceCurveUpdateService
         IEnumerable<EfpNarrative<DailyTenor>>? efpNarratives,
         IList<EfpMonthItem> efpMonthItems)
     {
-        var curve = efpNarratives?.FirstOrDefault(efp => efp.Tenor == priceRow.DailyTenor);
+        var curve = efpNarratives?.FirstOrDefault(efp => efp?.Tenor == priceRow.DailyTenor);
         if (curve is not null)
         {
             // A stored month missing from the current month items becomes null, while the stored

@@ -29,6 +29,7 @@ internal sealed class CalendarService : ICalendarService, IDisposable
             .Where(calendars => calendars != null)
             .Take(1)
             .Subscribe(OnCalendars);
+        curveControlService.SubscribeCalendars();
     }
 
     [ExcludeFromCodeCoverage]

@@ -25,7 +25,7 @@ sealed class LivePriceCurvesService : ILivePriceCurvesService
     public IObservable<List<ILivePriceStreamService>> GenerateLivePrices(int parentCurveId, int monthlyCurveId)
     {
         // Only the first non-null definitions list is used because of Take(1), so later definition
-        // changes don't resubscribe. Publish().RefCount() shares one subscription among
+        // changes don't resubscribe. Replay(1).RefCount() shares one subscription among
         // subscribers and disposes it when the last one leaves.
         return _curveControlService.PriceCurveDefinitions
             .Where(definitions => definitions != null)
@@ -34,7 +34,7 @@ sealed class LivePriceCurvesService : ILivePriceCurvesService
             .Take(1)
             .Select(details => _livePriceStreamSubscriptionService.RefreshPriceStreams(details, true))
             .Switch()
-            .Publish()
+            .Replay(1)
             .RefCount();
     }
 
