@@ -28,6 +28,7 @@ public class UserMarketsTests
 
         var changed = await page.Next(UserMarketsFilterUpdateReason.PublicationSettings);
         Assert.Equal([MarketsPage.Brent], changed.UserMarkets.Select(m => m.LinkedCurve));
-        Assert.Equal([MarketsPage.Brent], page.SavedFilter());
+        // The page's settings follow the list on the thread that delivered it.
+        await Backend.Wait.Until(() => page.SavedFilter().SequenceEqual([MarketsPage.Brent]));
     }
 }
