@@ -13,7 +13,6 @@ using Jalrenor.Tests.MarketsCommon;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using static Jalrenor.Tests.PriceGrid.PriceGridPage;
 
 namespace Jalrenor.Tests.PriceGrid;

@@ -41,7 +41,7 @@ internal sealed class PriceGridPage : IDisposable
     private readonly CompositeDisposable _services;
 
     /// <summary>Markets pages list only curves priced by expiry dates, so Brent, Gasoil and the Brent manual curve are.</summary>
-    public static async Task<DashboardTestHost> StartHostAsync(Action<IServiceCollection>? replace = null, List<int>? reconnectDelaysSeconds = null)
+    public static async Task<DashboardTestHost> StartHostAsync(List<int>? reconnectDelaysSeconds = null)
     {
         var host = await DashboardTestHost.StartAsync(s =>
         {
@@ -50,7 +50,6 @@ internal sealed class PriceGridPage : IDisposable
             s.RegisterModule<PriceGridModule>();
             s.RegisterModule<Jalrenor.Gui.Dashboard.ToolBar.ToolBarModule>();
             s.AddTransient<IRemovePriceBandService, RemovePriceBandService>();
-            replace?.Invoke(s);
         }, connect: false, reconnectDelaysSeconds: reconnectDelaysSeconds);
         PriceByExpiryDates(host.State);
         host.Get<IInitializeConnectionsService>().InitializeConnections();

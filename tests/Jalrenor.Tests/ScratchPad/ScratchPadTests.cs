@@ -14,7 +14,6 @@ using Jalrenor.Gui.Markets.Common.ViewModels.Price;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
 using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid.Model;
 using Jalrenor.DataContracts;
-using System.Windows;
 using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Tests.DashboardCommon;
 using Jalrenor.Tests.Support;
@@ -46,7 +45,7 @@ public class ScratchPadTests
         public ITenorPriceRowDataSource Rows { get; private set; } = null!;
 
         /// <summary>The page's scratch pad as the markets dashboard service initializes it.</summary>
-        public static async Task<Pad> StartAsync(TempAppFolder app, Action<IServiceCollection>? register = null)
+        public static async Task<Pad> StartAsync(TempAppFolder app)
         {
             var host = await DashboardTestHost.StartAsync(s =>
             {
@@ -54,7 +53,6 @@ public class ScratchPadTests
                 s.RegisterModule<PriceGridCommonModule>();
                 s.RegisterModule<MarketsCommonModule>();
                 s.RegisterModule<ScratchPadModule>();
-                register?.Invoke(s);
             }, connect: false);
             var settings = host.Get<IDashboardSettingsService>();
             settings.InitializeWithDefaultSettings(Page);
