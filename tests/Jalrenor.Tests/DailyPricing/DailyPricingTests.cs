@@ -1,52 +1,13 @@
 using Jalrenor.DataContracts;
 using Jalrenor.Gui.Common.PriceGrid;
-using Jalrenor.Gui.Dashboard.DailyPricing;
-using Jalrenor.Gui.Dashboard.DailyPricing.Controllers;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
 using Jalrenor.Tests.Support;
-using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.DailyPricing.DailyPricingGrid;
 
 namespace Jalrenor.Tests.DailyPricing;
 
 public class DailyPricingTests
 {
-    /// <summary>Polls; a read that meets the grid mid-rebuild counts as not yet.</summary>
-    private static async Task Until(Func<bool> condition)
-    {
-        bool Met()
-        {
-            try { return condition(); }
-            catch (InvalidOperationException) { return false; }
-        }
-
-        for (var waited = 0; !Met(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
-
-    /// <summary>
-    /// Opens the daily grid of Dated Brent Daily (1292, published by admin; seeded override 74.2 on 14 Dec 2026,
-    /// live mids from 74.0 up by 0.05 a business day, margin child curve 1293) once it has loaded.
-    /// </summary>
-    private static async Task<(DashboardTestHost Host, DailyPricingViewModel ViewModel)> Start()
-    {
-        var host = await DashboardTestHost.StartAsync(s =>
-        {
-            s.RegisterModule<PriceGridCommonModule>();
-            s.RegisterModule<DailyPricingModule>();
-        });
-        var vm = host.Get<IDailyPricingViewModelController>().ViewModel;
-        // The row and band edit handlers are switched on last, after the busy flag is cleared.
-        await Until(() => vm.GridLoaded && !vm.IsBusy
-                          && vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.EfpBand.SubscribeUpdates);
-        return (host, vm);
-    }
-
-    private static DailyPriceRowViewModel Day(DailyPricingViewModel vm, int day) =>
-        vm.DailyPriceRows.Single(r => r.RowTenorType == RowTenorType.DailyTenor && r.DailyTenor == new DailyTenor(new DateTime(2026, 12, day)));
-
     [Fact]
     public async Task GridIsBuiltByDayAndWeek_WithTheManualCurveAndLivePrices()
     {
