@@ -107,7 +107,6 @@ public class TenorPremiumViewModel : BindableBase, IGroupedCell
         get => _marginChanged;
         set
         {
-            if (_marginChanged == value) return;
             _marginChanged = value;
             RaisePropertyChanged();
         }
