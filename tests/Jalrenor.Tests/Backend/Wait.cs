@@ -17,7 +17,10 @@ internal static class Wait
         var end = DateTime.UtcNow + Timeout;
         while (!condition())
         {
-            Assert.True(DateTime.UtcNow < end, "timed out " + state?.Invoke());
+            if (DateTime.UtcNow >= end)
+            {
+                Assert.Fail("timed out " + state?.Invoke());
+            }
             await Task.Delay(20);
         }
     }
