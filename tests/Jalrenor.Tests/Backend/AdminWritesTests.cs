@@ -10,7 +10,7 @@ using Jalrenor.Gui.Dashboard.Common.Services.AdminActions;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Backend;
 

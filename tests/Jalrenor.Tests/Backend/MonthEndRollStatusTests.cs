@@ -6,7 +6,8 @@ using Jalrenor.Gui.Dashboard.Common;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
+using static Jalrenor.Tests.Backend.ServerEdits;
 
 namespace Jalrenor.Tests.Backend;
 

@@ -3,7 +3,8 @@ using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
+using static Jalrenor.Tests.Backend.ServerEdits;
 
 namespace Jalrenor.Tests.Backend;
 

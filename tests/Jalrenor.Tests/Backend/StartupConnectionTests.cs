@@ -4,7 +4,7 @@ using Jalrenor.Gui.Common.Services.Connection.Publication;
 using Jalrenor.Gui.Dashboard.Common.Controllers;
 using Jalrenor.Gui.Dashboard.Common.Services.Connection;
 using Jalrenor.Tests.Support;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Backend;
 

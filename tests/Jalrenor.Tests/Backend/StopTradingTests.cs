@@ -2,7 +2,7 @@ using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
 using Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar;
 using Jalrenor.Tests.Support;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Backend;
 

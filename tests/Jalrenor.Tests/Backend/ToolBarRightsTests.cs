@@ -4,7 +4,7 @@ using Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using Microsoft.Extensions.DependencyInjection;
-using static Jalrenor.Tests.Backend.Wait;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Backend;
 

@@ -14,6 +14,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels;
 using ProductDefinitionItem = Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels.ProductDefinitionItem;
 using Jalrenor.Tests.Support;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 

@@ -2,6 +2,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance;
 using Jalrenor.Tests.Support;
 using Microsoft.Extensions.DependencyInjection;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 
@@ -18,13 +19,4 @@ internal static class CurveMaintenanceTests
             s.RegisterModule<CurveMaintenanceModule>();
             s.AddPropertyInjectedServices();
         });
-
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
 }

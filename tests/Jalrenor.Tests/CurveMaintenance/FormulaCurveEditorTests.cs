@@ -6,6 +6,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services.Validation;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 

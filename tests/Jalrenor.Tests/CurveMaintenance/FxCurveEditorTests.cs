@@ -8,6 +8,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services.CurveUpdate;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services.Validation.Rules;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 

@@ -10,6 +10,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Validation;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 

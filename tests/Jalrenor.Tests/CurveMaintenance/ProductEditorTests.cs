@@ -8,6 +8,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Product.Services.Validation;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveMaintenance;
 

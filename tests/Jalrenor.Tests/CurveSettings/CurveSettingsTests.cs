@@ -7,6 +7,7 @@ using Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
 using Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar;
 using Jalrenor.Tests.Support;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.CurveSettings;
 
@@ -14,15 +15,6 @@ public class CurveSettingsTests
 {
     // Grid refreshes run on a timer thread after a throttle; the last thing each one does is set CanSeeIsVisible.
     private int _refreshes;
-
-    private static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
 
     private async Task<(DashboardTestHost Host, CurveSettingsViewModel ViewModel, EditDialogToolBarViewModel ToolBar)> Start(
         string userName = DashboardTestHost.AdminUser, Func<DashboardTestHost, Task>? beforeLoad = null)

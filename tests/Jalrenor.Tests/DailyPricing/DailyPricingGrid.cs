@@ -3,6 +3,7 @@ using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Gui.Dashboard.DailyPricing;
 using Jalrenor.Gui.Dashboard.DailyPricing.Controllers;
 using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels;
+using Jalrenor.Gui.Dashboard.DailyPricing.ViewModels.Bands;
 using Jalrenor.Tests.Support;
 using ServiceCollection.Extensions.Modules;
 
@@ -12,20 +13,11 @@ namespace Jalrenor.Tests.DailyPricing;
 internal static class DailyPricingGrid
 {
     /// <summary>Polls; a read that meets the grid mid-rebuild counts as not yet.</summary>
-    internal static async Task Until(Func<bool> condition)
+    internal static Task Until(Func<bool> condition) => Wait.Until(() =>
     {
-        bool Met()
-        {
-            try { return condition(); }
-            catch (InvalidOperationException) { return false; }
-        }
-
-        for (var waited = 0; !Met(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
+        try { return condition(); }
+        catch (InvalidOperationException) { return false; }
+    });
 
     /// <summary>
     /// Opens the daily grid of Dated Brent Daily (1292, published by admin; seeded override 74.2 on 14 Dec 2026,
@@ -41,11 +33,16 @@ internal static class DailyPricingGrid
         var vm = host.Get<IDailyPricingViewModelController>().ViewModel;
         // The row and band edit handlers are switched on last, after the busy flag is cleared.
         await Until(() => vm.GridLoaded && !vm.IsBusy
-                          && vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.EfpBand.SubscribeUpdates);
+                          && ManualCurve(vm).EfpBand.SubscribeUpdates);
         return (host, vm);
     }
 
     internal static DailyPriceRowViewModel Day(DailyPricingViewModel vm, int day) =>
         vm.DailyPriceRows.Single(r => r.RowTenorType == RowTenorType.DailyTenor && r.DailyTenor == new DailyTenor(new DateTime(2026, 12, day)));
 
+    internal static ManualCurveBandHeader ManualCurve(DailyPricingViewModel vm) =>
+        vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader;
+
+    internal static TenorPremiumsBandHeader TenorPremiums(DailyPricingViewModel vm) =>
+        vm.BandHeaders.Single(b => b.TenorPremiumsBandHeader != null).TenorPremiumsBandHeader;
 }

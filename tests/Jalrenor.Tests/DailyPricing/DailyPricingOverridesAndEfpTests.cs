@@ -8,9 +8,6 @@ namespace Jalrenor.Tests.DailyPricing;
 
 public class DailyPricingOverridesAndEfpTests
 {
-    private static ManualCurveBandHeader ManualCurve(DailyPricingViewModel vm) =>
-        vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader;
-
     private static EfpMonthItem March(EfpNarrativeViewModel efp) =>
         efp.EfpMonthItems.Single(m => m.Tenor == new MonthlyTenor(new DateTime(2027, 3, 1)));
 

@@ -13,9 +13,6 @@ namespace Jalrenor.Tests.DailyPricing;
 
 public class DailyPricingPremiumsTests
 {
-    private static TenorPremiumsBandHeader Premiums(DailyPricingViewModel vm) =>
-        vm.BandHeaders.Single(b => b.TenorPremiumsBandHeader != null).TenorPremiumsBandHeader;
-
     private static (decimal? Bid, decimal? Ask) Margins(DailyPriceRowViewModel row) =>
         (row.TenorPremium.BidMargin.Margin.Value, row.TenorPremium.AskMargin.Margin.Value);
 
@@ -24,7 +21,7 @@ public class DailyPricingPremiumsTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var header = Premiums(vm);
+        var header = TenorPremiums(vm);
         vm.AddRowsCommand.Execute();
         var added = vm.DailyPriceRows.Where(r => r.IsExtended && r.IsBusinessDay).ToList();
 
@@ -53,11 +50,11 @@ public class DailyPricingPremiumsTests
         var (host, vm) = await Start();
         await using var _ = host;
         // Spun margins are sent only while every mandatory day has a mid and none is pending.
-        var manual = vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader;
+        var manual = ManualCurve(vm);
         vm.DailyPriceRows.Where(r => r.IsBusinessDay && r.ManualPriceCell.MidPrice == null).ToList().ForEach(r => r.ManualPriceCell.MidPrice = 76.0m);
         manual.UpdateCurveCommand.Execute();
         await Until(() => Day(vm, 16).ManualPriceCell is { MidPrice: 76.0m, HasManualChange: false }
-                          && vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.EfpBand.SubscribeUpdates);
+                          && ManualCurve(vm).EfpBand.SubscribeUpdates);
 
         var pending = Day(vm, 16).ManualPriceCell;
         var row = Day(vm, 15);
@@ -108,7 +105,7 @@ public class DailyPricingPremiumsTests
         var below = vm.DailyPriceRows.Where(r => r.IsBusinessDay && r.DailyTenor.Date > parent.DailyTenor.Date).ToList();
         Assert.All(below, r => Assert.Equal((true, 0.3m, 0.4m), (r.TenorPremium.IsChild, r.TenorPremium.BidMargin.Margin.Value, r.TenorPremium.AskMargin.Margin.Value)));
         Assert.Equal((0.00m, 0.00m), Margins(Day(vm, 14)));
-        Assert.True(Premiums(vm).CanUpdatePremiums);
+        Assert.True(TenorPremiums(vm).CanUpdatePremiums);
 
         vm.ClearMarginDependenciesCommand.Execute();
         parent.TenorPremium.BidMargin.Margin.EditValue = 0.5m;
@@ -145,8 +142,7 @@ public class DailyPricingPremiumsTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var dialogs = new List<ErrorMessageDialogArgs>();
-        using var __ = host.Get<IErrorMessageDialogService>().OnShowDialog.Subscribe(d => { lock (dialogs) dialogs.Add(d); });
+        var dialogs = Wait.Record(host.Get<IErrorMessageDialogService>().OnShowDialog);
         var row = Day(vm, 15);
 
         vm.PastePricesCommand.Execute(row);
@@ -154,10 +150,10 @@ public class DailyPricingPremiumsTests
         Assert.Equal("Paste Daily Prices Failed", Assert.Single(dialogs).Header);
         Assert.Null(row.ManualPriceCell.MidPrice);
         // The row and band edit handlers are switched back on.
-        var overrides = vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.ManualOverridesBand;
+        var overrides = ManualCurve(vm).ManualOverridesBand;
         row.ManualPriceCell.MidPrice = 75.0m;
         row.TenorPremium.BidMargin.Margin.EditValue = 0.1m;
-        Assert.True(row.ManualPriceCell.HasManualChange && overrides.HasChanges && Premiums(vm).HasChanges);
+        Assert.True(row.ManualPriceCell.HasManualChange && overrides.HasChanges && TenorPremiums(vm).HasChanges);
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public class DailyPricingRefreshTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var overridesBand = vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.ManualOverridesBand;
+        var overridesBand = ManualCurve(vm).ManualOverridesBand;
         var row = Day(vm, 16);
         row.ManualPriceCell.MidPrice = 80.0m;
         Assert.True(overridesBand.HasChanges);
@@ -49,8 +49,8 @@ public class DailyPricingRefreshTests
         await client.Add(new List<PublisherTenorPremium> { new(0, 1292, 1, [new TenorPremium(tenor, 0.1, 0.2)]) });
         // The new premium id rebuilds the grid; its bands are switched on last.
         await Until(() => Day(vm, 15).TenorPremium.BidMargin.Margin.ServerValue == 0.1m
-                          && vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.EfpBand.SubscribeUpdates);
-        var header = vm.BandHeaders.Single(b => b.TenorPremiumsBandHeader != null).TenorPremiumsBandHeader;
+                          && ManualCurve(vm).EfpBand.SubscribeUpdates);
+        var header = TenorPremiums(vm);
         var (row, edited) = (Day(vm, 15), Day(vm, 16));
         edited.TenorPremium.BidMargin.Margin.EditValue = 0.5m;
         await Until(() => header.HasChanges);
@@ -88,8 +88,7 @@ public class DailyPricingRefreshTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var popups = new List<PopupNotificationArgs>();
-        using var subscription = host.Get<IPopupNotificationService>().OnPopupNotification.Subscribe(p => { lock (popups) popups.Add(p); });
+        var popups = Wait.Record(host.Get<IPopupNotificationService>().OnPopupNotification);
 
         // Externally sourced: still the publisher, so the margins stay editable while the curve does not.
         await UpdateSetting(host, s => AdminWrites.Clone(s, new { IsExternallySourced = true }));

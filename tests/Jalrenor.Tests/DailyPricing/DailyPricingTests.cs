@@ -17,7 +17,7 @@ public class DailyPricingTests
         Assert.Equal(("Dated Brent Daily", true), (vm.CurveName, vm.IsPublisherEditor));
         Assert.Equal(["Dated Brent Daily", "Dated Brent Daily Margin"],
             vm.BandHeaders.Where(b => b.LivePriceBandHeader != null).Select(b => b.LivePriceBandHeader.Header));
-        Assert.NotNull(vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader.ManualOverridesBand);
+        Assert.NotNull(ManualCurve(vm).ManualOverridesBand);
 
         var monday = Day(vm, 14);
         Assert.Equal("W20261214", monday.ParentTenorIdentifier);
@@ -34,7 +34,7 @@ public class DailyPricingTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var header = vm.BandHeaders.Single(b => b.ManualCurveBandHeader != null).ManualCurveBandHeader;
+        var header = ManualCurve(vm);
         var row = Day(vm, 15);
 
         // 15 Dec carries a seeded EFP narrative but no mid; every business day up to 50 days ahead needs a mid.
@@ -66,7 +66,7 @@ public class DailyPricingTests
     {
         var (host, vm) = await Start();
         await using var _ = host;
-        var header = vm.BandHeaders.Single(b => b.TenorPremiumsBandHeader != null).TenorPremiumsBandHeader;
+        var header = TenorPremiums(vm);
         var row = Day(vm, 15);
 
         row.TenorPremium.BidMargin.Margin.EditValue = 0.1m;
@@ -82,7 +82,7 @@ public class DailyPricingTests
         Assert.Equal((0.1, 0.2), (premium.BidMargin, premium.AskMargin));
         // The premium's new id rebuilds the grid with the sent margins as the server's.
         await Until(() => Day(vm, 15).TenorPremium.BidMargin.Margin.ServerValue == 0.1m);
-        Assert.False(vm.BandHeaders.Single(b => b.TenorPremiumsBandHeader != null).TenorPremiumsBandHeader.HasChanges);
+        Assert.False(TenorPremiums(vm).HasChanges);
     }
 
     [Fact]

@@ -14,10 +14,9 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 namespace Jalrenor.Tests.DashboardApplication;
 
 /// <summary>
-/// Job 1 of the start: App's own registrations build one container, and the view locator knows every page
+/// App's own registrations build one container, and the view locator knows every page
 /// the menu can ask for.
 /// </summary>
-[Collection("Dashboard settings file")]
 public class StartTests
 {
     private static void CallApp(string method, params object[] arguments) =>

@@ -7,7 +7,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>Job 3: the add-dashboard toolbar button.</summary>
+/// <summary>The add-dashboard toolbar button.</summary>
 public class AddDashboardToolBarTests
 {
     private static async Task<(DashboardTestHost, IDashboardSettingsService, DashboardToolBarViewModel)> Start(TempAppFolder app)

@@ -6,7 +6,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>Job 2: the dashboard settings store, written to the settings file and read back from it.</summary>
+/// <summary>The dashboard settings store, written to the settings file and read back from it.</summary>
 public class DashboardSettingsStoreTests
 {
     private static readonly LinkedCurve Brent = new(1, PriceCurveDefinitionType.PriceCurve);

@@ -10,7 +10,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>Job 7: the dialog-editor framework, through the smallest editor built on it, and DynamicDataSource.</summary>
+/// <summary>The dialog-editor framework, through the smallest editor built on it, and DynamicDataSource.</summary>
 public class DialogEditorTests
 {
     public sealed class Row : EditableItem, IDataSourceItem

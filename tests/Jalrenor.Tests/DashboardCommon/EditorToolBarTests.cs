@@ -6,7 +6,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>Job 8: the editor toolbars' command streams and the navigation lock.</summary>
+/// <summary>The editor toolbars' command streams and the navigation lock.</summary>
 public class EditorToolBarTests
 {
     [Fact]

@@ -3,12 +3,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>log4net is configured process-wide by every DashboardLoggerFactory, so this runs alone.</summary>
-[CollectionDefinition(nameof(LoggingTests), DisableParallelization = true)]
-public class LoggingCollection;
-
-/// <summary>Job 6: logging through DashboardLoggerFactory writes where common.config says.</summary>
-[Collection(nameof(LoggingTests))]
+/// <summary>Logging through DashboardLoggerFactory writes where common.config says.</summary>
 public class LoggingTests
 {
     [Fact]

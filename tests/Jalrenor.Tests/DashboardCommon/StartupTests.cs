@@ -6,7 +6,7 @@ using Jalrenor.Tests.Support;
 
 namespace Jalrenor.Tests.DashboardCommon;
 
-/// <summary>Job 1: single-instance start-up.</summary>
+/// <summary>Single-instance start-up.</summary>
 public class StartupTests
 {
     [Fact]

@@ -27,13 +27,4 @@ public sealed class TempAppFolder : IJalrenorApplicationRunService, IDisposable
             Directory.Delete(Folder, true);
         }
     }
-
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 20)
-        {
-            Assert.True(waited < 10000, "timed out");
-            await Task.Delay(20);
-        }
-    }
 }

@@ -7,20 +7,12 @@ using Jalrenor.Gui.Fx.Premiums.Controllers;
 using Jalrenor.Gui.Fx.Premiums.ViewModels;
 using Jalrenor.Tests.Support;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.FxPremiums;
 
 public class FxPremiumsTests
 {
-    private static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
-
     private static async Task<(DashboardTestHost Host, FxPremiumsViewModel ViewModel, FxPremiumsToolBarViewModel ToolBar)> Start()
     {
         var host = await DashboardTestHost.StartAsync(s => s.RegisterModule<FxPremiumsModule>());

@@ -11,14 +11,7 @@ namespace Jalrenor.Tests.FxPriceGrid;
 
 public class FxPriceGridTests
 {
-    private static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 30000, "timed out");
-            await Task.Delay(50);
-        }
-    }
+    private static Task Until(Func<bool> condition) => Wait.Until(condition, timeout: TimeSpan.FromSeconds(30));
 
     [Fact]
     public async Task Grid_IsBuiltFromTheFxCurves_TicksAndIsRebuiltOnANewDefinition()

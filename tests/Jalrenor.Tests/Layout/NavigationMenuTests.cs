@@ -10,7 +10,6 @@ namespace Jalrenor.Tests.Layout;
 /// The menu the navigation bar's controller receives. The controller itself is left out: on the first
 /// menu it queues the first markets page on the WPF dispatcher.
 /// </summary>
-[Collection("Dashboard settings file")]
 public class NavigationMenuTests
 {
     private static async Task<IList<NavigationMenuItemGroupViewModel>> MenuFor(string userName)

@@ -1,5 +1,6 @@
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Layout.Controllers;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Layout;
 
@@ -33,7 +34,7 @@ public class ProgressAndFooterTests
         updates.UpdateProgress(new ProgressUpdateArgs(false, "Done"));
         Assert.True(progress.IsBusy);
 
-        await Eventually.True(() => !progress.IsBusy);
+        await Until(() => !progress.IsBusy);
         Assert.Equal("Done", progress.ProgressText);
     }
 }

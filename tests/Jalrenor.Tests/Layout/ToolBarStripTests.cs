@@ -3,6 +3,7 @@ using Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
 using Jalrenor.Gui.Dashboard.Layout.Controllers;
 using Jalrenor.Gui.Dashboard.ToolBar.Info.Controllers;
 using Microsoft.Office.Interop.Outlook;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Layout;
 
@@ -67,7 +68,7 @@ public class ToolBarStripTests
         await using var host = await LayoutHost.StartAsync(userName);
         var toolBars = host.Get<IToolBarMenuViewModelController>().ViewModel;
 
-        await Eventually.True(() => toolBars.StopTradingToolBar.ShowToolBar == shown);
+        await Until(() => toolBars.StopTradingToolBar.ShowToolBar == shown);
         Assert.Equal(shown, toolBars.SpreadAdjustmentToolBar.ShowToolBar);
         Assert.Equal(shown, toolBars.IndicativePricingToolBar.ShowToolBar);
         Assert.Equal(shown, toolBars.MonthEndRollToolBar.ShowToolBar);

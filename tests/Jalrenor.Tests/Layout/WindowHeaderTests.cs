@@ -1,6 +1,7 @@
 using Jalrenor.Gui.Dashboard.Common.Controllers;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Layout.Controllers;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Layout;
 
@@ -20,6 +21,6 @@ public class WindowHeaderTests
         header.WindowClosingCommand.Execute();
 
         // A disposed toolbar update service hands out no streams.
-        await Eventually.True(() => toolBarUpdates.OnShowMarketsToolBar is null);
+        await Until(() => toolBarUpdates.OnShowMarketsToolBar is null);
     }
 }

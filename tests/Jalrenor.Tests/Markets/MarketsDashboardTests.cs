@@ -21,6 +21,7 @@ using Jalrenor.Tests.DashboardCommon;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Markets;
 
@@ -72,7 +73,7 @@ public class MarketsDashboardTests
         return controller.ViewModel;
     }
 
-    private static Task Built(MarketsDashboardViewModel page) => TempAppFolder.Until(() =>
+    private static Task Built(MarketsDashboardViewModel page) => Until(() =>
         page.PriceGrid is { ShowGrid: true, IsBusy: false } && page.PriceGrid.BandHeaderInfos.OfType<LivePriceHeaderBandInfo>().Any());
 
     private static DashboardSettings Saved(DashboardTestHost host, int page) =>
@@ -122,7 +123,7 @@ public class MarketsDashboardTests
         var page = Open(host, 2);
         await Built(page);
         var remove = page.PriceGrid.ToolBar.RemoveDashboardCommand;
-        await TempAppFolder.Until(() => remove.CanExecute());
+        await Until(() => remove.CanExecute());
 
         remove.Execute();
         Assert.True(page.MessageDialogPrompt.ShowDialog);
@@ -145,7 +146,7 @@ public class MarketsDashboardTests
         await using var host = await StartAsync(app, 1);
         var page = Open(host, 1);
         await Built(page);
-        await TempAppFolder.Until(() => page.ShowPriceGridExpanderPopup);
+        await Until(() => page.ShowPriceGridExpanderPopup);
         Assert.False(page.ShowScratchPadExpanderPopup);
 
         page.ConfirmScratchPadNavigationCommand.Execute();

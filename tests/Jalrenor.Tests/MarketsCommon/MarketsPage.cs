@@ -27,8 +27,6 @@ internal sealed class MarketsPage : IDisposable
 {
     private readonly CompositeDisposable _services;
 
-    /// <summary>The page settings file is one per user, so tests that write it run one at a time.</summary>
-    public const string SettingsFile = "Dashboard settings file";
     public const int PageNumber = 1;
     public static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
     public static readonly LinkedCurve Brent = new(1, PriceCurveDefinitionType.PriceCurve);

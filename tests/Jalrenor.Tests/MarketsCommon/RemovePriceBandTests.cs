@@ -2,7 +2,6 @@ using Jalrenor.Gui.Markets.Common.Services.Filter;
 
 namespace Jalrenor.Tests.MarketsCommon;
 
-[Collection(MarketsPage.SettingsFile)]
 public class RemovePriceBandTests
 {
     [Fact]

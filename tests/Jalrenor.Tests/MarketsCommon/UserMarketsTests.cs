@@ -3,10 +3,10 @@ using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
 using Jalrenor.Gui.Markets.Common.Services.Filter;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.MarketsCommon;
 
-[Collection(MarketsPage.SettingsFile)]
 public class UserMarketsTests
 {
     [Fact]
@@ -29,6 +29,6 @@ public class UserMarketsTests
         var changed = await page.Next(UserMarketsFilterUpdateReason.PublicationSettings);
         Assert.Equal([MarketsPage.Brent], changed.UserMarkets.Select(m => m.LinkedCurve));
         // The page's settings follow the list on the thread that delivered it.
-        await Backend.Wait.Until(() => page.SavedFilter().SequenceEqual([MarketsPage.Brent]));
+        await Until(() => page.SavedFilter().SequenceEqual([MarketsPage.Brent]));
     }
 }

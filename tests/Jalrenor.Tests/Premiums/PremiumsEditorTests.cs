@@ -5,20 +5,12 @@ using Jalrenor.Gui.Dashboard.Premiums.Controllers;
 using Jalrenor.Gui.Dashboard.Premiums.ViewModels;
 using Jalrenor.Tests.Support;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.Premiums;
 
 public class PremiumsEditorTests
 {
-    private static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
-
     /// <summary>Opens the editor on Brent Monthly (seeded: volume 1000 at 0.05/0.05, validity 30 s, five fees).</summary>
     private static async Task<(DashboardTestHost Host, PremiumsEditorViewModel ViewModel, AdminUpdateToolBarViewModel ToolBar)> Start()
     {

@@ -14,10 +14,10 @@ using Jalrenor.Tests.Support;
 using JalrenorServer;
 using Microsoft.Extensions.DependencyInjection;
 using static Jalrenor.Tests.PriceGrid.PriceGridPage;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.PriceGrid;
 
-[Collection(MarketsPage.SettingsFile)]
 public class PriceGridJobTests
 {
     [Fact]

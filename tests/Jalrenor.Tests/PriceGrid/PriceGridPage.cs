@@ -23,6 +23,7 @@ using Jalrenor.Tests.Support;
 using JalrenorServer;
 using Microsoft.Extensions.DependencyInjection;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.PriceGrid;
 
@@ -115,16 +116,6 @@ internal sealed class PriceGridPage : IDisposable
 
     /// <summary>Waits until the grid is shown (built and bound).</summary>
     public Task Shown() => Until(() => ViewModel.ShowGrid && !ViewModel.IsBusy && ViewModel.Model().PriceCurveLookup != null);
-
-    public static async Task Until(Func<bool> condition)
-    {
-        var end = DateTime.UtcNow + Wait;
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            await Task.Delay(50);
-        }
-    }
 
     public void Dispose() => _services.Dispose();
 }

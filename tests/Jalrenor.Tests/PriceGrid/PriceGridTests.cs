@@ -1,10 +1,10 @@
 using Jalrenor.Gui.PriceGrid.ViewModels.Column;
 using Jalrenor.Tests.MarketsCommon;
 using static Jalrenor.Tests.PriceGrid.PriceGridPage;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.PriceGrid;
 
-[Collection(MarketsPage.SettingsFile)]
 public class PriceGridTests
 {
     [Fact]

@@ -3,6 +3,7 @@ using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers;
 using Jalrenor.Tests.Support;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.ToolBar;
 
@@ -16,8 +17,7 @@ public class AutoRollConfigTests
     {
         await using var host = await StartAsync(NotRolled);
         var toolBar = host.Get<IEomRollToolBarViewModelController>().ViewModel;
-        var popups = new List<PopupNotificationArgs>();
-        using var _ = host.Get<IPopupNotificationService>().OnPopupNotification.Subscribe(popups.Add);
+        var popups = Record(host.Get<IPopupNotificationService>().OnPopupNotification);
         await UntilRollEnabled(host, toolBar.RollPrices);
         Assert.True(toolBar.AutoRollConfig.AutoRollSwitchEnabled);
         Assert.False(toolBar.AutoRollConfig.AutoRollOn);
@@ -35,8 +35,7 @@ public class AutoRollConfigTests
     {
         await using var host = await StartAsync();
         var autoRoll = host.Get<IAutoRollConfigViewModelController>().ViewModel;
-        var errors = new List<ErrorMessageDialogArgs>();
-        using var _ = host.Get<IErrorMessageDialogService>().OnShowDialog.Subscribe(errors.Add);
+        var errors = Record(host.Get<IErrorMessageDialogService>().OnShowDialog);
         await Until(() => autoRoll.AutoRollSwitchEnabled);
         DenyAccess(host);
 

@@ -4,6 +4,7 @@ using Jalrenor.Gui.Dashboard.ToolBar.IndicativePricing.Controllers;
 using JalrenorServer;
 using Jalrenor.Tests.Support;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.ToolBar;
 

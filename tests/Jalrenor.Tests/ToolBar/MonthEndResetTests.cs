@@ -1,6 +1,7 @@
 using Jalrenor.DataContracts;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.ToolBar;
 

@@ -4,6 +4,7 @@ using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar.SpreadAdjustment.Controllers;
 using Jalrenor.Tests.Support;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.ToolBar;
 
@@ -20,8 +21,7 @@ public class SpreadAdjustmentTests
     {
         await using var host = await StartAsync();
         var spread = host.Get<ISpreadAdjustmentViewModelController>().ViewModel;
-        var popups = new List<PopupNotificationArgs>();
-        using var _ = host.Get<IPopupNotificationService>().OnPopupNotification.Subscribe(popups.Add);
+        var popups = Record(host.Get<IPopupNotificationService>().OnPopupNotification);
 
         spread.IncrementSpreadMultiplierCommand.Execute();
 

@@ -9,6 +9,7 @@ using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using ServiceCollection.Extensions.Modules;
+using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.ToolBar;
 
@@ -48,13 +49,4 @@ internal static class ToolBarHost
     /// <summary>The roll status has been worked out from the server's data and the roll button is enabled.</summary>
     public static Task UntilRollEnabled(DashboardTestHost host, RollPricesViewModel rollPrices) =>
         Until(() => host.Get<IRollPricesStatusProvider>().GetLatestMonthEndRollStatus() != null && rollPrices.MonthEndRollCommand.CanExecute());
-
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition(); waited += 50)
-        {
-            Assert.True(waited < 20000, "timed out");
-            await Task.Delay(50);
-        }
-    }
 }
