@@ -197,7 +197,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
 
             PriceGridSummaryService.AttachPriceGrid(ViewModel);
 
-            // Startup loads never reach this controller; every other reason is handled on the
+            // The NotSet seed never reaches this controller; every other reason is handled on the
             // dispatcher.
             priceGridLoad
                 .Where(args => args.Reason != PriceGridLoadReason.NotSet)

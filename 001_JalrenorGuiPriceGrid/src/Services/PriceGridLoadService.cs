@@ -59,8 +59,8 @@ namespace Jalrenor.Gui.PriceGrid.Services
         public IObservable<PriceGridLoadArgs> LoadGrid => _loadGrid.AsObservable();
 
         /// <summary>
-        /// Nothing loads until the first Running or Failed run state arrives. Take(1) means later
-        /// run states never restart this startup path.
+        /// Nothing loads until the first Connected or FailedStartup run state arrives. Take(1) means
+        /// later run states never restart this startup path.
         /// </summary>
         public void Initialize(IObservable<UserMarketsFilterArgs> filter, int pageNumber)
         {
@@ -87,7 +87,7 @@ namespace Jalrenor.Gui.PriceGrid.Services
                 return;
             }
 
-            // Only the first Manual filter update counts as the initial load. Non-Manual updates
+            // Only the first MarketsLoaded filter update counts as the initial load. Other updates
             // that arrive before it are dropped.
             filter
                 .Where(args => args.Reason == UserMarketsFilterUpdateReason.MarketsLoaded)
@@ -110,16 +110,16 @@ namespace Jalrenor.Gui.PriceGrid.Services
                 .SubscribeSynch(_synch, _ => Publish(PriceGridLoadReason.MonthEndRoll))
                 .AddTo(_disposables);
 
-            // Skip(1) drops the first state this subscription receives. Only later transitions to
-            // Running publish Reconnected.
+            // Skip(1) drops the first state this subscription receives. Only later Reconnected
+            // states publish Reconnected.
             _connectionRunStateMonitor.RunState
                 .Skip(1)
                 .Where(runState => runState == SystemRunConnectState.Reconnected)
                 .Subscribe(_ => Publish(PriceGridLoadReason.Reconnected))
                 .AddTo(_disposables);
 
-            // After the initial load, only non-Manual filter updates trigger a reload. Later
-            // Manual updates are not republished here.
+            // After the initial load, only non-MarketsLoaded filter updates trigger a reload. Later
+            // MarketsLoaded updates are not republished here.
             filter
                 .Where(args => args.Reason != UserMarketsFilterUpdateReason.MarketsLoaded)
                 .ObserveOn(_schedulerProvider.TaskPool)

@@ -114,7 +114,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
                 .Subscribe(vm => OnSelectedRow(vm.SelectedRow))
                 .AddTo(_disposables);
 
-            // Each Connected or ConnectedDegraded value emitted by RunState starts a load through
+            // Each Connected or Reconnected value emitted by RunState starts a load through
             // OnConnected.
             connectionRunStateMonitor.RunState.Where(state => state.In(SystemRunConnectState.Connected, SystemRunConnectState.Reconnected))
                 .ObserveOn(_schedulerProvider.Dispatcher)
@@ -294,7 +294,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             // re-raised after both are set.
             UpdateCommands();
 
-            // Only Business tenor streams feed the lookup service and the rebuild.
+            // Only Daily tenor streams feed the lookup service and the rebuild.
             var occurLivePriceStreams = livePriceStreams.Where(s => s.GetDetails().TenorType == TenorType.Daily).ToList();
             LivePriceStreamLookupService.Update(occurLivePriceStreams);
 

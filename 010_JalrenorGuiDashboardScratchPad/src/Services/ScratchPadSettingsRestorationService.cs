@@ -45,7 +45,7 @@ internal class ScratchPadSettingsRestorationService : IScratchPadSettingsRestora
     private static TenorPriceCell? GetPriceCellFromItem(BindingListItemSetting item,
         IReadOnlyDictionary<LinkedCurve, List<TenorPriceCell>> lookup)
     {
-        // Only the Live definition of a curve is looked up.
+        // Only the PriceCurve definition of a curve is looked up.
         var link = new LinkedCurve(item.CurveId, PriceCurveDefinitionType.PriceCurve);
         if (!lookup.TryGetValue(link, out var priceCells)) return null;
         // Takes the first cell with a matching tenor, or null if none matches.

@@ -67,7 +67,7 @@ internal sealed class LivePriceColumnInfoController : ILivePriceColumnInfoContro
         priceCells.ForEach(priceCell =>
         {
             // A cell joins the average when it is month-by-quarter selected, or when it is a
-            // selected Spot-tenor cell. Every other cell is set back to false, so each run
+            // selected Monthly-tenor cell. Every other cell is set back to false, so each run
             // replaces the previous average selection instead of adding to it.
             priceCell.LivePrice.IsSelectedAverage = priceCell.LivePrice.IsSelectedMonthByQuarter ||
                                                     (priceCell.PriceCellInfo().TenorType is RowTenorType.Monthly && priceCell.IsSelected);
@@ -116,7 +116,7 @@ internal sealed class LivePriceColumnInfoController : ILivePriceColumnInfoContro
     {
         priceCells.ForEach(priceCell =>
         {
-            // Only selected Cash or Spot cells become spread cells, and all others are reset.
+            // Only selected Monthly or Quarterly cells become spread cells, and all others are reset.
             // Month-by-quarter marking and the selected border are cleared on every cell, so
             // choosing spreads discards any quarter selection.
             priceCell.LivePrice.IsSelectedSpread = priceCell.LivePrice.IsSelected &&

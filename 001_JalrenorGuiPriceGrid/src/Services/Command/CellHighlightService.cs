@@ -8,7 +8,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Command;
 
 /// <summary>
 /// Sets or clears LivePrice.IsHighlighted on price cells. Selection is read only from curves whose
-/// DefinitionType is MarketParameter.
+/// DefinitionType is PriceCurve.
 /// </summary>
 internal class CellHighlightService : ICellHighlightService
 {
@@ -44,7 +44,7 @@ internal class CellHighlightService : ICellHighlightService
 
     public void ClearAllHighlightedPriceCells(Dictionary<LinkedCurve, List<PriceCellViewModel>> priceCurveLookup)
     {
-        // Clears every highlighted MarketParameter cell, selected or not, so a highlight left
+        // Clears every highlighted PriceCurve cell, selected or not, so a highlight left
         // after its selection moved is removed too.
         priceCurveLookup
             .Where(kvp => kvp.Key.DefinitionType == PriceCurveDefinitionType.PriceCurve)

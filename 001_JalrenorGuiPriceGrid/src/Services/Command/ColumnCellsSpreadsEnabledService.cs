@@ -33,12 +33,12 @@ internal class ColumnCellsSpreadsEnabledService : IColumnCellsSpreadsEnabledServ
     private static bool CanSelectSpreads(ColumnInfo columnInfo)
     {
         List<PriceCellViewModel> priceCells = columnInfo.Details().PriceCells();
-        int forwardCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Monthly && cell.IsSelected);
-        int spotCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Quarterly && cell.IsSelected);
+        int monthlyCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Monthly && cell.IsSelected);
+        int quarterlyCount = priceCells.Count(cell => cell.PriceCellInfo().TenorType == RowTenorType.Quarterly && cell.IsSelected);
 
-        // A spread needs exactly two selected cells of one tenor type: 2 Fwd and 0 Spot, or 0 Fwd
-        // and 2 Spot. 1 Fwd with 1 Spot, or 3 Fwd, gives false.
-        return forwardCount == SpreadCellCount && spotCount == 0
-               || forwardCount == 0 && spotCount == SpreadCellCount;
+        // A spread needs exactly two selected cells of one tenor type: 2 Monthly and 0 Quarterly, or
+        // 0 Monthly and 2 Quarterly. 1 Monthly with 1 Quarterly, or 3 Monthly, gives false.
+        return monthlyCount == SpreadCellCount && quarterlyCount == 0
+               || monthlyCount == 0 && quarterlyCount == SpreadCellCount;
     }
 }

@@ -33,7 +33,7 @@ internal class PriceCellProvider : IPriceCellProvider {
         priceCellVm.ChangeOnClose.Precision = precision;
 
         TenorPremiumViewModel tp = priceCellVm.TenorPremium;
-        // Margins can be applied only on Core tenor rows. Every other tenor type gets a cell with
+        // Margins can be applied only on Monthly tenor rows. Every other tenor type gets a cell with
         // margins disabled.
         tp.Model().CanApplyMargins = tenorEnvelope.TenorType == RowTenorType.Monthly;
         tp.BidMargin.TenorType = tenorEnvelope.TenorType;

@@ -116,8 +116,8 @@ internal class PriceGridBindingsService : IPriceGridBindingsService {
             PerformanceLogger.Log(_log, GetType().Name, "Initializing Row Bindings...");
             priceGrid.TenorPriceRows = dataSource.InitializeDataSource(tenorPriceRows);
         } else {
-            // Rows are pushed to the data source only when at least one envelope is not Unchanged.
-            // An all-Unchanged list leaves the rows as they are.
+            // Rows are pushed to the data source only when at least one envelope is not Retain.
+            // An all-Retain list leaves the rows as they are.
             if (tenorPriceRowEnvelopes.Exists(env => env.RefreshStatus != RowRefreshStatus.Retain)) {
                 PerformanceLogger.Log(_log, GetType().Name, "Updating Data Source with Added/Deleted items");
                 DataSourceService.UpdateDataSourceItems(dataSource, tenorPriceRowEnvelopes);

@@ -51,7 +51,7 @@ internal sealed class PriceColumnAdjustedWidthService : IPriceColumnAdjustedWidt
 
 	private static Dictionary<LinkedCurve, double> GetColumnAdjustedWidthLookup(IEnumerable<ColumnInfo> columnInfos)
 	{
-		// Only tenor and derived-curve price columns with a non-zero adjusted width are kept.
+		// Only live and manual price columns with a non-zero adjusted width are kept.
 		// ToDictionary throws if two of them share a LinkedCurve.
 		return (from ci in columnInfos
 			where ci.ColumnType.In(ColumnType.LivePrice, ColumnType.ManualPrice)

@@ -64,7 +64,7 @@ internal sealed class PriceDirectionDisplayService : IPriceDirectionDisplayServi
 
 	private static void UpdatePriceCells(IEnumerable<TenorPriceRowViewModel> rows, bool showPriceDirection)
 	{
-		// Only TenorPrice cells are changed; derived-curve cells keep their setting. ToList runs
+		// Only LivePrice cells are changed; ManualPrice cells keep their setting. ToList runs
 		// the query before any cell is changed.
 		rows.SelectMany((TenorPriceRowViewModel row) => row.PriceCells).Where((PriceCellViewModel cell) => cell.PriceCellInfo().CellType == ColumnType.LivePrice).Select((PriceCellViewModel cell) => cell.LivePrice).ToList().ForEach(delegate(LivePriceViewModel pc)
 		{

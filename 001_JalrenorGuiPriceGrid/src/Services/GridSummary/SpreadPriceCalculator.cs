@@ -9,7 +9,7 @@ internal class SpreadPriceCalculator : ISpreadPriceCalculator
     }
 
     /// <summary>
-    /// The Year pair is used whenever it gives a value. BusinessDay is used only when the Year
+    /// The Monthly pair is used whenever it gives a value. Quarterly is used only when the Monthly
     /// cells lack exactly two usable mids.
     /// </summary>
     private static decimal? Calculate(IReadOnlyList<PriceCellViewModel> priceCells) =>

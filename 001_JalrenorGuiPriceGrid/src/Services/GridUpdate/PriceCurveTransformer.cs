@@ -90,7 +90,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridUpdate
         }
 
         /// <summary>
-        /// Equal values give NotSet. When either value is null, the lifted comparison is false and
+        /// Equal values give None. When either value is null, the lifted comparison is false and
         /// the result is Down.
         /// </summary>
         private static Markets.Common.Common.PriceDirection GetPriceDirection(decimal? midPrice, decimal? midPriceServer)

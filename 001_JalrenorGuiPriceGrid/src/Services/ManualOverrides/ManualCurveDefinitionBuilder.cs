@@ -59,7 +59,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.ManualOverrides
                     return null;
                 }
                 
-                // Only month-end rows with a monthly tenor and a mid price become overrides. A
+                // Only Monthly rows with a monthly tenor and a mid price become overrides. A
                 // cell without a price is left out rather than sent as an empty point.
                 var priceCurveOverrides = priceCells
                     .Where(pc => pc.PriceCellInfo().TenorType == RowTenorType.Monthly 

@@ -82,7 +82,7 @@ public sealed class ManualCurveDraftController : IManualCurveDraftController
     private void PopulateEnumComboItems()
     {
         ViewModel.ManualCurve.CurveTypes = Enum.GetValues<CurveType>();
-        // Unspecified and NotSet are left out of the choices; curve types keep every value.
+        // Unspecified is left out of both choices; curve types keep every value.
         ViewModel.ManualCurve.CurveRegions = Enum.GetValues<CurveRegion>().Except(new[] { CurveRegion.Unspecified }).ToList();
         ViewModel.ManualCurve.UnitsOfMeasure = Enum.GetValues<UnitOfMeasure>().Except(new[] { UnitOfMeasure.Unspecified }).ToList();
     }

@@ -107,7 +107,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
             {
                 if (TryGetExitingItem(dataSource, priceCurveDefinition.Id, out var item))
                 {
-                    // Once the definition is Enabled again, a pending item moves to its outcome.
+                    // Once the definition is Active again, a pending item moves to its outcome.
                     // For example, ApprovalPending becomes Approved and RejectionPending becomes
                     // Rejected.
                     if (priceCurveDefinition.Status == EntityStatus.Active && !ApprovalCompleted(item.Status) && TryGetCompletedApprovalStatus(item, out var updatedStatus))

@@ -309,8 +309,9 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
                }))
         {
             var selectedId = ViewModel.SelectedCurveDefinitionStatus?.Id;
-            // A selected draft that no curve in the snapshot references through PendingCurveId has
-            // its draft state reset, and the editor is locked back to read-only.
+            // A selected draft that no curve in the snapshot references through PendingCurveId, and
+            // that is not PendingNew in the new list, has its draft state reset, and the editor is
+            // locked back to read-only.
             if (selectedId != null && ViewModel.IsDraftSelected && _curveControlService
                     .GetPriceCurveDefinitionsSnapshot()
                     .FirstOrDefault(curve => curve.PendingCurveId == selectedId) == null

@@ -89,8 +89,8 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
 
         /// <summary>
         /// Border depends on the count, in grid order. For a quarter whose months are Jan, Feb and
-        /// Mar, the borders are Left, Middle and Right. Two cells get Left and Right, and one gets
-        /// Both. Any other count sets no border, but the cells stay highlighted.
+        /// Mar, the borders are Top, Sides and Bottom. Two cells get Top and Bottom, and one gets
+        /// All. Any other count sets no border, but the cells stay highlighted.
         /// </summary>
         private static void SetPriceCellBorders(IReadOnlyList<LivePriceViewModel> priceCells)
         {

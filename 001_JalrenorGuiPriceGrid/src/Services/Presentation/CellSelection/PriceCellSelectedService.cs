@@ -76,7 +76,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Presentation.CellSelection
                     // case.
                     default:
                         throw new System.InvalidOperationException("Unknown Column Type");
-                    // Bid and Ask cells take no extra marking.
+                    // ChatPrice and ChangeOnClose cells take no extra marking.
                     case ColumnType.ChatPrice:
                     case ColumnType.ChangeOnClose:
                         break;
