@@ -684,7 +684,7 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
             priceCells =
                 ExportPriceCellsService.GetPriceCellsForExport(ViewModel.Model().PriceCurveLookup,
                     bandHeaderInfos);
-            // Only tenor rows selected in the grid are exported.
+            // Only monthly rows selected in the grid are exported.
             tenors = (from row in _dataSource.Items()
                 where row.RowTenorType == RowTenorType.Monthly && row.Tenor.IsSelected
                 select row.RowTenor).ToList();
