@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
-using System.Reactive.Linq;
-using Jalrenor.Gui.Common.Exceptions;
 using Jalrenor.Gui.Common.Services;
 
 namespace Jalrenor.Gui.Dashboard.Common.Services.AdminActions;
@@ -24,30 +22,7 @@ public class AdminApiActionService<T> : IAdminApiActionService<T> where T : clas
     public IObservable<AdminApiActionCompleted> Update(T value, IScheduler scheduler) =>
         Update(new List<T> { value }, scheduler);
 
-    public IObservable<AdminApiActionCompleted> Update(IList<T> values, IScheduler scheduler)
-    {
-        return Observable.Create<AdminApiActionCompleted>(obs => scheduler.ScheduleAsync(async (_, _) =>
-        {
-            try
-            {
-                var response = await _adminApiServiceClient.Action(values);
-                if (response.IsSuccess)
-                {
-                    obs.OnNext(new AdminApiActionCompleted(response.WarningMessage));
-                    obs.OnCompleted();
-                }
-                else
-                {
-                    var pricingFailures = response.PricingFailures is { Count: > 0 }
-                        ? new PricingFailuresException(response.PricingFailures)
-                        : null;
-                    obs.OnError(new Exception(response.ReasonText, pricingFailures));
-                }
-            }
-            catch (Exception e)
-            {
-                obs.OnError(e);
-            }
-        }));
-    }
+    public IObservable<AdminApiActionCompleted> Update(IList<T> values, IScheduler scheduler) =>
+        AdminApiRequest.Send(() => _adminApiServiceClient.Action(values),
+            response => new AdminApiActionCompleted(response.WarningMessage), scheduler);
 }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Concurrency;
-using System.Reactive.Linq;
 using Jalrenor.DataContracts;
-using Jalrenor.Gui.Common.Exceptions;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.ServiceContracts;
 
@@ -38,32 +36,6 @@ public class AdminUpdateService<T> : IAdminUpdateService<T>
     public IObservable<Unit> UpdateUserChatTenors(User value, IScheduler scheduler) =>
         Send(() => _adminApiServiceClient.UpdateUserChatTenors(value), scheduler, "Update User Chat Tenors");
 
-    private IObservable<Unit> Send(Func<Task<AdminApiResponse>> request, IScheduler scheduler, string operation)
-    {
-        return Observable.Create<Unit>(obs => scheduler.ScheduleAsync(async (_, _) =>
-        {
-            try
-            {
-                var response = await request();
-                if (response.IsSuccess)
-                {
-                    obs.OnNext(Unit.Default);
-                    obs.OnCompleted();
-                }
-                else
-                {
-                    var pricingFailures = response.PricingFailures is { Count: > 0 }
-                        ? new PricingFailuresException(response.PricingFailures)
-                        : null;
-                    obs.OnError(new Exception(response.ReasonText, pricingFailures));
-                    _log.Error($"Failed to {operation} {typeof(T).Name} : {response.ReasonText}");
-                }
-            }
-            catch (Exception e)
-            {
-                obs.OnError(e);
-                _log.Error($"Exception on {operation} {typeof(T).Name} : {e.Message}");
-            }
-        }));
-    }
+    private IObservable<Unit> Send(Func<Task<AdminApiResponse>> request, IScheduler scheduler, string operation) =>
+        AdminApiRequest.Send(request, _ => Unit.Default, scheduler, _log, $"{operation} {typeof(T).Name}");
 }
