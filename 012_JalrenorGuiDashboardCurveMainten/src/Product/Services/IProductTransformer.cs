@@ -10,7 +10,7 @@ public interface IProductTransformer
     /// <summary>
     /// Products also need currencyCodes, which the curve transformers do not take.
     /// </summary>
-    void TransformProduct(ProductEditorViewModel viewModel, ProductDefinition product, List<CurveGroup> curveGroups, List<CurrencyCode> currencyCodes);
+    void TransformProduct(ProductEditorViewModel viewModel, ProductDefinition? product, List<CurveGroup> curveGroups, List<CurrencyCode> currencyCodes);
 
     void ClearProduct(ProductEditorViewModel viewModel);
 }
