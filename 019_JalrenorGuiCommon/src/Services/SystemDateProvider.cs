@@ -4,13 +4,14 @@ using System.Reactive.Linq;
 namespace Jalrenor.Gui.Common.Services;
 
 /// <summary>
-/// Checks the clock once a minute on the task pool, so a change of date shows within a minute.
+/// Gives each subscriber today's date at once, then checks the clock once a minute on the task
+/// pool, so a change of date shows within a minute.
 /// </summary>
 public class SystemDateProvider : ISystemDateProvider
 {
     public IObservable<DateTime?> SystemDate { get; } =
-        Observable.Interval(TimeSpan.FromMinutes(1), TaskPoolScheduler.Default)
-                  .Select(_ => (DateTime?)DateTime.Today)
-                  .StartWith(DateTime.Today)
+        Observable.Defer(() => Observable.Interval(TimeSpan.FromMinutes(1), TaskPoolScheduler.Default)
+                                         .Select(_ => (DateTime?)DateTime.Today)
+                                         .StartWith(DateTime.Today))
                   .DistinctUntilChanged();
 }

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Jalrenor.DataContracts;
 using Jalrenor.Serialization;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,20 +15,23 @@ public class AuthenticatedHubConnectionService : IAuthenticatedHubConnectionServ
     private readonly IHubConnectionUserService _hubConnectionUserService;
     private readonly IHubClientRetryPolicy _retryPolicy;
     private readonly IContractResolver _contractResolver;
+    private readonly IJalrenorApplicationRunService _applicationRunService;
 
     public AuthenticatedHubConnectionService(IHubConnectionUserService hubConnectionUserService,
                                              IHubClientRetryPolicy retryPolicy,
-                                             IContractResolver contractResolver)
+                                             IContractResolver contractResolver,
+                                             IJalrenorApplicationRunService applicationRunService)
     {
         _hubConnectionUserService = hubConnectionUserService;
         _retryPolicy = retryPolicy;
         _contractResolver = contractResolver;
+        _applicationRunService = applicationRunService;
     }
 
     public HubConnection Create(string url)
     {
         var version = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "0.0.0.0";
-        var address = $"{url}?clientType={WebSocketClientType.Dashboard}&version={Uri.EscapeDataString(version)}";
+        var address = $"{url}?clientType={_applicationRunService.WebSocketClientType}&version={Uri.EscapeDataString(version)}";
 
         return new HubConnectionBuilder()
                .WithUrl(address, options => options.Headers[_hubConnectionUserService.HeaderName] = _hubConnectionUserService.UserName)
