@@ -5,7 +5,8 @@ namespace Jalrenor.Gui.Common.PriceGrid.Services.Bands;
 public interface IPriceCurveSettingObserver
 {
     /// <summary>
-    /// The publication setting of the curve, null while it has none; emits on change only.
+    /// The publication setting of the curve, null while it has none; emits again with each settings
+    /// push that brings a new setting object for it.
     /// </summary>
     IObservable<PriceCurveSetting> Observe(int curveId);
 }
