@@ -1,6 +1,4 @@
 // Stand-in for the backend server: the body of every admin write response.
-using Jalrenor.DataContracts;
-
 namespace JalrenorServer;
 
 public class AdminApiResult
@@ -8,7 +6,6 @@ public class AdminApiResult
     public bool IsSuccess { get; set; }
     public string ReasonText { get; set; }
     public string WarningMessage { get; set; }
-    public List<PricingFailure> PricingFailures { get; set; } = [];
 
     public static AdminApiResult Success(string warningMessage = null) => new() { IsSuccess = true, WarningMessage = warningMessage };
 

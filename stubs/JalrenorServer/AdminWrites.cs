@@ -44,7 +44,6 @@ public class AdminWrites
         nameof(FxCurvePipsBuffer) => Store(body, s => s.FxCurvePipsBuffers, x => x.FxCurveId, add, true, nameof(ServerState.FxCurvePipsBuffers)),
         nameof(CurrencyCode) => Store(body, s => s.CurrencyCodes, x => x.Id, add, false, nameof(ServerState.CurrencyCodes)),
         nameof(ProductDefinition) => Store(body, s => s.ProductDefinitions, x => x.Id, add, false, nameof(ServerState.ProductDefinitions)),
-        nameof(Calendar) => Store(body, s => s.Calendars, x => x.Id, add, false, nameof(ServerState.Calendars)),
         nameof(DerivedCurveDefinition) => PublishOverrides(Read<List<DerivedCurveDefinition>>(body)),
         _ => throw new InvalidOperationException($"Unknown entity type {type}")
     };
@@ -70,20 +69,12 @@ public class AdminWrites
             foreach (var received in items)
             {
                 var item = add && key(received) == 0 ? Clone(received, new { Id = NextId(target.Select(key)) }) : received;
-                var index = target.FindIndex(t => key(t) == key(item));
-                if (index >= 0 && add)
+                if (add && target.Exists(t => key(t) == key(item)))
                 {
                     throw new InvalidOperationException($"{typeof(T).Name} {key(item)} already exists");
                 }
 
-                if (index >= 0)
-                {
-                    target[index] = item;
-                }
-                else
-                {
-                    target.Add(item);
-                }
+                Upsert(target, item, t => key(t) == key(item));
             }
         }
 

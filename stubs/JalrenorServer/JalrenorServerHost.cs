@@ -9,13 +9,12 @@ public static class JalrenorServerHost
     public const string DefaultUrl = "http://127.0.0.1:5080";
 
     /// <summary>
-    /// Starts the server on <paramref name="url"/> ("http://127.0.0.1:0" picks a free port) with the state read from
-    /// <paramref name="seedPath"/> (default: seed.json beside the assembly). The first admin user of the seed takes
-    /// <paramref name="adminUserName"/> as its user name when one is given.
+    /// Starts the server on <paramref name="url"/> ("http://127.0.0.1:0" picks a free port) with the state read as
+    /// <see cref="Build"/> reads it (seed.json beside the assembly unless configuration names another).
     /// </summary>
-    public static StartedServer Start(string url = "http://127.0.0.1:0", string seedPath = null, string adminUserName = null)
+    public static StartedServer Start(string url = "http://127.0.0.1:0")
     {
-        var app = Build([], url, seedPath, adminUserName);
+        var app = Build([], url);
         app.StartAsync().GetAwaiter().GetResult();
         return new StartedServer(app, app.Urls.First(), app.Services.GetRequiredService<ServerState>());
     }
@@ -24,14 +23,14 @@ public static class JalrenorServerHost
     /// Builds the app. Command-line/configuration keys: urls (default 127.0.0.1:5080), Seed (seed file path),
     /// AdminUserName (the user name of the seed's first admin user).
     /// </summary>
-    public static WebApplication Build(string[] args, string url = null, string seedPath = null, string adminUserName = null)
+    public static WebApplication Build(string[] args, string url = null)
     {
         var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.WebHost.UseUrls(url ?? builder.Configuration["urls"] ?? DefaultUrl);
 
-        var seed = seedPath ?? builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
-        builder.Services.AddSingleton(ServerState.Load(seed, adminUserName ?? builder.Configuration["AdminUserName"]));
+        var seed = builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
+        builder.Services.AddSingleton(ServerState.Load(seed, builder.Configuration["AdminUserName"]));
         builder.Services.AddSingleton<CurvePricer>();
         builder.Services.AddSingleton<Broadcaster>();
         builder.Services.AddSingleton<AdminWrites>();

@@ -8,7 +8,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlImportance
     {
-        olImportanceLow = 0,
         olImportanceNormal = 1,
         olImportanceHigh = 2
     }

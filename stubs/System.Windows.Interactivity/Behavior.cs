@@ -1,22 +1,10 @@
-// Stand-in for the System.Windows.Interactivity Behavior<T>: attaching sets AssociatedObject and calls
-// OnAttached; detaching calls OnDetaching and then lets go of the object.
+// Stand-in for the System.Windows.Interactivity Behavior<T>: the base a behavior overrides OnAttached and
+// OnDetaching on; the stand-in never attaches one, so AssociatedObject stays unset.
 namespace System.Windows.Interactivity
 {
     public abstract class Behavior<T> : Freezable where T : DependencyObject
     {
-        public T AssociatedObject { get; private set; } = null!;
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            AssociatedObject = (T)dependencyObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null!;
-        }
+        public T AssociatedObject { get; } = null!;
 
         protected virtual void OnAttached()
         {

@@ -28,7 +28,7 @@ public class Worksheet
 
     public WorksheetDataBindingCollection DataBindings { get; }
 
-    public CellRange Selection { get; set; }
+    public CellRange Selection { get; }
 
     public void ClearFormats(CellRange range) => range.XLRange.Clear(XLClearOptions.AllFormats);
 

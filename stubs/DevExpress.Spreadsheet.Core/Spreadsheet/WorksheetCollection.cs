@@ -7,13 +7,7 @@ public class WorksheetCollection : IEnumerable<Worksheet>
 {
     private readonly List<Worksheet> _worksheets = new();
 
-    private Worksheet? _activeWorksheet;
-
-    public Worksheet ActiveWorksheet
-    {
-        get => _activeWorksheet ?? _worksheets[0];
-        set => _activeWorksheet = value;
-    }
+    public Worksheet ActiveWorksheet => _worksheets[0];
 
     internal void Add(Worksheet worksheet) => _worksheets.Add(worksheet);
 

@@ -33,7 +33,7 @@ public class WorksheetDataBindingCollection : IEnumerable<WorksheetDataBinding>
         _bindings.Clear();
     }
 
-    /// <summary>Drops the bindings wholly inside rows or columns about to be deleted.</summary>
+    /// <summary>Detaches and drops the bindings whose range matches, e.g. those wholly inside rows or columns about to be deleted.</summary>
     internal void RemoveWithin(Func<CellRange, bool> deleted)
     {
         foreach (WorksheetDataBinding binding in _bindings.Where(b => deleted(b.Range)).ToList())
@@ -41,10 +41,7 @@ public class WorksheetDataBindingCollection : IEnumerable<WorksheetDataBinding>
     }
 
     /// <summary>Drops bindings whose range ClosedXML invalidated.</summary>
-    internal void Refresh()
-    {
-        _bindings.RemoveAll(b => !b.Range.XLRange.RangeAddress.IsValid);
-    }
+    internal void Refresh() => RemoveWithin(r => !r.XLRange.RangeAddress.IsValid);
 
     public IEnumerator<WorksheetDataBinding> GetEnumerator() => _bindings.GetEnumerator();
 

@@ -1,17 +1,14 @@
 // Stand-in for the DevExpress MVVM NavigationViewModelBase: keeps property values in a store keyed by
-// the property named in the expression and raises PropertyChanged when a value changes; holds the services
-// view behaviors register for it.
-using System.ComponentModel;
+// the property named in the expression and raises PropertyChanged (through BindableBase) when a value
+// changes; holds the services view behaviors register for it.
 using System.Linq.Expressions;
 
 namespace DevExpress.Mvvm
 {
-    public abstract class NavigationViewModelBase : INotifyPropertyChanged
+    public abstract class NavigationViewModelBase : BindableBase
     {
         private readonly Dictionary<string, object?> _values = new();
         private readonly Dictionary<Type, object> _services = new();
-
-        public event PropertyChangedEventHandler? PropertyChanged;
 
         /// <summary>
         /// Gives the service a view behavior registered for this view model (e.g. a frame's navigation
@@ -34,7 +31,7 @@ namespace DevExpress.Mvvm
 
             var name = GetPropertyName(expression);
             _values[name] = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            RaisePropertyChanged(name);
             return true;
         }
 

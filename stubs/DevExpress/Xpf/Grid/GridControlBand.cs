@@ -13,9 +13,6 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ActualVisibleIndexProperty = DependencyProperty.Register(
             nameof(ActualVisibleIndex), typeof(int), typeof(GridControlBand), new PropertyMetadata(0));
 
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
-            nameof(Header), typeof(object), typeof(GridControlBand));
-
         public int VisibleIndex
         {
             get => (int)GetValue(VisibleIndexProperty);
@@ -26,12 +23,6 @@ namespace DevExpress.Xpf.Grid
         {
             get => (int)GetValue(ActualVisibleIndexProperty);
             set => SetValue(ActualVisibleIndexProperty, value);
-        }
-
-        public object Header
-        {
-            get => GetValue(HeaderProperty);
-            set => SetValue(HeaderProperty, value);
         }
     }
 }

@@ -3,7 +3,6 @@ namespace DevExpress.Xpf.Grid
 {
     public enum GridMenuType
     {
-        Column,
-        RowCell
+        Column
     }
 }

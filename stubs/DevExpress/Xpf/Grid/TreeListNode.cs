@@ -3,13 +3,6 @@ namespace DevExpress.Xpf.Grid
 {
     public class TreeListNode
     {
-        public TreeListNode(object content)
-        {
-            Content = content;
-        }
-
-        public object Content { get; }
-
         public bool IsExpanded { get; set; }
     }
 }

@@ -1,12 +1,10 @@
 // Stand-in for the DevExpress TreeListView: a grid view whose rows are found by a key member (KeyFieldName, a
-// dotted path on the row); it keeps a node per key, moves to and scrolls to rows, and raises ShowGridMenu when
+// dotted path on the row); it gives a new node per lookup, moves to and scrolls to rows, and raises ShowGridMenu when
 // its grid opens a column menu (the owner calls ShowColumnMenu).
 namespace DevExpress.Xpf.Grid
 {
     public class TreeListView : DataViewBase
     {
-        private readonly Dictionary<object, TreeListNode> _nodes = new();
-
         public event EventHandler<GridMenuEventArgs>? ShowGridMenu;
 
         public string KeyFieldName { get; set; } = string.Empty;
@@ -16,18 +14,7 @@ namespace DevExpress.Xpf.Grid
         public TreeListNode? GetNodeByKeyValue(object keyValue)
         {
             var row = Grid?.Items.Cast<object>().FirstOrDefault(item => Equals(GetKey(item), keyValue));
-            if (row == null)
-            {
-                return null;
-            }
-
-            if (!_nodes.TryGetValue(keyValue, out var node) || !ReferenceEquals(node.Content, row))
-            {
-                node = new TreeListNode(row);
-                _nodes[keyValue] = node;
-            }
-
-            return node;
+            return row == null ? null : new TreeListNode();
         }
 
         public void MoveLastRow()

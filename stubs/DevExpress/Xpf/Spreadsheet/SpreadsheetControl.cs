@@ -49,13 +49,9 @@ public class SpreadsheetControl : Control, ISpreadsheetControl
 
     public Worksheet ActiveWorksheet => Document.Worksheets.ActiveWorksheet;
 
-    public CellRange Selection
-    {
-        get => ActiveWorksheet.Selection;
-        set => ActiveWorksheet.Selection = value;
-    }
+    public CellRange Selection => ActiveWorksheet.Selection;
 
-    public bool IsCellEditorActive { get; protected set; }
+    public bool IsCellEditorActive { get; }
 
     public Collection<SpreadsheetMenuCustomization> MenuCustomizations { get; } = new();
 

@@ -8,10 +8,7 @@ public class FormatCellsFormProperties
     public FormatCellsFormProperties(MergedCellFormat mergedCellFormat, DocumentModel documentModel)
     {
         MergedCellFormat = mergedCellFormat;
-        DocumentModel = documentModel;
     }
 
     public MergedCellFormat MergedCellFormat { get; }
-
-    public DocumentModel DocumentModel { get; }
 }

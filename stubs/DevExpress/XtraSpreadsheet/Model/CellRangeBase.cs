@@ -1,11 +1,10 @@
-// Stand-in for the DevExpress spreadsheet command layer: the model range a modification check is made on.
-using DevExpress.Spreadsheet;
-
+// Stand-in for the DevExpress spreadsheet command layer: the model range a modification check is made on
+// (the stand-in's check reads nothing of it, so it carries no range).
 namespace DevExpress.XtraSpreadsheet.Model;
 
 public class CellRangeBase
 {
-    internal CellRangeBase(CellRange range) => Range = range;
-
-    public CellRange Range { get; }
+    internal CellRangeBase()
+    {
+    }
 }

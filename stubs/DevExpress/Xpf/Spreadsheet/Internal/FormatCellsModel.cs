@@ -4,11 +4,15 @@ using DevExpress.XtraSpreadsheet.Forms;
 
 namespace DevExpress.Xpf.Spreadsheet.Internal;
 
-public class FormatCellsModel(ISpreadsheetControl control, FormatCellsFormProperties properties, FormatCellsFormInitialTabPage initialTabPage)
+public class FormatCellsModel
 {
-    public ISpreadsheetControl Control { get; } = control;
+    public FormatCellsModel(ISpreadsheetControl control, FormatCellsFormProperties properties, FormatCellsFormInitialTabPage initialTabPage)
+    {
+        Properties = properties;
+        InitialTabPage = initialTabPage;
+    }
 
-    public FormatCellsFormProperties Properties { get; } = properties;
+    public FormatCellsFormProperties Properties { get; }
 
-    public FormatCellsFormInitialTabPage InitialTabPage { get; } = initialTabPage;
+    public FormatCellsFormInitialTabPage InitialTabPage { get; }
 }

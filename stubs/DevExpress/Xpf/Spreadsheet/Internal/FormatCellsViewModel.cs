@@ -11,6 +11,6 @@ public class FormatCellsViewModel(FormatCellsModel model)
         set => Model.Properties.MergedCellFormat.NumberFormat = value;
     }
 
-    /// <summary>An empty format means "leave as is"; any other text must not be blank.</summary>
+    /// <summary>No format (null) means "leave as is"; any text given must not be empty or blank.</summary>
     public bool CheckNumberFormatIsValid() => NumberFormat == null || NumberFormat.Trim().Length > 0;
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress spreadsheet command layer: reads the format of the active cell into MergedCellFormat, with the DocumentModel it belongs to.
+// Stand-in for the DevExpress spreadsheet command layer: gives a new, empty MergedCellFormat (nothing is read from the cells) and a DocumentModel of the active worksheet.
 using DevExpress.XtraSpreadsheet.Model;
 
 namespace DevExpress.XtraSpreadsheet.Commands.Internal;

@@ -18,7 +18,7 @@ public class RemoveSheetColumnsContextMenuItemCommand : SpreadsheetCommand
     protected override void ExecuteCore()
     {
         var selection = ActiveWorksheet.Selection;
-        if (CanModify(new CellRangeBase(selection), NotificationChecks.All) != null)
+        if (CanModify(new CellRangeBase(), NotificationChecks.All) != null)
             return;
 
         ActiveWorksheet.DeleteColumns(selection.LeftColumnIndex, selection.RightColumnIndex - selection.LeftColumnIndex + 1);
