@@ -55,8 +55,22 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
                 .CombineLatest(FormulaCurveApprovalItems(dataSource), (manual, formula) => manual.Concat(formula))
                 .StartWith(Enumerable.Empty<CurveApprovalItem>())
                 .CombineLatest(FxCurveApprovalItems(), SortCurveApprovalItems)
-                // A source that did not change sends its earlier rows again, which the refresh disposes; they go in as copies of the rows on screen.
-                .Select(items => items.ConvertAll(i => !sent.Add(i) && TryGetExitingItem(dataSource, i.Id, out var copy) && sent.Add(copy) ? copy : i));
+                .Select(items => items.ConvertAll(item => NotYetSent(item, sent, dataSource)));
+        }
+
+        /// <summary>
+        /// A source that did not change sends its earlier rows again, and the refresh disposes the
+        /// rows it is given that were sent before; such a row is swapped for the data source's row of
+        /// the same curve.
+        /// </summary>
+        private CurveApprovalItem NotYetSent(CurveApprovalItem item, HashSet<CurveApprovalItem> sent, ICurveApprovalItemsDataSource dataSource)
+        {
+            if (sent.Add(item))
+            {
+                return item;
+            }
+
+            return TryGetExitingItem(dataSource, item.Id, out var copy) && sent.Add(copy) ? copy : item;
         }
 
         private IObservable<IEnumerable<CurveApprovalItem>> ManualCurveApprovalItems(ICurveApprovalItemsDataSource dataSource)
