@@ -80,8 +80,8 @@ public class DailyPricingTests
         Assert.Equal(1, sent.PublisherId);
         var premium = sent.TenorPremiums.Single(t => t.Tenor.Key == new DailyTenor(new DateTime(2026, 12, 15)).Key);
         Assert.Equal((0.1, 0.2), (premium.BidMargin, premium.AskMargin));
-        // The premium's new id rebuilds the grid with the sent margins as the server's.
-        await Until(() => Day(vm, 15).TenorPremium.BidMargin.Margin.ServerValue == 0.1m);
+        // The premium's new id rebuilds the grid with the sent margins as the server's; its bands are switched on last.
+        await Until(() => Day(vm, 15).TenorPremium.BidMargin.Margin.ServerValue == 0.1m && ManualCurve(vm).EfpBand.SubscribeUpdates);
         Assert.False(TenorPremiums(vm).HasChanges);
     }
 
