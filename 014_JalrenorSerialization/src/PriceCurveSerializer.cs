@@ -52,6 +52,6 @@ public class PriceCurveSerializer : ISerializer<PriceCurve>
     /// </summary>
     internal static Timestamp ToTimestamp(DateTime value)
     {
-        return Timestamp.FromDateTime(value.Kind == DateTimeKind.Utc ? value : value.ToUniversalTime());
+        return Timestamp.FromDateTime(value.ToUniversalTime());
     }
 }

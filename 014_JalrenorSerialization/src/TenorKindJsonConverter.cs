@@ -6,7 +6,7 @@ namespace Jalrenor.Serialization;
 
 /// <summary>
 /// A member typed <see cref="ITenor"/> on the wire: { "Kind": "M"|"D"|"W"|"Q"|"A", "Value": the tenor
-/// as <see cref="TenorJsonConverter"/> writes it }. A plain Key string is also read.
+/// as <see cref="TenorJsonConverter"/> writes it }.
 /// </summary>
 public class TenorKindJsonConverter : JsonConverter
 {
@@ -41,13 +41,9 @@ public class TenorKindJsonConverter : JsonConverter
 
     public override object? ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
     {
-        switch (reader.TokenType)
+        if (reader.TokenType == JsonToken.Null)
         {
-            case JsonToken.Null:
-                return null;
-            case JsonToken.String:
-                return Jalrenor.DataContracts.TenorConverter.CreateFromKey((string)reader.Value!)
-                       ?? throw new JsonSerializationException($"'{reader.Value}' is not a tenor key");
+            return null;
         }
 
         var tenor = JObject.Load(reader);

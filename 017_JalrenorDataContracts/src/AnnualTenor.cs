@@ -24,11 +24,4 @@ public readonly struct AnnualTenor : ITenor, IEquatable<AnnualTenor>, IComparabl
     public int CompareTo(AnnualTenor other) => Year.CompareTo(other.Year);
     public int CompareTo(object? obj) => obj is AnnualTenor other ? CompareTo(other) : 1;
     public override string ToString() => Key;
-
-    public static bool operator ==(AnnualTenor left, AnnualTenor right) => left.Equals(right);
-    public static bool operator !=(AnnualTenor left, AnnualTenor right) => !left.Equals(right);
-    public static bool operator <(AnnualTenor left, AnnualTenor right) => left.CompareTo(right) < 0;
-    public static bool operator <=(AnnualTenor left, AnnualTenor right) => left.CompareTo(right) <= 0;
-    public static bool operator >(AnnualTenor left, AnnualTenor right) => left.CompareTo(right) > 0;
-    public static bool operator >=(AnnualTenor left, AnnualTenor right) => left.CompareTo(right) >= 0;
 }

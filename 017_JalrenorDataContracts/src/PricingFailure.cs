@@ -4,7 +4,6 @@ namespace Jalrenor.DataContracts;
 public class PricingFailure
 {
     public int PriceCurveId { get; init; }
-    public int? DerivedCurveId { get; init; }
     public string Reason { get; init; } = "";
     public int? RelatedCurveId { get; init; }
     public string Details { get; init; } = "";

@@ -27,11 +27,4 @@ public readonly struct QuarterlyTenor : ITenor, IEquatable<QuarterlyTenor>, ICom
     public int CompareTo(QuarterlyTenor other) => GetTenorValue().CompareTo(other.GetTenorValue());
     public int CompareTo(object? obj) => obj is QuarterlyTenor other ? CompareTo(other) : 1;
     public override string ToString() => Key;
-
-    public static bool operator ==(QuarterlyTenor left, QuarterlyTenor right) => left.Equals(right);
-    public static bool operator !=(QuarterlyTenor left, QuarterlyTenor right) => !left.Equals(right);
-    public static bool operator <(QuarterlyTenor left, QuarterlyTenor right) => left.CompareTo(right) < 0;
-    public static bool operator <=(QuarterlyTenor left, QuarterlyTenor right) => left.CompareTo(right) <= 0;
-    public static bool operator >(QuarterlyTenor left, QuarterlyTenor right) => left.CompareTo(right) > 0;
-    public static bool operator >=(QuarterlyTenor left, QuarterlyTenor right) => left.CompareTo(right) >= 0;
 }

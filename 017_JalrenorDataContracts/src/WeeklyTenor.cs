@@ -25,11 +25,4 @@ public readonly struct WeeklyTenor : ITenor, IEquatable<WeeklyTenor>, IComparabl
     public int CompareTo(WeeklyTenor other) => Date.CompareTo(other.Date);
     public int CompareTo(object? obj) => obj is WeeklyTenor other ? CompareTo(other) : 1;
     public override string ToString() => Key;
-
-    public static bool operator ==(WeeklyTenor left, WeeklyTenor right) => left.Equals(right);
-    public static bool operator !=(WeeklyTenor left, WeeklyTenor right) => !left.Equals(right);
-    public static bool operator <(WeeklyTenor left, WeeklyTenor right) => left.CompareTo(right) < 0;
-    public static bool operator <=(WeeklyTenor left, WeeklyTenor right) => left.CompareTo(right) <= 0;
-    public static bool operator >(WeeklyTenor left, WeeklyTenor right) => left.CompareTo(right) > 0;
-    public static bool operator >=(WeeklyTenor left, WeeklyTenor right) => left.CompareTo(right) >= 0;
 }
