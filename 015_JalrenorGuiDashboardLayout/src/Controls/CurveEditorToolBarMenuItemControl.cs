@@ -13,6 +13,11 @@ namespace Jalrenor.Gui.Dashboard.Layout.Controls
     [ExcludeFromCodeCoverage]
     public class CurveEditorToolBarMenuItemControl : Control
     {
+        static CurveEditorToolBarMenuItemControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(CurveEditorToolBarMenuItemControl), new FrameworkPropertyMetadata(typeof(CurveEditorToolBarMenuItemControl)));
+        }
+
         public static readonly DependencyProperty ShowToolBarProperty =
             DependencyProperty.Register(
                 nameof(ShowToolBar),

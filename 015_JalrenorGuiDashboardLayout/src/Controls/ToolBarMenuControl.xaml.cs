@@ -30,6 +30,11 @@ public partial class ToolBarMenuControl : UserControl
 [ExcludeFromCodeCoverage]
 public class ToolBarMenuItemControl : Control
 {
+    static ToolBarMenuItemControl()
+    {
+        DefaultStyleKeyProperty.OverrideMetadata(typeof(ToolBarMenuItemControl), new FrameworkPropertyMetadata(typeof(ToolBarMenuItemControl)));
+    }
+
     /// <summary>
     /// Defaults to false, so the toolbar stays hidden unless something binds or sets this property.
     /// </summary>

@@ -26,7 +26,7 @@ namespace DevExpress.Mvvm.UI
         protected override void OnAttached()
         {
             _event = AssociatedObject.GetType().GetEvent(EventName)!;
-            _handler = Delegate.CreateDelegate(_event.EventHandlerType!, this, nameof(OnEvent));
+            _handler = Delegate.CreateDelegate(_event.EventHandlerType!, this, typeof(EventToCommand).GetMethod(nameof(OnEvent), BindingFlags.Instance | BindingFlags.NonPublic)!);
             _event.AddEventHandler(AssociatedObject, _handler);
         }
 
