@@ -54,19 +54,17 @@ namespace DevExpress.Xpf.Grid
 
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
 
-        /// <summary>Pauses refreshing the rows from the source until EndDataUpdate.</summary>
+        /// <summary>
+        /// DevExpress batches the updates made until EndDataUpdate into one; the stand-in's rows follow their source
+        /// as it changes, so there is nothing to hold back, and the rows can be read throughout.
+        /// </summary>
         public void BeginDataUpdate()
         {
-            _updateDeferral ??= Items.DeferRefresh();
         }
 
         public void EndDataUpdate()
         {
-            _updateDeferral?.Dispose();
-            _updateDeferral = null;
         }
-
-        private IDisposable? _updateDeferral;
 
         internal void FocusRow(int rowHandle)
         {
