@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -95,11 +96,14 @@ public class GridControlEx : GridControl
     private void OnBandPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
         if (e.PropertyName is nameof(IPriceBandHeaderInfo.IsVisible) or nameof(LivePriceHeaderBandInfo.ShowPremiums)
-            or nameof(ManualPriceHeaderBandInfo.ShowChatPrice) or nameof(LivePriceHeaderBandInfo.BandInfos))
+            or nameof(ManualPriceHeaderBandInfo.ShowChatPrice) or nameof(LivePriceHeaderBandInfo.BandInfos)
+            or nameof(LivePriceBandInfo.ShowChangeOnClose))
         {
             Dispatcher.BeginInvoke(new Action(GenerateColumns));
         }
     }
+
+    private void OnBandInfosChanged(object? sender, NotifyCollectionChangedEventArgs e) => Dispatcher.BeginInvoke(new Action(GenerateColumns));
 
     private void GenerateColumns()
     {
@@ -115,6 +119,8 @@ public class GridControlEx : GridControl
                     AddColumn(new ColumnInfo(ColumnType.Tenor) { Header = "Tenor", BindingPath = nameof(TenorPriceRowViewModel.Tenor), PriceCellIndex = -1 }, string.Empty);
                     break;
                 case LivePriceHeaderBandInfo { IsVisible: true } live:
+                    live.LivePriceBandInfo.PropertyChanged -= OnBandPropertyChanged;
+                    live.LivePriceBandInfo.PropertyChanged += OnBandPropertyChanged;
                     AddBandColumns(live.Header, live.BandInfos);
                     break;
                 case ManualPriceHeaderBandInfo { IsVisible: true } manual:
@@ -126,17 +132,20 @@ public class GridControlEx : GridControl
         RefreshSummaries();
     }
 
-    private void AddBandColumns(string bandHeader, IEnumerable<IBandInfo> bandInfos)
+    /// <summary>A band shown once stays in BandInfos while hidden, so only the bands whose flag is on give columns.</summary>
+    private void AddBandColumns(string bandHeader, ObservableCollection<IBandInfo> bandInfos)
     {
+        bandInfos.CollectionChanged -= OnBandInfosChanged;
+        bandInfos.CollectionChanged += OnBandInfosChanged;
         foreach (var bandInfo in bandInfos)
         {
             IEnumerable<ColumnInfo> columns = bandInfo switch
             {
                 LivePriceBandInfo live => [live.LivePriceColumnInfo],
-                ChangeOnCloseBandInfo changeOnClose => [changeOnClose.ChangeOnCloseColumnInfo],
-                PremiumsBandInfo premiums => [premiums.BidMarginColumnInfo, premiums.AskMarginColumnInfo],
+                ChangeOnCloseBandInfo { ShowChangeOnClose: true } changeOnClose => [changeOnClose.ChangeOnCloseColumnInfo],
+                PremiumsBandInfo { ShowPremiums: true } premiums => [premiums.BidMarginColumnInfo, premiums.AskMarginColumnInfo],
                 ManualPriceBandInfo manual => [manual.ManualPriceColumnInfo],
-                ChatPriceBandInfo chat => [chat.ChatPriceColumnInfo],
+                ChatPriceBandInfo { ShowChatPrice: true } chat => [chat.ChatPriceColumnInfo],
                 _ => []
             };
             foreach (var columnInfo in columns.Where(c => c != null))
