@@ -13,11 +13,12 @@ using Jalrenor.Gui.PriceGrid.Common;
 namespace Jalrenor.Gui.PriceGrid.Controls;
 
 /// <summary>
-/// The price grid: one column per ColumnInfo of the visible band headers in BandsSource (a tenor column for
-/// the tenor header), each cell showing the row member at the column's BindingPath through the resource
-/// "{ColumnType}{Header}CellTemplate" or "{ColumnType}CellTemplate". The selected cells go to
+/// The price grid: one column per ColumnInfo of the shown bands of the visible band headers in BandsSource (a
+/// tenor column for the tenor header), each cell handing the row member at the column's BindingPath to the
+/// resource "{ColumnType}CellTemplateSelector" or else "{ColumnType}CellTemplate". The selected cells go to
 /// SelectedCellsCommand as GridCellPoints; the custom summary of each SummaryItems entry (the average or
-/// spread of its ColumnInfo) is shown under the column header; column menus go through the TreeListView.
+/// spread of its ColumnInfo) is shown under the column header; a column's header menu is the resource
+/// "{ColumnType}ColumnMenu" on its ColumnInfo, opened as the TreeListView's ShowGridMenu allows.
 /// </summary>
 [ExcludeFromCodeCoverage]
 public class GridControlEx : GridControl
@@ -157,18 +158,24 @@ public class GridControlEx : GridControl
 
     private void AddColumn(ColumnInfo columnInfo, string bandHeader)
     {
-        var cell = new FrameworkElementFactory(typeof(ContentPresenter));
-        cell.SetBinding(ContentPresenter.ContentProperty, new Binding(columnInfo.BindingPath));
-        cell.SetValue(ContentPresenter.ContentTemplateProperty,
-            TryFindResource($"{columnInfo.ColumnType}{columnInfo.Header}CellTemplate") ?? TryFindResource($"{columnInfo.ColumnType}CellTemplate"));
-        var column = new DataGridTemplateColumn
+        var gridColumn = new GridColumn
         {
+            DataContext = columnInfo,
             Header = $"{bandHeader} {columnInfo.Header}".Trim(),
-            CellTemplate = new DataTemplate { VisualTree = cell },
-            IsReadOnly = columnInfo.IsReadonly,
-            Width = columnInfo.Width > 0 ? columnInfo.Width : DataGridLength.Auto,
+            FieldName = columnInfo.BindingPath,
+            CellTemplateSelector = (DataTemplateSelector)TryFindResource($"{columnInfo.ColumnType}CellTemplateSelector"),
+            CellTemplate = (DataTemplate)TryFindResource($"{columnInfo.ColumnType}CellTemplate"),
         };
-        _columnInfos[column] = new GridColumn { DataContext = columnInfo, Header = column.Header };
+        var column = CreateColumn(gridColumn);
+        column.IsReadOnly = columnInfo.IsReadonly;
+        column.Width = columnInfo.Width > 0 ? columnInfo.Width : DataGridLength.Auto;
+        if (TryFindResource($"{columnInfo.ColumnType}ColumnMenu") is ContextMenu menu)
+        {
+            menu.DataContext = columnInfo;
+            column.HeaderStyle = new Style(typeof(DataGridColumnHeader)) { Setters = { new Setter(ContextMenuProperty, menu) } };
+        }
+
+        _columnInfos[column] = gridColumn;
         Columns.Add(column);
     }
 

@@ -1,15 +1,19 @@
 // Stand-in for the DevExpress GridControl: a data grid with a view that tracks the focused row. Row handles
 // are the rows' visible positions (the stand-in has no grouping). Paste (Ctrl+V) raises PastingFromClipboard.
-// Columns can be generated from ColumnsSource through ColumnGeneratorTemplateSelector.
+// Columns come from the GridColumns declared as its content, or are generated from ColumnsSource through
+// ColumnGeneratorTemplateSelector; their cells are handed to the templates as EditGridCellData.
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Markup;
 
 namespace DevExpress.Xpf.Grid
 {
+    [ContentProperty(nameof(GridColumns))]
     public class GridControl : DataGrid
     {
         public static readonly DependencyProperty ViewProperty = DependencyProperty.Register(
@@ -49,6 +53,9 @@ namespace DevExpress.Xpf.Grid
             get => (DataTemplateSelector)GetValue(ColumnGeneratorTemplateSelectorProperty);
             set => SetValue(ColumnGeneratorTemplateSelectorProperty, value);
         }
+
+        /// <summary>The GridColumns declared as the grid's content (DevExpress's columns), shown once the grid is initialized.</summary>
+        public Collection<GridColumn> GridColumns { get; } = [];
 
         public int VisibleRowCount => Items.Count;
 
@@ -125,8 +132,7 @@ namespace DevExpress.Xpf.Grid
         private void OnColumnsSourceItemsChanged(object? sender, NotifyCollectionChangedEventArgs e) => GenerateColumns();
 
         /// <summary>
-        /// The template holds a GridColumn, alone or as a ContentControl's content, bound to the item; each cell shows
-        /// the row's FieldName value through the column's CellTemplate.
+        /// The template holds a GridColumn, alone or as a ContentControl's content, bound to the item.
         /// </summary>
         private void GenerateColumns()
         {
@@ -145,10 +151,47 @@ namespace DevExpress.Xpf.Grid
                 }
 
                 column.DataContext = item;
-                var cell = new FrameworkElementFactory(typeof(ContentPresenter));
-                cell.SetBinding(ContentPresenter.ContentProperty, new Binding(column.FieldName));
-                cell.SetValue(ContentPresenter.ContentTemplateProperty, column.CellTemplate);
-                Columns.Add(new DataGridTemplateColumn { Header = column.Header, CellTemplate = new DataTemplate { VisualTree = cell } });
+                Columns.Add(CreateColumn(column));
+            }
+        }
+
+        /// <summary>
+        /// The grid column showing a GridColumn. Each cell is handed to the column's CellTemplateSelector, else its
+        /// CellTemplate (CellEditTemplate while edited), as DevExpress hands it: an EditGridCellData whose Value is
+        /// the row's FieldName member.
+        /// </summary>
+        protected static DataGridTemplateColumn CreateColumn(GridColumn column)
+        {
+            return new DataGridTemplateColumn
+            {
+                Header = column.Header,
+                CellTemplate = CellDataTemplate(column.FieldName, column.CellTemplate, column.CellTemplateSelector),
+                CellEditingTemplate = column.CellEditTemplate == null ? null : CellDataTemplate(column.FieldName, column.CellEditTemplate, null),
+            };
+        }
+
+        private static DataTemplate CellDataTemplate(string fieldName, DataTemplate? template, DataTemplateSelector? selector)
+        {
+            var cell = new FrameworkElementFactory(typeof(ContentPresenter));
+            cell.SetBinding(ContentPresenter.ContentProperty, new Binding(fieldName) { Converter = new EditGridCellDataConverter() });
+            if (selector != null)
+            {
+                cell.SetValue(ContentPresenter.ContentTemplateSelectorProperty, selector);
+            }
+            else
+            {
+                cell.SetValue(ContentPresenter.ContentTemplateProperty, template);
+            }
+
+            return new DataTemplate { VisualTree = cell };
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            foreach (var column in GridColumns)
+            {
+                Columns.Add(CreateColumn(column));
             }
         }
 
