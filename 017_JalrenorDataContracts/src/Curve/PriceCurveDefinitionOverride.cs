@@ -12,11 +12,11 @@ public class PriceCurveDefinitionOverride
         Currency = currency;
     }
 
-    public UnitOfMeasure? UnitOfMeasure { get; }
-    public Density? Density { get; }
-    public int? CurrencyDenominationFactor { get; }
-    public int? LotSize { get; }
+    public UnitOfMeasure? UnitOfMeasure { get; init; }
+    public Density? Density { get; init; }
+    public int? CurrencyDenominationFactor { get; init; }
+    public int? LotSize { get; init; }
 
     /// <summary>Currency code Id.</summary>
-    public int? Currency { get; }
+    public int? Currency { get; init; }
 }

@@ -38,12 +38,16 @@ public class ManualCurveEditorTests
         curve.DsxUnitOfMeasure = UnitOfMeasure.Barrels;
         curve.DsxLotSize = 1000;
         curve.ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0]);
+        vm.ManualCurveOptionalFlags.ApplyOverrideLotSize = true;
+        curve.OverrideLotSize = 50;
         Assert.False(curve.HasErrors);
 
         await host.Get<IManualPriceCurveUpdateService>().CreateManualPriceCurveDefinition(curve, vm.ManualCurveOptionalFlags, Scheduler.Immediate);
         var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Brent Test");
         Assert.Equal((EntityStatus.PendingNew, 1), (draft.Status, draft.ActionedByUserId));
+        Assert.Equal(50, draft.OverrideLotSize);
         await Until(() => host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot()?.Any(c => c.Id == draft.Id) == true);
+        Assert.Equal(50, host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot().Single(c => c.Id == draft.Id).OverrideLotSize);
 
         await host.Get<ICurveDeletionService>().CancelCurve(draft.Id, AdminCurveType.Price, Scheduler.Immediate);
         Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Test");
