@@ -6,7 +6,9 @@ using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Controllers;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Changes;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Validation;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
@@ -61,5 +63,27 @@ public class ManualCurveEditorTests
         await host.Get<ICurveDeletionService>().DeleteCurve(3, AdminCurveType.Price, Scheduler.Immediate);
 
         Assert.Equal(EntityStatus.DeleteDraft, host.State.PriceCurveDefinitions.Single(c => c.Id == 3).Status);
+    }
+
+    /// <summary>A curve loaded into the editor matches itself; picking only another holiday calendar is an edit.</summary>
+    [Fact]
+    public async Task HolidayCalendar_LoadedIsNoDraftChange_AndSelectingAnotherIsAnEdit()
+    {
+        await using var host = await Start();
+        var control = host.Get<ICurveControlService>();
+        control.SubscribeCalendars();
+        await Until(() => control.GetCalendarsSnapshot()?.Any() == true && control.GetPriceCurveDefinitionsSnapshot()?.Any() == true);
+        var vm = host.Get<IManualCurveEditorController>().ViewModel;
+        var active = control.GetPriceCurveDefinitionsSnapshot().Single(c => c.Name == "Brent Manual");
+        vm.ProductDefinitions = host.State.ProductDefinitions.Select(p => new ProductDefinitionItem(p)).ToList();
+        vm.CurrencyCodes = host.State.CurrencyCodes.Select(c => new CurrencyCodeItem(c)).ToList();
+        host.Get<IManualPriceCurveTransformer>().TransformPriceCurve(vm, active, host.State.CurveGroups);
+        var calendarKey = nameof(ManualPriceCurveViewModel.AutoActivationHolidayCalendar);
+
+        Assert.DoesNotContain(calendarKey, host.Get<IDraftCurveChangesService>().GetDraftCurveChanges(vm.ManualPriceCurve, active).Keys);
+        using var edits = host.Get<IManualPriceCurveEditChangesService>().ObserveChanged(vm.ManualPriceCurve, active, vm.EditChanges!).Subscribe();
+        vm.SelectedActivationCalendar = control.GetCalendarsSnapshot().Single(c => c.Code == "US");
+
+        Assert.Equal([calendarKey], vm.EditChanges);
     }
 }

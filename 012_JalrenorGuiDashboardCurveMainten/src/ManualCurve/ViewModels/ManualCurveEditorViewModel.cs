@@ -384,7 +384,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels
         }
 
         /// <summary>
-        /// Selecting a calendar also writes its id into ManualPriceCurve. For example, a calendar
+        /// Selecting a calendar also writes it and its id into ManualPriceCurve. For example, a calendar
         /// with Id 7 sets the id to 7, and clearing the selection sets it to null.
         /// </summary>
         public Calendar? SelectedActivationCalendar
@@ -393,10 +393,9 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels
             set
             {
                 _selectedActivationCalendar = value;
-                // Only the id is pushed down; ManualPriceCurve.AutoActivationHolidayCalendar keeps
-                // whatever it held. The id is written before this property's own change event, so
-                // handlers of that event already see it.
-                ManualPriceCurve.AutoActivationHolidayCalendarId = _selectedActivationCalendar?.Id;
+                // The calendar is pushed down, which also sets its id. Both are written before this
+                // property's own change event, so handlers of that event already see them.
+                ManualPriceCurve.AutoActivationHolidayCalendar = _selectedActivationCalendar;
                 RaisePropertyChanged(nameof(SelectedActivationCalendar));
             }
         }

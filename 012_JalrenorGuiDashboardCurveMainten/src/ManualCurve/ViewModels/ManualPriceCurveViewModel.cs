@@ -222,8 +222,8 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels
         }
 
         /// <summary>
-        /// Can be set on its own without updating AutoActivationHolidayCalendar. The editor view
-        /// model sets only this id, so the id and the calendar object can disagree.
+        /// Can be set on its own without updating AutoActivationHolidayCalendar, as loading a curve
+        /// does; the change comparers read this id.
         /// </summary>
         public int? AutoActivationHolidayCalendarId
         {

@@ -147,10 +147,11 @@ internal class ManualPriceCurveComparers : IManualPriceCurveComparers
     }
     
     /// <summary>
-    /// Compared by calendar id, so no selected calendar matches a null id.
+    /// Compared by the calendar id, which selecting a calendar and loading a curve both set, so no
+    /// calendar matches a null id.
     /// </summary>
     private static bool CompareAutoActivationHolidayCalendar(ManualPriceCurveViewModel? viewModel, int? value)
-        => viewModel?.AutoActivationHolidayCalendar?.Id == value;
+        => viewModel?.AutoActivationHolidayCalendarId == value;
     
 
     private static decimal? ConvertDensityFactor(double? densityFactor)
