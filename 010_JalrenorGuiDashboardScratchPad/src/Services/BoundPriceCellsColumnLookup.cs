@@ -54,10 +54,9 @@ internal class BoundPriceCellsColumnLookup : IBoundPriceCellsColumnLookup, IBoun
 
     public Dictionary<CellPoint, IList<TenorPriceCell>> GetWorksheetBoundPriceCells(int worksheetId)
     {
-        // Returns null for an unknown worksheet id. The column range method returns an empty
-        // dictionary instead.
+        // Returns an empty dictionary for an unknown worksheet id, as the column range method does.
         _worksheets.TryGetValue(worksheetId, out var bindings);
-        return bindings;
+        return bindings ?? new();
     }
 
     public Dictionary<ColumnCellRange, IList<TenorPriceCell>> GetWorksheetBoundPriceCellsByColumnCellRange(

@@ -195,6 +195,21 @@ public class ScratchPadTests
         Assert.Empty(pad.Saved());
     }
 
+    [Fact]
+    public async Task Inserting_and_removing_columns_on_a_sheet_with_no_price_links_binds_nothing()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        var vm = pad.Controller.ViewModel;
+
+        vm.InsertColumnsCommand.Execute(new InsertColumnsArgs(pad.Sheet.Id, 2, 2));
+        vm.PreRemoveColumnsCommand.Execute(new PreRemoveColumnsArgs(pad.Sheet.Id, 2, 3, pad.Sheet.DataBindings.ToList()));
+        vm.PostRemoveColumnsCommand.Execute(new PostRemoveColumnsArgs(pad.Sheet.Id, 2, 3));
+
+        Assert.Empty(pad.Saved());
+    }
+
     /// <summary>A monthly price-grid row, with Brent's live price when one is given.</summary>
     private static TenorPriceRowViewModel Row(int month, decimal? price = null)
     {
