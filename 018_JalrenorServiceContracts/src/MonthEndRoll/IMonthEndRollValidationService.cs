@@ -17,6 +17,6 @@ public interface IMonthEndRollValidationService
     /// <summary>Names of the curves the roll sets to a flat price that fail its check.</summary>
     List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 
-    /// <summary>Names of the manual curves the roll would leave without prices.</summary>
+    /// <summary>Names of the manual curves with too few overrides for the roll.</summary>
     List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 }

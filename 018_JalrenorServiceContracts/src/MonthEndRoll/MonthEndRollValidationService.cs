@@ -25,18 +25,18 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
         => CanMonthEndRoll(rollMonth, rollStatus, currentDate)
            && DateOnly.FromDateTime(currentDate) >= rollMonth.AddMonths(1).AddDays(-rollWindow);
 
+    /// <summary>A flat price curve fails with more than 1 override.</summary>
     public List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
         => manualCurveDefinitions
-           .Where(curve => curve.EomRollAnchorReferenceCurve is null)
+           .Where(curve => curve.Overrides.Count > 1)
            .Select(curve => curve.Name)
            .ToList();
 
-    /// <summary>A curve needs an override after the current roll month to keep prices after the roll.</summary>
+    /// <summary>A manual curve fails with 3 or less overrides.</summary>
     public List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
     {
-        var rollMonth = new MonthlyTenor(GetCurrentRollMonth(DateTime.Today).ToDateTime(TimeOnly.MinValue));
         return manualCurveDefinitions
-               .Where(curve => !curve.Overrides.Exists(point => point.Tenor > rollMonth && point.Value.HasValue))
+               .Where(curve => curve.Overrides.Count <= 3)
                .Select(curve => curve.Name)
                .ToList();
     }

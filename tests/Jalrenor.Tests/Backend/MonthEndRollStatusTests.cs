@@ -19,6 +19,7 @@ public class MonthEndRollStatusTests
         await using var host = await DashboardTestHost.StartAsync();
         var provider = host.Get<IRollPricesStatusProvider>();
         var status = Record(provider.RollPricesStatus);
+        await ChangeOnServer(host, nameof(ServerState.ManualCurveDefinitions), FirstOverrideOnly);
 
         await SetRollWindow(host, "31");
         await Until(() => status[^1] == MonthEndRollPricesStatus.NotRolled);

@@ -14,6 +14,10 @@ internal static class ServerEdits
         ChangeOnServer(host, nameof(ServerState.ManualCurveDefinitions), state => state.ManualCurveDefinitions = state.ManualCurveDefinitions
             .Select(m => AdminWrites.Clone(m, new { Overrides = new List<CurvePoint<MonthlyTenor>>(), EomRollAction = (EomRollAction?)null })).ToList());
 
+    /// <summary>Leaves each manual curve its first override only, so the flat-price curve passes the roll's check (not more than 1 override).</summary>
+    public static void FirstOverrideOnly(ServerState state) => state.ManualCurveDefinitions = state.ManualCurveDefinitions
+        .Select(m => AdminWrites.Clone(m, new { Overrides = m.Overrides.Take(1).ToList() })).ToList();
+
     /// <summary>Changes the server's state as another system would, then pushes the topic.</summary>
     public static Task ChangeOnServer(DashboardTestHost host, string topic, Action<ServerState> change)
     {

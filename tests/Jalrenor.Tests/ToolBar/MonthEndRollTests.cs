@@ -1,5 +1,7 @@
 using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers;
+using JalrenorServer;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
 using static Jalrenor.Tests.Support.Wait;
 
@@ -65,4 +67,31 @@ public class MonthEndRollTests
         progress.DialogOkCommand.Execute();
         Assert.Equal((false, false, false, false), (progress.ShowDialog, progress.ShowProgress, progress.ShowFailed, progress.ShowOkButton));
     }
+
+    /// <summary>The seed's flat-price curve has an anchor and 2 overrides; of the plain manual curves, the one with 3 overrides fails, the one with 4 passes.</summary>
+    [Fact]
+    public async Task CurvesBreakingTheRollChecks_AreListedUnderTheRulesThePromptStates()
+    {
+        await using var host = await StartAsync(state =>
+        {
+            var flatPrice = state.ManualCurveDefinitions.Single(m => m.EomRollAction == EomRollAction.SetToFlatPriceCurve);
+            NotRolled(state);
+            state.ManualCurveDefinitions =
+            [
+                flatPrice,
+                AdminWrites.Clone(flatPrice, new { Id = 4, Name = "Gasoil Manual", EomRollAction = (EomRollAction?)null, Overrides = Points(202701, 202702, 202703) }),
+                AdminWrites.Clone(flatPrice, new { Id = 5, Name = "Jet Manual", EomRollAction = (EomRollAction?)null, Overrides = Points(202701, 202702, 202703, 202704) })
+            ];
+        });
+        var rollPrices = host.Get<IEomRollToolBarViewModelController>().ViewModel.RollPrices;
+
+        await Until(() => rollPrices.ShowValidationFailed);
+
+        Assert.Equal(string.Join(Environment.NewLine, "The following flat price curves have more than 1 override :", "Brent Manual", "",
+            "The following manual curves have 3 or less overrides :", "Gasoil Manual", ""), rollPrices.ValidationText);
+        Assert.False(rollPrices.MonthEndRollCommand.CanExecute());
+    }
+
+    private static List<CurvePoint<MonthlyTenor>> Points(params int[] months) =>
+        months.Select(month => new CurvePoint<MonthlyTenor>(new MonthlyTenor(month), 75.0)).ToList();
 }

@@ -6,6 +6,7 @@ using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
+using Jalrenor.Tests.Backend;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using ServiceCollection.Extensions.Modules;
@@ -28,10 +29,11 @@ internal static class ToolBarHost
         return host;
     }
 
-    /// <summary>The current roll month is not rolled yet and the roll window is open.</summary>
+    /// <summary>The current roll month is not rolled yet, the roll window is open and the manual curves pass the roll's checks.</summary>
     public static void NotRolled(ServerState state)
     {
         state.MonthEndRollStatus.RemoveAll(s => s.RollMonth == RollMonth);
+        ServerEdits.FirstOverrideOnly(state);
         var window = state.Configuration.FindIndex(c => c.ConfigName == nameof(ConfigurationName.RollWindow));
         state.Configuration[window] = new DynamicConfiguration(state.Configuration[window].Id, nameof(PermissionCategory.CurveAdministration), nameof(ConfigurationName.RollWindow), "31");
     }
