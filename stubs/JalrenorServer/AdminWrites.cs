@@ -432,7 +432,7 @@ public class AdminWrites
     {
         // The roll month is that of the last weekday, as the dashboard counts it.
         var today = DateTime.Today.AddDays(DateTime.Today.DayOfWeek switch { DayOfWeek.Saturday => -1, DayOfWeek.Sunday => -2, _ => 0 });
-        var rollMonth = new DateOnly(today.Year, today.Month, 1);
+        var rollMonth = new DateOnly(today.Year, today.Month, DateTime.DaysInMonth(today.Year, today.Month));
         var rollTenor = new MonthlyTenor(today);
         List<ManualCurveDefinition<MonthlyTenor>> rolled = null;
         lock (_state.Sync)

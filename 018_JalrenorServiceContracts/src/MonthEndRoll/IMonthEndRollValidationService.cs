@@ -5,7 +5,7 @@ namespace Jalrenor.ServiceContracts.MonthEndRoll;
 
 public interface IMonthEndRollValidationService
 {
-    /// <summary>The month (its first day) the month-end roll on the given date belongs to.</summary>
+    /// <summary>The month (its last day) the month-end roll on the given date belongs to.</summary>
     DateOnly GetCurrentRollMonth(DateTime currentDate);
 
     /// <summary>True when the roll month can be rolled on the given date, on any day of the month.</summary>

@@ -15,7 +15,7 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
         RollStatus.NotStarted, RollStatus.Reset, RollStatus.RollFailed, RollStatus.ManualRollFailed, RollStatus.AutoRollFailed
     ];
 
-    public DateOnly GetCurrentRollMonth(DateTime currentDate) => new(currentDate.Year, currentDate.Month, 1);
+    public DateOnly GetCurrentRollMonth(DateTime currentDate) => new(currentDate.Year, currentDate.Month, DateTime.DaysInMonth(currentDate.Year, currentDate.Month));
 
     public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate)
         => RollableStatuses.Contains(rollStatus) && GetCurrentRollMonth(currentDate) == rollMonth;
@@ -23,7 +23,7 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
     /// <summary>For example, a window of 3 for January allows 29, 30 and 31 January.</summary>
     public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate, int rollWindow)
         => CanMonthEndRoll(rollMonth, rollStatus, currentDate)
-           && DateOnly.FromDateTime(currentDate) >= rollMonth.AddMonths(1).AddDays(-rollWindow);
+           && DateOnly.FromDateTime(currentDate) >= rollMonth.AddDays(1 - rollWindow);
 
     /// <summary>A flat price curve fails with more than 1 override.</summary>
     public List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)

@@ -1,4 +1,5 @@
 using Jalrenor.DataContracts;
+using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.Controllers;
 using static Jalrenor.Tests.ToolBar.ToolBarHost;
 using static Jalrenor.Tests.Support.Wait;
@@ -16,6 +17,8 @@ public class MonthEndResetTests
         var progress = host.Get<IMonthEndResetDialogViewModelController>().ViewModel;
         Assert.True(reset.ShowMonthEndResetButton);
         await Until(() => reset.MonthEndResetCommand.CanExecute());
+        var popups = Record(host.Get<IPopupNotificationService>().OnPopupNotification);
+        host.Get<IMonthEndResetNotificationService>().Initialize();
 
         reset.MonthEndResetCommand.Execute();
         Assert.True(prompt.ShowDialog);
@@ -26,6 +29,7 @@ public class MonthEndResetTests
         Assert.Equal((false, true, false), (progress.ShowProgress, progress.ShowCompleted, prompt.ShowDialog));
         Assert.Equal(RollStatus.Reset, ServerRollStatus(host));
         await Until(() => !reset.MonthEndResetCommand.CanExecute());
+        await Until(() => popups.Any(p => p.MessageLine1 == "Month End Roll Prices Has Been Reset"));
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
+using Jalrenor.ServiceContracts.MonthEndRoll;
 using Jalrenor.Tests.Backend;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
@@ -17,8 +18,8 @@ namespace Jalrenor.Tests.ToolBar;
 /// <summary>The test host with ToolBarModule registered; the server state can be set before the hubs connect.</summary>
 internal static class ToolBarHost
 {
-    /// <summary>The roll month the program works on (its current business date's month).</summary>
-    public static readonly DateOnly RollMonth = new(new CurrentBusinessDateProvider().CurrentDate.Year, new CurrentBusinessDateProvider().CurrentDate.Month, 1);
+    /// <summary>The roll month the program works on (that of its current business date).</summary>
+    public static readonly DateOnly RollMonth = new MonthEndRollValidationService().GetCurrentRollMonth(new CurrentBusinessDateProvider().CurrentDate);
 
     public static async Task<DashboardTestHost> StartAsync(Action<ServerState>? before = null, string userName = DashboardTestHost.AdminUser)
     {
