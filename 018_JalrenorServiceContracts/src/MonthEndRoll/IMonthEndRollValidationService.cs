@@ -5,7 +5,7 @@ namespace Jalrenor.ServiceContracts.MonthEndRoll;
 
 public interface IMonthEndRollValidationService
 {
-    /// <summary>The month (its first day) the month-end roll on the given date belongs to.</summary>
+    /// <summary>The month (its last day) the month-end roll on the given date belongs to.</summary>
     DateOnly GetCurrentRollMonth(DateTime currentDate);
 
     /// <summary>True when the roll month can be rolled on the given date, on any day of the month.</summary>
@@ -17,6 +17,6 @@ public interface IMonthEndRollValidationService
     /// <summary>Names of the curves the roll sets to a flat price that fail its check.</summary>
     List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 
-    /// <summary>Names of the manual curves the roll would leave without prices.</summary>
+    /// <summary>Names of the manual curves with too few overrides for the roll.</summary>
     List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions);
 }

@@ -15,7 +15,7 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
         RollStatus.NotStarted, RollStatus.Reset, RollStatus.RollFailed, RollStatus.ManualRollFailed, RollStatus.AutoRollFailed
     ];
 
-    public DateOnly GetCurrentRollMonth(DateTime currentDate) => new(currentDate.Year, currentDate.Month, 1);
+    public DateOnly GetCurrentRollMonth(DateTime currentDate) => new(currentDate.Year, currentDate.Month, DateTime.DaysInMonth(currentDate.Year, currentDate.Month));
 
     public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate)
         => RollableStatuses.Contains(rollStatus) && GetCurrentRollMonth(currentDate) == rollMonth;
@@ -23,20 +23,20 @@ public class MonthEndRollValidationService : IMonthEndRollValidationService
     /// <summary>For example, a window of 3 for January allows 29, 30 and 31 January.</summary>
     public bool CanMonthEndRoll(DateOnly rollMonth, RollStatus rollStatus, DateTime currentDate, int rollWindow)
         => CanMonthEndRoll(rollMonth, rollStatus, currentDate)
-           && DateOnly.FromDateTime(currentDate) >= rollMonth.AddMonths(1).AddDays(-rollWindow);
+           && DateOnly.FromDateTime(currentDate) >= rollMonth.AddDays(1 - rollWindow);
 
+    /// <summary>A flat price curve fails with more than 1 override.</summary>
     public List<string> ValidateFlatPriceCurves(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
         => manualCurveDefinitions
-           .Where(curve => curve.EomRollAnchorReferenceCurve is null)
+           .Where(curve => curve.Overrides.Count > 1)
            .Select(curve => curve.Name)
            .ToList();
 
-    /// <summary>A curve needs an override after the current roll month to keep prices after the roll.</summary>
+    /// <summary>A manual curve fails with 3 or less overrides.</summary>
     public List<string> ValidateManualCurvesLength(List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
     {
-        var rollMonth = new MonthlyTenor(GetCurrentRollMonth(DateTime.Today).ToDateTime(TimeOnly.MinValue));
         return manualCurveDefinitions
-               .Where(curve => !curve.Overrides.Exists(point => point.Tenor > rollMonth && point.Value.HasValue))
+               .Where(curve => curve.Overrides.Count <= 3)
                .Select(curve => curve.Name)
                .ToList();
     }

@@ -6,7 +6,9 @@ using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Controllers;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Changes;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Validation;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
@@ -38,12 +40,16 @@ public class ManualCurveEditorTests
         curve.DsxUnitOfMeasure = UnitOfMeasure.Barrels;
         curve.DsxLotSize = 1000;
         curve.ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0]);
+        vm.ManualCurveOptionalFlags.ApplyOverrideLotSize = true;
+        curve.OverrideLotSize = 50;
         Assert.False(curve.HasErrors);
 
         await host.Get<IManualPriceCurveUpdateService>().CreateManualPriceCurveDefinition(curve, vm.ManualCurveOptionalFlags, Scheduler.Immediate);
         var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Brent Test");
         Assert.Equal((EntityStatus.PendingNew, 1), (draft.Status, draft.ActionedByUserId));
+        Assert.Equal(50, draft.OverrideLotSize);
         await Until(() => host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot()?.Any(c => c.Id == draft.Id) == true);
+        Assert.Equal(50, host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot().Single(c => c.Id == draft.Id).OverrideLotSize);
 
         await host.Get<ICurveDeletionService>().CancelCurve(draft.Id, AdminCurveType.Price, Scheduler.Immediate);
         Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Test");
@@ -57,5 +63,27 @@ public class ManualCurveEditorTests
         await host.Get<ICurveDeletionService>().DeleteCurve(3, AdminCurveType.Price, Scheduler.Immediate);
 
         Assert.Equal(EntityStatus.DeleteDraft, host.State.PriceCurveDefinitions.Single(c => c.Id == 3).Status);
+    }
+
+    /// <summary>A curve loaded into the editor matches itself; picking only another holiday calendar is an edit.</summary>
+    [Fact]
+    public async Task HolidayCalendar_LoadedIsNoDraftChange_AndSelectingAnotherIsAnEdit()
+    {
+        await using var host = await Start();
+        var control = host.Get<ICurveControlService>();
+        control.SubscribeCalendars();
+        await Until(() => control.GetCalendarsSnapshot()?.Any() == true && control.GetPriceCurveDefinitionsSnapshot()?.Any() == true);
+        var vm = host.Get<IManualCurveEditorController>().ViewModel;
+        var active = control.GetPriceCurveDefinitionsSnapshot().Single(c => c.Name == "Brent Manual");
+        vm.ProductDefinitions = host.State.ProductDefinitions.Select(p => new ProductDefinitionItem(p)).ToList();
+        vm.CurrencyCodes = host.State.CurrencyCodes.Select(c => new CurrencyCodeItem(c)).ToList();
+        host.Get<IManualPriceCurveTransformer>().TransformPriceCurve(vm, active, host.State.CurveGroups);
+        var calendarKey = nameof(ManualPriceCurveViewModel.AutoActivationHolidayCalendar);
+
+        Assert.DoesNotContain(calendarKey, host.Get<IDraftCurveChangesService>().GetDraftCurveChanges(vm.ManualPriceCurve, active).Keys);
+        using var edits = host.Get<IManualPriceCurveEditChangesService>().ObserveChanged(vm.ManualPriceCurve, active, vm.EditChanges!).Subscribe();
+        vm.SelectedActivationCalendar = control.GetCalendarsSnapshot().Single(c => c.Code == "US");
+
+        Assert.Equal([calendarKey], vm.EditChanges);
     }
 }

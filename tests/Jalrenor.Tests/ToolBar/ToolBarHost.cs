@@ -6,6 +6,8 @@ using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
+using Jalrenor.ServiceContracts.MonthEndRoll;
+using Jalrenor.Tests.Backend;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using ServiceCollection.Extensions.Modules;
@@ -16,8 +18,8 @@ namespace Jalrenor.Tests.ToolBar;
 /// <summary>The test host with ToolBarModule registered; the server state can be set before the hubs connect.</summary>
 internal static class ToolBarHost
 {
-    /// <summary>The roll month the program works on (its current business date's month).</summary>
-    public static readonly DateOnly RollMonth = new(new CurrentBusinessDateProvider().CurrentDate.Year, new CurrentBusinessDateProvider().CurrentDate.Month, 1);
+    /// <summary>The roll month the program works on (that of its current business date).</summary>
+    public static readonly DateOnly RollMonth = new MonthEndRollValidationService().GetCurrentRollMonth(new CurrentBusinessDateProvider().CurrentDate);
 
     public static async Task<DashboardTestHost> StartAsync(Action<ServerState>? before = null, string userName = DashboardTestHost.AdminUser)
     {
@@ -28,10 +30,11 @@ internal static class ToolBarHost
         return host;
     }
 
-    /// <summary>The current roll month is not rolled yet and the roll window is open.</summary>
+    /// <summary>The current roll month is not rolled yet, the roll window is open and the manual curves pass the roll's checks.</summary>
     public static void NotRolled(ServerState state)
     {
         state.MonthEndRollStatus.RemoveAll(s => s.RollMonth == RollMonth);
+        ServerEdits.FirstOverrideOnly(state);
         var window = state.Configuration.FindIndex(c => c.ConfigName == nameof(ConfigurationName.RollWindow));
         state.Configuration[window] = new DynamicConfiguration(state.Configuration[window].Id, nameof(PermissionCategory.CurveAdministration), nameof(ConfigurationName.RollWindow), "31");
     }
