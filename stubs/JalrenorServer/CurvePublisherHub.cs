@@ -1,5 +1,5 @@
-// Stand-in for the backend server: the curve publisher hub. A subscribe answers at once with the current curve for
-// every known id and adds the caller to that curve's pushes.
+// Stand-in for the backend server: the curve publisher hub. On connect it sends the current manual overrides; a
+// subscribe answers at once with the current curve for every known id and adds the caller to that curve's pushes.
 using Jalrenor.DataContracts.DerivedCurves;
 using Microsoft.AspNetCore.SignalR;
 
@@ -7,13 +7,20 @@ namespace JalrenorServer;
 
 public class CurvePublisherHub : Hub
 {
+    private readonly ServerState _state;
     private readonly CurvePricer _pricer;
     private readonly Broadcaster _broadcaster;
 
-    public CurvePublisherHub(CurvePricer pricer, Broadcaster broadcaster)
+    public CurvePublisherHub(ServerState state, CurvePricer pricer, Broadcaster broadcaster)
     {
+        _state = state;
         _pricer = pricer;
         _broadcaster = broadcaster;
+    }
+
+    public override async Task OnConnectedAsync()
+    {
+        await Clients.Caller.SendAsync("ManualOverrides", _state.Topic(nameof(ServerState.ManualCurveDefinitions)));
     }
 
     public async Task SubscribePriceCurves(List<LinkedCurve> curves)

@@ -21,14 +21,18 @@ public class PriceGridTests
         Assert.Equal(76m, page.Months(Brent)[0].LivePrice.MidPrice.Value);
     }
 
+    /// <summary>The seed's Brent manual curve holds 202701 = 75.5 and 202702 = 75.</summary>
     [Fact]
-    public async Task A_manual_override_is_published_to_the_server()
+    public async Task The_servers_manual_overrides_are_shown_and_kept_when_one_is_published()
     {
         await using var host = await StartHostAsync();
         using var page = new PriceGridPage(host, Brent, BrentManual);
         await page.Shown();
         var band = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<ManualPriceHeaderBandInfo>()).ManualPriceBandInfo;
-        var month = page.Months(BrentManual)[0];
+        var months = page.Months(BrentManual);
+        var month = months[0];
+        await Until(() => months[1].ManualOverride.MidPrice == 75.5m && months[2].ManualOverride.MidPrice == 75m,
+            () => string.Join(", ", months.Take(3).Select(m => m.ManualOverride.MidPrice)));
 
         month.ManualOverride.MidPrice = 81.25m;
         await Until(() => band.CanUpdateOverrides);
@@ -36,6 +40,8 @@ public class PriceGridTests
 
         await Until(() => host.State.ManualCurveDefinitions.Single(m => m.Id == 3).Overrides
             .Any(p => p.Tenor.Key == month.PriceCellInfo().Tenor.Key && p.Value == 81.25));
+        Assert.Equal([(202612, 81.25), (202701, 75.5), (202702, 75.0)], host.State.ManualCurveDefinitions.Single(m => m.Id == 3).Overrides
+            .Select(p => (p.Tenor.ConvertToInt(), p.Value)).Order());
     }
 
     [Fact]
