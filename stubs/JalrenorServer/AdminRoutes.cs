@@ -25,7 +25,6 @@ public static class AdminRoutes
         var body = await new StreamReader(context.Request.Body).ReadToEndAsync();
         var caller = context.RequestServices.GetRequiredService<ServerState>().FindUser(context.Request.Headers[UserAccessMiddleware.UserHeader].ToString());
         AdminApiResult result;
-        var status = StatusCodes.Status200OK;
         try
         {
             result = await write(body, caller);
@@ -33,10 +32,9 @@ public static class AdminRoutes
         catch (Exception e) when (e is InvalidOperationException or JsonException)
         {
             result = AdminApiResult.Failure(e.Message);
-            status = StatusCodes.Status400BadRequest;
         }
 
-        await Write(context, result, status);
+        await Write(context, result, result.IsSuccess ? StatusCodes.Status200OK : StatusCodes.Status400BadRequest);
     }
 
     public static async Task Write(HttpContext context, AdminApiResult result, int status)

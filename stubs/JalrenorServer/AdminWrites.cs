@@ -1,5 +1,6 @@
 // Stand-in for the backend server: applies each admin write to the state and pushes the changed topics and curves.
-// A rejected write throws InvalidOperationException with the reason shown to the user.
+// A rejected write throws InvalidOperationException with the reason shown to the user; a publish that would leave a
+// formula curve unpriceable is refused with the pricing failures. A draft is named <name>_DRAFT until approved.
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.DataContracts.Configuration;
@@ -14,13 +15,16 @@ namespace JalrenorServer;
 public class AdminWrites
 {
     private static readonly JsonSerializer Serializer = JsonSerializer.Create(JsonSettingsFactory.Create());
+    private const string DraftPostfix = "_DRAFT";
 
     private readonly ServerState _state;
+    private readonly CurvePricer _pricer;
     private readonly Broadcaster _broadcaster;
 
-    public AdminWrites(ServerState state, Broadcaster broadcaster)
+    public AdminWrites(ServerState state, CurvePricer pricer, Broadcaster broadcaster)
     {
         _state = state;
+        _pricer = pricer;
         _broadcaster = broadcaster;
     }
 
@@ -89,9 +93,19 @@ public class AdminWrites
 
     private static int NextId(IEnumerable<int> ids) => ids.DefaultIfEmpty(0).Max() + 1;
 
-    /// <summary>Replaces the manual curves' overrides and narratives (monthly or daily) and re-prices them.</summary>
+    /// <summary>
+    /// Replaces the manual curves' overrides and narratives (monthly or daily) and re-prices them; refused when a formula
+    /// curve naming one of them can't be priced.
+    /// </summary>
     private async Task<AdminApiResult> PublishOverrides(List<DerivedCurveDefinition> definitions)
     {
+        var failures = _pricer.FormulaFailures(definitions
+            .Select(d => d.MonthlyDefinition?.ManualCurveDefinition.PriceCurveDefinitionId ?? d.DailyDefinition.ManualCurveDefinition.PriceCurveDefinitionId).ToList());
+        if (failures.Count > 0)
+        {
+            return AdminApiResult.Failure("Pricing failed", failures);
+        }
+
         var changed = new List<ManualCurveDefinition<MonthlyTenor>>();
         var dailyChanged = false;
         lock (_state.Sync)
@@ -243,18 +257,19 @@ public class AdminWrites
         {
             if (action.CurveType == AdminCurveType.Fx)
             {
-                Workflow(_state.FxCurveDefinitions, action, caller, d => d.Status, d => d.PendingCurveId);
+                Workflow(_state.FxCurveDefinitions, action, caller, d => d.Name, d => d.Status, d => d.PendingCurveId);
             }
             else
             {
-                Workflow(_state.PriceCurveDefinitions, action, caller, d => d.Status, d => d.PendingCurveId);
+                Workflow(_state.PriceCurveDefinitions, action, caller, d => d.Name, d => d.Status, d => d.PendingCurveId);
                 _state.ManualCurveDefinitions.RemoveAll(m => !_state.PriceCurveDefinitions.Exists(c => c.Id == m.PriceCurveDefinitionId));
+                _state.PriceCurvePremiums.RemoveAll(p => !_state.PriceCurveDefinitions.Exists(c => c.Id == p.PriceCurveId));
             }
         }
 
         await _broadcaster.Topics(action.CurveType == AdminCurveType.Fx
             ? [nameof(ServerState.FxCurveDefinitions)]
-            : [nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions)]);
+            : [nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions), nameof(ServerState.PriceCurvePremiums)]);
         await _broadcaster.Reprice();
         return null;
     }
@@ -262,9 +277,10 @@ public class AdminWrites
     /// <summary>
     /// Approve: a new draft goes Active; a modify draft replaces its original (same id) and is dropped; a delete draft is removed.
     /// Reject/CancelDraft: a new draft is dropped; a modify draft is dropped and its original released; a delete draft goes Active again.
-    /// MarkForDelete: the curve becomes a delete draft.
+    /// MarkForDelete: the curve becomes a delete draft. A curve going Active takes its plain name and no actioning user.
     /// </summary>
-    private static void Workflow<T>(List<T> list, CurveWorkflowAction action, User caller, Func<T, EntityStatus> status, Func<T, int?> pendingCurveId) where T : IIdentifiable
+    private static void Workflow<T>(List<T> list, CurveWorkflowAction action, User caller, Func<T, string> name, Func<T, EntityStatus> status,
+                                    Func<T, int?> pendingCurveId) where T : IIdentifiable
     {
         var index = list.FindIndex(d => d.Id == action.CurveId);
         if (index < 0)
@@ -283,14 +299,14 @@ public class AdminWrites
                 list.RemoveAt(index);
                 break;
             case (WorkflowOperationType.Approve, EntityStatus.PendingUpdate) when originalIndex >= 0:
-                list[originalIndex] = Clone(definition, new { list[originalIndex].Id, Status = EntityStatus.Active, PendingCurveId = (int?)null, ActionedByUserId = caller.Id });
+                list[originalIndex] = Clone(definition, new { list[originalIndex].Id, Name = PlainName(name(definition)), Status = EntityStatus.Active, PendingCurveId = (int?)null, ActionedByUserId = (int?)null });
                 list.RemoveAt(index);
                 break;
             case (WorkflowOperationType.Approve, _):
-                list[index] = Clone(definition, new { Status = EntityStatus.Active, PendingCurveId = (int?)null, ActionedByUserId = caller.Id });
+                list[index] = Clone(definition, new { Name = PlainName(name(definition)), Status = EntityStatus.Active, PendingCurveId = (int?)null, ActionedByUserId = (int?)null });
                 break;
             case (_, EntityStatus.DeleteDraft):
-                list[index] = Clone(definition, new { Status = EntityStatus.Active });
+                list[index] = Clone(definition, new { Status = EntityStatus.Active, ActionedByUserId = (int?)null });
                 break;
             case (_, EntityStatus.PendingNew or EntityStatus.PendingUpdate):
                 if (originalIndex >= 0)
@@ -305,7 +321,12 @@ public class AdminWrites
         }
     }
 
-    /// <summary>Create makes a new PendingNew definition; Update makes a PendingUpdate draft copy and marks the original with its id.</summary>
+    private static string PlainName(string name) => name.EndsWith(DraftPostfix, StringComparison.Ordinal) ? name[..^DraftPostfix.Length] : name;
+
+    /// <summary>
+    /// Create makes a new PendingNew definition; Update makes a PendingUpdate draft copy and marks the original with its id.
+    /// The draft has an empty premium of its own.
+    /// </summary>
     private async Task<string> ManagePriceCurve(ManagePriceCurveDefinitionAction a, User caller)
     {
         lock (_state.Sync)
@@ -328,7 +349,7 @@ public class AdminWrites
             var draft = Clone(basis, new
             {
                 Id = NextId(curves.Select(c => c.Id)),
-                a.Name,
+                Name = a.Name.Trim() + DraftPostfix,
                 a.Description,
                 a.PriceFormula,
                 ProductDefinition = product,
@@ -352,15 +373,17 @@ public class AdminWrites
                 curves[originalIndex] = Clone(curves[originalIndex], new { PendingCurveId = draft.Id });
             }
 
+            _state.PriceCurvePremiums.Add(new PriceCurvePremium(draft.Id, [], [], new PriceCurveFees(draft.Id, 0, 0, 0, 0, 0)));
+
             // A manual curve's draft is a manual curve too (the dashboard tells manual curves by their manual definitions).
             if (a.CurveType == AdminCurveType.Manual)
             {
-                _state.ManualCurveDefinitions.Add(new ManualCurveDefinition<MonthlyTenor>(draft.Id, draft.Name, draft.Description, draft.Id, caller.Id,
+                _state.ManualCurveDefinitions.Add(new ManualCurveDefinition<MonthlyTenor>(draft.Id, a.Name, draft.Description, draft.Id, caller.Id,
                     [], null, DateTime.UtcNow, null, null, null, null, draft.AutoActivationHolidayCalendarId));
             }
         }
 
-        await _broadcaster.Topics(nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions));
+        await _broadcaster.Topics(nameof(ServerState.PriceCurveDefinitions), nameof(ServerState.ManualCurveDefinitions), nameof(ServerState.PriceCurvePremiums));
         return null;
     }
 

@@ -30,8 +30,10 @@ public static class JalrenorServerHost
         builder.WebHost.UseUrls(url ?? builder.Configuration["urls"] ?? DefaultUrl);
 
         var seed = builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
-        builder.Services.AddSingleton(ServerState.Load(seed, builder.Configuration["AdminUserName"]));
-        builder.Services.AddSingleton<CurvePricer>();
+        var state = ServerState.Load(seed, builder.Configuration["AdminUserName"]);
+        builder.Services.AddSingleton(state);
+        // Made now: it keeps the prices at the start as the previous close.
+        builder.Services.AddSingleton(new CurvePricer(state));
         builder.Services.AddSingleton<Broadcaster>();
         builder.Services.AddSingleton<AdminWrites>();
         builder.Services.AddSignalR().AddNewtonsoftJsonProtocol(o => o.PayloadSerializerSettings = JsonSettingsFactory.Create());

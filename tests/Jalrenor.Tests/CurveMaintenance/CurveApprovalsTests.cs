@@ -36,7 +36,7 @@ public class CurveApprovalsTests
         await Until(() => vm.CurveApprovalItems?.Count == 2);
         CurveApprovalItem Row(CurveApprovalItemType type) => vm.CurveApprovalItems!.Single(i => i.ItemType == type);
         var manual = Row(CurveApprovalItemType.Manual);
-        Assert.Equal(("Brent Draft", CurveApprovalActionType.Create, "Admin Publisher"), (manual.CurveName, manual.ActionType, manual.ActionedByUserName));
+        Assert.Equal(("Brent Draft_DRAFT", CurveApprovalActionType.Create, "Admin Publisher"), (manual.CurveName, manual.ActionType, manual.ActionedByUserName));
 
         // The FX row was on screen when the manual draft refreshed the list; it must still take Approve.
         // Each refresh shows the rows as fresh copies, so act on the rows on screen until the toolbar follows.
@@ -49,7 +49,7 @@ public class CurveApprovalsTests
         toolBar.UpdateCommand.Execute();
 
         await Until(() => host.State.FxCurveDefinitions.Count(c => c.Status == EntityStatus.Active) == 3);
-        Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Draft");
+        Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Draft_DRAFT");
         await Until(() => vm.CurveApprovalItems!.Count == 0);
     }
 

@@ -34,7 +34,7 @@ public class FormulaCurveEditorTests
         curve.ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0]);
         await host.Get<IFormulaCurveUpdateService>().CreatePriceCurveDefinition(System.Reactive.Concurrency.Scheduler.Immediate);
 
-        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Crack Spread");
+        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Crack Spread_DRAFT");
         Assert.Equal((EntityStatus.PendingNew, "[Brent Monthly] - [Gasoil Monthly] / 7.45"), (draft.Status, draft.PriceFormula));
     }
 }

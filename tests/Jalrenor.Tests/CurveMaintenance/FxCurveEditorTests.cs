@@ -7,6 +7,7 @@ using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services.CurveUpdate;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services.Validation.Rules;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.ViewModels;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Services.Validation;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
 using static Jalrenor.Tests.Support.Wait;
 
@@ -37,6 +38,27 @@ public class FxCurveEditorTests
         Assert.Contains(host.State.CurrencyCodes, c => c.Code == "CHF" && c.Id > 0);
         var draft = host.State.FxCurveDefinitions.Single(c => c.Status == EntityStatus.PendingNew);
         Assert.Equal((1, 3), (draft.QuoteCurrencyId, draft.PeriodCount));
+    }
+
+    [Fact]
+    public async Task ASeededCurrencyWithoutACurve_PassesThePairRulesAgainstUsd_AndItsCurveIsSaved()
+    {
+        await using var host = await Start();
+        var control = host.Get<ICurveControlService>();
+        control.SubscribeCurrencyCodes();
+        await Until(() => control.GetCurrencyCodesSnapshot()?.Any() == true && control.GetFxCurveDefinitionsSnapshot()?.Any() == true);
+        var codes = control.GetCurrencyCodesSnapshot().ToList();
+        var curve = new FxCurveViewModel();
+        using var validation = host.Get<IValidationService<FxCurveViewModel>>().ObserveValidation(curve).Subscribe();
+
+        curve.BaseCurrencyCode = new CurrencyCodeItem(codes.Single(c => c.Code == "USD"));
+        curve.QuoteCurrencyCode = new CurrencyCodeItem(codes.Single(c => c.Code == "JPY"));
+        curve.PeriodCount = 3;
+        Assert.False(curve.HasErrors);
+        await host.Get<IFxCurveUpdateService>().CreateFxCurveDefinition(curve, null!, Scheduler.Immediate);
+
+        var draft = host.State.FxCurveDefinitions.Single(c => c.Status == EntityStatus.PendingNew);
+        Assert.Equal(("USDJPY", 3), (draft.Name, draft.PeriodCount));
     }
 
     [Fact]

@@ -4,9 +4,11 @@ using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.DataContracts.Curve;
 using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Controllers;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Validation;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using static Jalrenor.Tests.CurveMaintenance.CurveMaintenanceTests;
@@ -41,12 +43,40 @@ public class ManualCurveEditorTests
         Assert.False(curve.HasErrors);
 
         await host.Get<IManualPriceCurveUpdateService>().CreateManualPriceCurveDefinition(curve, vm.ManualCurveOptionalFlags, Scheduler.Immediate);
-        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Brent Test");
+        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == "Brent Test_DRAFT");
         Assert.Equal((EntityStatus.PendingNew, 1), (draft.Status, draft.ActionedByUserId));
         await Until(() => host.Get<ICurveControlService>().GetPriceCurveDefinitionsSnapshot()?.Any(c => c.Id == draft.Id) == true);
 
         await host.Get<ICurveDeletionService>().CancelCurve(draft.Id, AdminCurveType.Price, Scheduler.Immediate);
-        Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Test");
+        Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Test_DRAFT");
+    }
+
+    /// <summary>The editor's curve list and its draft matching, as the editor controller joins them.</summary>
+    [Fact]
+    public async Task ActiveCurvesAreNoDrafts_AndANewCurvesDraftIsMatchedByName_AndActiveOnceApproved()
+    {
+        await using var host = await Start();
+        var userId = host.Get<ICurveControlService>().CurrentUserSnapshot.Id;
+        var factory = host.Get<IPriceCurveDefinitionItemCollectionFactory>();
+        var items = host.Get<IManualPriceCurveDefinitionProvider>().PriceCurveDefinitions(TaskPoolScheduler.Default)
+            .Select(curves => factory.CreateCollection(curves.ToList(), userId));
+
+        var brent = (await First(items)).Single(i => i.Name == "Brent Manual");
+        Assert.Equal((false, false, false), (brent.IsDraftCurrentUser, brent.IsDraftOtherUser, brent.IsActivePendingApproval));
+
+        var matched = First(host.Get<IDraftCurveItemMatchingService>().NewCurveMatchingDraftItem(items, "Brent Test"));
+        var curve = new ManualPriceCurveViewModel
+        {
+            Name = "Brent Test", Description = "Brent test curve", CurveType = CurveType.Price, CurveRegion = CurveRegion.Europe,
+            DsxUnitOfMeasure = UnitOfMeasure.Barrels, DsxLotSize = 1000, ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0])
+        };
+        await host.Get<IManualPriceCurveUpdateService>().CreateManualPriceCurveDefinition(curve, new ManualCurveOptionalFlags(), Scheduler.Immediate);
+        var draft = await matched;
+        Assert.Equal(("Brent Test_DRAFT", EntityStatus.PendingNew), (draft.Name, draft.CurveDefinition.Status));
+
+        await host.Get<ICurveWorkflowActionService>().Update(new CurveWorkflowAction(WorkflowOperationType.Approve, AdminCurveType.Manual, draft.Id), Scheduler.Immediate);
+        var approved = (await First(items, list => list.Any(i => i.Id == draft.Id && !i.IsDraft))).Single(i => i.Id == draft.Id);
+        Assert.Equal(("Brent Test", EntityStatus.Active), (approved.Name, approved.CurveDefinition.Status));
     }
 
     [Fact]

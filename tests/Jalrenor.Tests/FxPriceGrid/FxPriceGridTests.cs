@@ -35,9 +35,9 @@ public class FxPriceGridTests
         await Until(() => Math.Abs(eurUsd.Bid!.Value - 1.080) < 1e-9);
         Assert.Equal(1.090, eurUsd.Ask!.Value, 9);
 
-        await host.Get<IAdminApiServiceClient>().Action(new List<ManageFxCurveDefinitionAction> { new(OperationType.Create, 0, 4, 1, 24) });
+        await host.Get<IAdminApiServiceClient>().Action(new List<ManageFxCurveDefinitionAction> { new(OperationType.Create, 0, 1, 4, 24) });
         await Until(() => vm.ColumnInfos.Count == 4);
-        Assert.Equal("4/USD", vm.ColumnInfos[3].Header);
+        Assert.Equal("USD/JPY", vm.ColumnInfos[3].Header);
         Assert.Equal(3, vm.FxPriceRows[0].PriceCells.Count);
     }
 }

@@ -33,8 +33,8 @@ internal sealed class MarketsPage : IDisposable
     public static readonly LinkedCurve Gasoil = new(2, PriceCurveDefinitionType.PriceCurve);
 
     /// <summary>
-    /// The markets pages list only curves whose product prices by expiry dates, so Brent, Gasoil and the Brent
-    /// manual curve are made so on the server before the client connects.
+    /// The markets pages list only curves whose product prices by expiry dates (in the seed, Gasoil's), so Brent and
+    /// the Brent manual curve are made so on the server before the client connects.
     /// </summary>
     public static async Task<DashboardTestHost> StartHostAsync()
     {
@@ -44,7 +44,7 @@ internal sealed class MarketsPage : IDisposable
             s.RegisterModule<MarketsCommonModule>();
             s.AddTransient<IRemovePriceBandService, RemovePriceBandService>();
         }, connect: false);
-        host.State.PriceCurveDefinitions = host.State.PriceCurveDefinitions.Select(c => c.Id is 1 or 2 or 3
+        host.State.PriceCurveDefinitions = host.State.PriceCurveDefinitions.Select(c => c.Id is 1 or 3
             ? AdminWrites.Clone(c, new { ProductDefinition = new { PricingTenorGroup = PricingTenorGroupType.ExpiryDates } }) : c).ToList();
         host.Get<IInitializeConnectionsService>().InitializeConnections();
         await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));

@@ -1,14 +1,37 @@
 using System.Reactive.Linq;
 using Jalrenor.DataContracts.Curve;
+using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Gui.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.AdminUpdate;
+using Jalrenor.Gui.Markets.Common;
 using Jalrenor.Gui.Markets.Common.Services.Filter;
+using Jalrenor.Tests.Support;
+using Microsoft.Extensions.DependencyInjection;
+using ServiceCollection.Extensions.Modules;
 using static Jalrenor.Tests.Support.Wait;
 
 namespace Jalrenor.Tests.MarketsCommon;
 
 public class UserMarketsTests
 {
+    [Fact]
+    public async Task A_new_user_finds_the_seeds_markets_in_the_filter()
+    {
+        await using var host = await DashboardTestHost.StartAsync(s =>
+        {
+            s.RegisterModule<PriceGridCommonModule>();
+            s.RegisterModule<MarketsCommonModule>();
+            s.AddTransient<IRemovePriceBandService, RemovePriceBandService>();
+        });
+        using var page = new MarketsPage(host);
+
+        await page.Next(UserMarketsFilterUpdateReason.MarketsLoaded);
+        var vm = page.Filter.ViewModel;
+        Assert.True(vm.ShowDialog);
+        var gasoil = vm.CurveGroupRegions.SelectMany(g => g.CurveRegionFilters).SelectMany(r => r.Items).Single(i => i.Name == "Gasoil Monthly");
+        Assert.True(gasoil.CanSelect);
+    }
+
     [Fact]
     public async Task Markets_come_from_the_users_curves_and_follow_a_publication_change()
     {

@@ -63,6 +63,24 @@ public class PremiumsEditorTests
     }
 
     [Fact]
+    public async Task EveryListedCurveOpens_OneWithoutPremiumsWithTheDefaultVolumeRowAndNoFees()
+    {
+        var (host, vm, _) = await Start();
+        await using var _ = host;
+
+        foreach (var curve in vm.PriceCurveDefinitions!.Where(d => d.Name != "Brent Monthly"))
+        {
+            vm.SelectedPriceCurveDefinition = curve;
+            await Until(() => vm.Model().PriceCurveId == curve.Model().Id, () => curve.Name);
+
+            Assert.Equal([((int?)null, 0.0, 0.0)], vm.VolumePremiums.Select(r => (r.Threshold, r.BidMargin, r.AskMargin)));
+            Assert.False(vm.VolumePremiums[0].NewRecord);
+            Assert.Empty(vm.ValidityPremiums);
+            Assert.Equal((0.0, 0.0), (vm.PriceCurveFees.BrokerageFee, vm.PriceCurveFees.ClearingFee));
+        }
+    }
+
+    [Fact]
     public async Task MarginBeyondTheCurvePrecision_BlocksUpdate_AndUndoRestoresTheRows()
     {
         var (host, vm, toolBar) = await Start();

@@ -1,11 +1,23 @@
 using System.Globalization;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
 using Jalrenor.DataContracts;
+using Jalrenor.DataContracts.AdminActions;
 using Jalrenor.DataContracts.Curve;
+using Jalrenor.Gui.Common.PriceGrid;
+using Jalrenor.Gui.Common.PriceGrid.Model;
+using Jalrenor.Gui.Common.PriceGrid.Services.PriceStream.LivePrice;
 using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Controllers;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.FormulaCurve.Services;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.ViewModels;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.Settings;
 using Jalrenor.Gui.Dashboard.Common.Settings;
 using Jalrenor.Gui.Markets.Common.Common;
+using Jalrenor.Gui.Markets.Common.ViewModels.PriceGrid;
 using Jalrenor.Gui.PriceGrid.Services.Common;
 using Jalrenor.Gui.PriceGrid.ViewModels.Column;
 using Jalrenor.DataContracts.DerivedCurves;
@@ -13,6 +25,7 @@ using Jalrenor.Tests.MarketsCommon;
 using Jalrenor.Tests.Support;
 using JalrenorServer;
 using Microsoft.Extensions.DependencyInjection;
+using ServiceCollection.Extensions.Modules;
 using static Jalrenor.Tests.PriceGrid.PriceGridPage;
 using static Jalrenor.Tests.Support.Wait;
 
@@ -154,6 +167,76 @@ public class PriceGridJobTests
         // Off Windows the directory lookup finds no one, so the header names the server's user.
         var header = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<LivePriceHeaderBandInfo>());
         await Until(() => header.PublicationDetails == "Publisher : admin");
+    }
+
+    /// <summary>
+    /// Seeded Brent months: 202612 = 76, then 0.2 less each month; Gasoil 690, then 1.5 less. Brent Dubai names a
+    /// curve that doesn't exist, so publishing Brent Manual, which it names too, would leave it unpriced.
+    /// </summary>
+    [Fact]
+    public async Task Quarters_years_change_on_close_and_formula_curves_come_from_the_servers_prices()
+    {
+        await using var host = await StartHostAsync(registerModules: s =>
+        {
+            s.RegisterModule<CurveMaintenanceModule>();
+            s.AddPropertyInjectedServices();
+        });
+        var spread = await CreateApprovedFormulaCurve(host, "Brent Gasoil", "[Brent Monthly] - C2 / 10");
+        await CreateApprovedFormulaCurve(host, "Brent Dubai", "([Brent Manual] - [Dubai Swap]) * 2");
+        using var page = new PriceGridPage(host, Brent, BrentManual);
+        await page.Shown();
+
+        PriceCellViewModel Cell(RowTenorType type, int tenor) => page.ViewModel.Model().PriceCurveLookup[Brent]
+            .Single(c => c.PriceCellInfo().TenorType == type && c.PriceCellInfo().TenorValue == tenor);
+        await Until(() => Cell(RowTenorType.Quarterly, 20271).LivePrice.MidPrice.Value == 75.6m && Cell(RowTenorType.Annual, 2027).LivePrice.MidPrice.Value == 74.7m);
+        Assert.Equal(0m, Cell(RowTenorType.Monthly, 202612).ChangeOnClose.PriceChange.Value);
+
+        var stream = Assert.Single(await host.Get<ILivePriceStreamSubscriptionService>()
+            .RefreshPriceStreams([new PriceCurveDetails(PriceCurveType.PriceCurve, spread, 2)], false).Timeout(Support.Wait.Timeout));
+        var formula = stream.PriceCurveSnapshot;
+        Assert.Equal((202612, 7.0), (formula.MonthlyPrices.Tenors[0].ConvertToInt(), formula.MonthlyPrices.MidPrices[0]));
+        Assert.Equal((20271, 6.9), (formula.QuarterlyPrices.Tenors[0].GetTenorValue(), Math.Round(formula.QuarterlyPrices.MidPrices[0]!.Value, 6)));
+
+        // Brent moves on the server, as the feed would move it: the change on close is the move since the server's start.
+        lock (host.State.Sync)
+        {
+            var prices = host.State.CurvePrices.Single(p => p.Curve == Brent).Monthly;
+            prices[0] = new(prices[0].Tenor, 77.5);
+        }
+        var moved = stream.PriceCurve.FirstAsync(c => c?.MonthlyPrices.MidPrices[0] == 8.5).Timeout(Support.Wait.Timeout);
+        await host.Server.App.Services.GetRequiredService<Broadcaster>().Reprice();
+        await moved;
+        await Until(() => Cell(RowTenorType.Monthly, 202612).ChangeOnClose.PriceChange.Value == 1.5m);
+
+        var dialogs = Record(host.Get<IErrorMessageDialogService>().OnShowDialog);
+        var band = Assert.Single(page.ViewModel.BandHeaderInfos.OfType<ManualPriceHeaderBandInfo>()).ManualPriceBandInfo;
+        page.Months(BrentManual)[0].ManualOverride.MidPrice = 81.25m;
+        await Until(() => band.CanUpdateOverrides);
+        band.UpdateOverridesCommand.Execute(null);
+
+        await Until(() => dialogs.Count == 1);
+        Assert.Equal(["Brent Dubai: Unknown curve (related: Brent Manual) - [Dubai Swap]"], dialogs[0].Messages);
+        Assert.DoesNotContain(host.State.ManualCurveDefinitions.Single(m => m.Id == 3).Overrides, p => p.Value == 81.25);
+    }
+
+    /// <summary>Creates a formula curve of Brent in the formula editor and approves its draft.</summary>
+    private static async Task<LinkedCurve> CreateApprovedFormulaCurve(DashboardTestHost host, string name, string formula)
+    {
+        var vm = host.Get<IFormulaCurveEditorController>().ViewModel;
+        var curve = vm.PriceCurveEditor.PriceCurve;
+        vm.FormulaCurve.PriceFormula = formula;
+        curve.Name = name;
+        curve.Description = name;
+        curve.CurveType = CurveType.Price;
+        curve.CurveRegion = CurveRegion.Europe;
+        curve.DsxUnitOfMeasure = UnitOfMeasure.Barrels;
+        curve.DsxLotSize = 1000;
+        curve.ProductDefinition = new ProductDefinitionItem(host.State.ProductDefinitions[0]);
+        await host.Get<IFormulaCurveUpdateService>().CreatePriceCurveDefinition(Scheduler.Immediate);
+
+        var draft = host.State.PriceCurveDefinitions.Single(c => c.Name == name + "_DRAFT");
+        await host.Get<ICurveWorkflowActionService>().Update(new CurveWorkflowAction(WorkflowOperationType.Approve, AdminCurveType.Formula, draft.Id), Scheduler.Immediate);
+        return new LinkedCurve(draft.Id, PriceCurveDefinitionType.PriceCurve);
     }
 
     private static bool Seen(List<string> popups, string line)

@@ -41,8 +41,9 @@ internal sealed class PriceGridPage : IDisposable
 
     private readonly CompositeDisposable _services;
 
-    /// <summary>Markets pages list only curves priced by expiry dates, so Brent, Gasoil and the Brent manual curve are.</summary>
-    public static async Task<DashboardTestHost> StartHostAsync(List<int>? reconnectDelaysSeconds = null)
+    /// <summary>Markets pages list only curves priced by expiry dates (in the seed, Gasoil's), so Brent and the Brent manual curve are made so.</summary>
+    /// <param name="registerModules">Further modules the test uses beside the page.</param>
+    public static async Task<DashboardTestHost> StartHostAsync(List<int>? reconnectDelaysSeconds = null, Action<IServiceCollection>? registerModules = null)
     {
         var host = await DashboardTestHost.StartAsync(s =>
         {
@@ -51,6 +52,7 @@ internal sealed class PriceGridPage : IDisposable
             s.RegisterModule<PriceGridModule>();
             s.RegisterModule<Jalrenor.Gui.Dashboard.ToolBar.ToolBarModule>();
             s.AddTransient<IRemovePriceBandService, RemovePriceBandService>();
+            registerModules?.Invoke(s);
         }, connect: false, reconnectDelaysSeconds: reconnectDelaysSeconds);
         PriceByExpiryDates(host.State);
         host.Get<IInitializeConnectionsService>().InitializeConnections();
@@ -59,7 +61,7 @@ internal sealed class PriceGridPage : IDisposable
     }
 
     public static void PriceByExpiryDates(ServerState state) =>
-        state.PriceCurveDefinitions = state.PriceCurveDefinitions.Select(c => c.Id is 1 or 2 or 3
+        state.PriceCurveDefinitions = state.PriceCurveDefinitions.Select(c => c.Id is 1 or 3
             ? AdminWrites.Clone(c, new { ProductDefinition = new { PricingTenorGroup = PricingTenorGroupType.ExpiryDates } }) : c).ToList();
 
     public PriceGridPage(DashboardTestHost host, params LinkedCurve[] shown)
