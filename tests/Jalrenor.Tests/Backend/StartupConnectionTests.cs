@@ -51,7 +51,8 @@ public class StartupConnectionTests
 
         host.Get<IInitializeConnectionsService>().InitializeConnections();
 
-        await Until(() => hubs.All(hub => hub.HasStartupFailed) && dialog.ShowInitialConnectionFailed);
+        // The dialog is shown last, after the failure and the retry are switched on.
+        await Until(() => hubs.All(hub => hub.HasStartupFailed) && dialog.ShowInitialConnectionFailed && dialog.ShowDialog);
         Assert.True(dialog.ShowDialog && dialog.RetryConnectionCommand.CanExecute());
 
         host.RestartServer();

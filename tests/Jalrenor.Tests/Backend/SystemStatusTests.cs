@@ -16,7 +16,8 @@ public class SystemStatusTests
     {
         await using var host = await DashboardTestHost.StartAsync();
         var status = host.Get<IJalrenorSystemStatusViewModelController>().ViewModel;
-        await Until(() => status.SummaryStatus != JalrenorSystemStatus.NotSet);
+        // The text is set after the status, from the status and the validation actions.
+        await Until(() => status.SummaryStatus != JalrenorSystemStatus.NotSet && status.SummaryStatusText?.EndsWith(": NotSet") == false);
         Assert.Equal("JALRENOR System Status : OK", status.SummaryStatusText);
 
         await ChangeOnServer(host, nameof(ServerState.ServiceStatusNotifications), state => state.ServiceStatusNotifications =
@@ -24,7 +25,7 @@ public class SystemStatusTests
             new() { SubSystem = SubSystem.PriceFeed, SubSystemStatus = SubSystemStatus.Unavailable, ServiceName = "PriceFeed" },
             new() { SubSystem = SubSystem.ChatScraper, SubSystemStatus = SubSystemStatus.ActionRequired, ServiceName = "ChatScraper", StatusMessages = ["Restart the chat scraper"] }
         ]);
-        await Until(() => status.SummaryStatus == JalrenorSystemStatus.Error);
+        await Until(() => status.SummaryStatusText?.Contains("Error") == true);
 
         Assert.Equal("JALRENOR System Status : Error(s) with Actions Required", status.SummaryStatusText);
         Assert.Equal(["PriceFeed Unavailable"], status.PriceFeedDsxStatus.StatusMessages);

@@ -34,6 +34,8 @@ public class CurveApprovalsTests
         await Until(() => vm.CurveApprovalItems?.Count == 1);
         await CreateManualDraft(host, "Brent Draft");
         await Until(() => vm.CurveApprovalItems?.Count == 2);
+        // The draft's other topics refresh the list again; the rows are read once it is quiet.
+        await Quiet();
         CurveApprovalItem Row(CurveApprovalItemType type) => vm.CurveApprovalItems!.Single(i => i.ItemType == type);
         var manual = Row(CurveApprovalItemType.Manual);
         Assert.Equal(("Brent Draft_DRAFT", CurveApprovalActionType.Create, "Admin Publisher"), (manual.CurveName, manual.ActionType, manual.ActionedByUserName));

@@ -34,6 +34,8 @@ internal static class DailyPricingGrid
         // The row and band edit handlers are switched on last, after the busy flag is cleared.
         await Until(() => vm.GridLoaded && !vm.IsBusy
                           && ManualCurve(vm).EfpBand.SubscribeUpdates);
+        // The pushes that follow the first load (more loads and updates of the rows) are applied before a test edits.
+        await Wait.Quiet();
         return (host, vm);
     }
 

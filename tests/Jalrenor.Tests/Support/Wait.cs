@@ -21,6 +21,12 @@ internal static class Wait
         }
     }
 
+    /// <summary>
+    /// Polls until the dispatcher has had no work for half a second, so the pushes that came in have been handled: a
+    /// test then acts between them, as the user does on the UI thread, not while a push is being applied.
+    /// </summary>
+    public static Task Quiet() => Until(() => ImmediateSchedulerProvider.IdleFor(TimeSpan.FromMilliseconds(500)), () => "while the dispatcher stayed busy");
+
     public static Task<T> First<T>(IObservable<T> stream, Func<T, bool>? match = null) =>
         stream.FirstAsync(match ?? (_ => true)).Timeout(Timeout).ToTask();
 

@@ -85,7 +85,8 @@ public class MonthEndRollTests
         });
         var rollPrices = host.Get<IEomRollToolBarViewModelController>().ViewModel.RollPrices;
 
-        await Until(() => rollPrices.ShowValidationFailed);
+        // The text is set after the flag.
+        await Until(() => rollPrices.ShowValidationFailed && rollPrices.ValidationText != null);
 
         Assert.Equal(string.Join(Environment.NewLine, "The following flat price curves have more than 1 override :", "Brent Manual", "",
             "The following manual curves have 3 or less overrides :", "Gasoil Manual", ""), rollPrices.ValidationText);
