@@ -18,9 +18,10 @@ public class MarketsFilterTests
         Assert.True(gasoil.CanSelect);
 
         gasoil.IsSelected = true;
+        var next = page.Next(UserMarketsFilterUpdateReason.ManualSelection);
         vm.ApplyFilterChangesCommand.Execute();
 
-        var args = await page.Next(UserMarketsFilterUpdateReason.ManualSelection);
+        var args = await next;
         Assert.Equal([MarketsPage.Gasoil], args.UserMarkets.Select(m => m.LinkedCurve));
         Assert.Equal([MarketsPage.Gasoil], page.SavedFilter());
         Assert.False(vm.ShowDialog);

@@ -83,7 +83,8 @@ internal sealed class MarketsPage : IDisposable
     /// <summary>
     /// The page's markets once a list gave <paramref name="reason"/>. Subscribed after the page's services, so they
     /// have all handled the list; the test goes on off the emitting thread, as the view's commands come from the UI
-    /// thread and never from inside an emission.
+    /// thread and never from inside an emission. Asked for before the change that gives the list: a list still being
+    /// handled on another thread when asked would be seen here before its reason is set.
     /// </summary>
     public Task<UserMarketsFilterArgs> Next(UserMarketsFilterUpdateReason reason) =>
         Markets.UserMarkets.Where(m => m != null).SelectMany(_ => Reasons.UserMarketsFilter.Take(1))

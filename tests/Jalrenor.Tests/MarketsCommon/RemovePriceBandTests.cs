@@ -11,9 +11,10 @@ public class RemovePriceBandTests
         using var page = new MarketsPage(host, MarketsPage.Brent, MarketsPage.Gasoil);
         await page.Next(UserMarketsFilterUpdateReason.MarketsLoaded);
 
+        var next = page.Next(UserMarketsFilterUpdateReason.SelectedCurveDefinitionRemoved);
         page.RemoveBand.RemovePriceBand(MarketsPage.Gasoil);
 
-        var args = await page.Next(UserMarketsFilterUpdateReason.SelectedCurveDefinitionRemoved);
+        var args = await next;
         Assert.Equal([MarketsPage.Brent], args.UserMarkets.Select(m => m.LinkedCurve));
         Assert.Equal([MarketsPage.Brent], page.SavedFilter());
     }

@@ -47,9 +47,10 @@ public class UserMarketsTests
         var gasoil = host.State.PriceCurveSettings.Single(s => s.PriceCurveDefinitionId == 2);
         var hidden = new PriceCurveSetting(2, gasoil.PublisherId, gasoil.IsPublishable, gasoil.IsTradeable, false, gasoil.UseInactivityTimeout,
             gasoil.IsExternallySourced, gasoil.ExternallySourcedInactivityTimeoutMinutes, gasoil.ParentCurveDefinitionId, gasoil.Status) { Id = gasoil.Id };
+        var next = page.Next(UserMarketsFilterUpdateReason.PublicationSettings);
         await host.Get<IPriceCurveSettingAdminUpdateService>().Update(hidden, host.Get<ISchedulerProvider>().TaskPool);
 
-        var changed = await page.Next(UserMarketsFilterUpdateReason.PublicationSettings);
+        var changed = await next;
         Assert.Equal([MarketsPage.Brent], changed.UserMarkets.Select(m => m.LinkedCurve));
         // The page's settings follow the list on the thread that delivered it.
         await Until(() => page.SavedFilter().SequenceEqual([MarketsPage.Brent]));
