@@ -49,6 +49,7 @@ public class CommonModule : Module
         services.AddSingleton<ConnectionStartupStateView>();
         services.AddSingleton<ConnectionRunStateView>();
         services.AddSingleton<PackageUpdateDialogView>();
+        services.AddSingleton(TimeProvider.System);
         services.AddSingleton<ISystemDateProvider, SystemDateProvider>();
         services.AddSingleton<ICurrentBusinessDateProvider, CurrentBusinessDateProvider>();
         services.AddSingleton<ISchedulerProvider, SchedulerProvider>();

@@ -20,12 +20,14 @@ public class AdminWrites
     private readonly ServerState _state;
     private readonly CurvePricer _pricer;
     private readonly Broadcaster _broadcaster;
+    private readonly TimeProvider _clock;
 
-    public AdminWrites(ServerState state, CurvePricer pricer, Broadcaster broadcaster)
+    public AdminWrites(ServerState state, CurvePricer pricer, Broadcaster broadcaster, TimeProvider clock)
     {
         _state = state;
         _pricer = pricer;
         _broadcaster = broadcaster;
+        _clock = clock;
     }
 
     public static T Read<T>(string body) => JsonConvert.DeserializeObject<T>(body, JsonSettingsFactory.Create());
@@ -454,7 +456,8 @@ public class AdminWrites
     public async Task<AdminApiResult> MonthEndRoll(MonthEndRoll roll)
     {
         // The roll month is that of the last weekday, as the dashboard counts it.
-        var today = DateTime.Today.AddDays(DateTime.Today.DayOfWeek switch { DayOfWeek.Saturday => -1, DayOfWeek.Sunday => -2, _ => 0 });
+        var now = _clock.GetLocalNow().DateTime;
+        var today = now.Date.AddDays(now.DayOfWeek switch { DayOfWeek.Saturday => -1, DayOfWeek.Sunday => -2, _ => 0 });
         var rollMonth = new DateOnly(today.Year, today.Month, DateTime.DaysInMonth(today.Year, today.Month));
         var rollTenor = new MonthlyTenor(today);
         List<ManualCurveDefinition<MonthlyTenor>> rolled = null;
@@ -468,7 +471,7 @@ public class AdminWrites
                 _state.ManualCurveDefinitions = rolled;
             }
 
-            var status = new MonthEndRollStatus(rollMonth, roll.IsResetMonthEndRoll ? RollStatus.Reset : RollStatus.Complete, DateTime.Now);
+            var status = new MonthEndRollStatus(rollMonth, roll.IsResetMonthEndRoll ? RollStatus.Reset : RollStatus.Complete, now);
             Upsert(_state.MonthEndRollStatus, status, s => s.RollMonth == rollMonth);
         }
 

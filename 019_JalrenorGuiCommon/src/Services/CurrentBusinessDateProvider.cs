@@ -1,12 +1,12 @@
 namespace Jalrenor.Gui.Common.Services;
 
-public class CurrentBusinessDateProvider : ICurrentBusinessDateProvider
+public class CurrentBusinessDateProvider(TimeProvider clock) : ICurrentBusinessDateProvider
 {
     public DateTime CurrentDate
     {
         get
         {
-            var today = DateTime.Today;
+            var today = clock.GetLocalNow().Date;
             return today.DayOfWeek switch
             {
                 DayOfWeek.Saturday => today.AddDays(-1),

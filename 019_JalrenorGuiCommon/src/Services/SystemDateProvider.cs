@@ -7,11 +7,11 @@ namespace Jalrenor.Gui.Common.Services;
 /// Gives each subscriber today's date at once, then checks the clock once a minute on the task
 /// pool, so a change of date shows within a minute.
 /// </summary>
-public class SystemDateProvider : ISystemDateProvider
+public class SystemDateProvider(TimeProvider clock) : ISystemDateProvider
 {
     public IObservable<DateTime?> SystemDate { get; } =
         Observable.Defer(() => Observable.Interval(TimeSpan.FromMinutes(1), TaskPoolScheduler.Default)
-                                         .Select(_ => (DateTime?)DateTime.Today)
-                                         .StartWith(DateTime.Today))
+                                         .Select(_ => (DateTime?)clock.GetLocalNow().Date)
+                                         .StartWith(clock.GetLocalNow().Date))
                   .DistinctUntilChanged();
 }

@@ -17,11 +17,17 @@ namespace Jalrenor.Tests.Support;
 
 /// <summary>
 /// The backend stand-in on a free local port and a container registered as App does (its types, then the
-/// modules), with immediate schedulers in place of the UI ones.
+/// modules), with immediate schedulers in place of the UI ones and the server and the program on the tests' date.
 /// </summary>
 public sealed class DashboardTestHost : IAsyncDisposable
 {
     public const string AdminUser = "admin";
+
+    /// <summary>
+    /// The date the seed and the tests are written for, Sunday 13 December 2026: the program's date providers and the
+    /// server read it in place of the system clock.
+    /// </summary>
+    public static readonly TimeProvider Clock = new FixedTimeProvider(new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero));
 
     private bool _serverRunning = true;
 
@@ -45,7 +51,7 @@ public sealed class DashboardTestHost : IAsyncDisposable
     public static async Task<DashboardTestHost> StartAsync(Action<IServiceCollection>? registerModules = null, string userName = AdminUser, bool connect = true,
                                                            List<int>? reconnectDelaysSeconds = null)
     {
-        var server = JalrenorServerHost.Start();
+        var server = JalrenorServerHost.Start(clock: Clock);
         var address = server.Address.TrimEnd('/');
         var configuration = new JalrenorConfiguration
         {
@@ -66,6 +72,7 @@ public sealed class DashboardTestHost : IAsyncDisposable
         registerModules?.Invoke(services);
         services.Replace(ServiceDescriptor.Singleton<ISchedulerProvider, ImmediateSchedulerProvider>());
         services.Replace(ServiceDescriptor.Singleton<IDispatcherExecutionService, ImmediateDispatcherExecutionService>());
+        services.Replace(ServiceDescriptor.Singleton(Clock));
 
         var host = new DashboardTestHost(server, services.BuildServiceProvider());
         if (connect)
@@ -96,7 +103,7 @@ public sealed class DashboardTestHost : IAsyncDisposable
     /// <summary>Starts a fresh server (seed state) on the same port after <see cref="StopServerAsync"/>.</summary>
     public void RestartServer()
     {
-        Server = JalrenorServerHost.Start(Server.Address);
+        Server = JalrenorServerHost.Start(Server.Address, Clock);
         _serverRunning = true;
     }
 

@@ -19,7 +19,7 @@ namespace Jalrenor.Tests.ToolBar;
 internal static class ToolBarHost
 {
     /// <summary>The roll month the program works on (that of its current business date).</summary>
-    public static readonly DateOnly RollMonth = new MonthEndRollValidationService().GetCurrentRollMonth(new CurrentBusinessDateProvider().CurrentDate);
+    public static readonly DateOnly RollMonth = new MonthEndRollValidationService().GetCurrentRollMonth(new CurrentBusinessDateProvider(DashboardTestHost.Clock).CurrentDate);
 
     public static async Task<DashboardTestHost> StartAsync(Action<ServerState>? before = null, string userName = DashboardTestHost.AdminUser)
     {
