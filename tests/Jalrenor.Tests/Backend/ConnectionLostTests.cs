@@ -10,6 +10,13 @@ namespace Jalrenor.Tests.Backend;
 
 public class ConnectionLostTests
 {
+    /// <summary>
+    /// The automatic reconnect's delays when it is to run out: two retries two seconds apart, as the program's first
+    /// delays are. SignalR raises Reconnecting and Closed each on the thread pool, so with no time between them Closed
+    /// (ConnectionLost) could be handled before Reconnecting.
+    /// </summary>
+    private static List<int> RetriesRunningOut => [0, 2];
+
     [Fact]
     public async Task ServerDrop_ShowsReconnecting_ThenConnectedAgain_AndSubscriptionsAreRenewed()
     {
@@ -36,7 +43,7 @@ public class ConnectionLostTests
     [Fact]
     public async Task RetriesRunOut_RestartFailsWhileTheServerIsDown_ThenConnectsOnceItIsBack()
     {
-        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: [0]);
+        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: RetriesRunningOut);
         var (dialog, admin, curve) = Watch(host);
         var retry = dialog.ConnectionsRetry;
 
@@ -58,7 +65,7 @@ public class ConnectionLostTests
     [Fact]
     public async Task RestartsRunOut_ShowTheExitOffer()
     {
-        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: [0]);
+        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: RetriesRunningOut);
         var (dialog, admin, curve) = Watch(host);
 
         await host.StopServerAsync();

@@ -62,7 +62,7 @@ public class PriceGridJobTests
         host.RestartServer();
         PriceByExpiryDates(host.State);
         await Until(() => Seen(popups, "Price updates have been restored"));
-        Assert.False(page.ViewModel.IsBusy);
+        await page.Shown();
     }
 
     [Fact]
