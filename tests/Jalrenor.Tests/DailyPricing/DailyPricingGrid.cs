@@ -29,8 +29,10 @@ internal static class DailyPricingGrid
         {
             s.RegisterModule<PriceGridCommonModule>();
             s.RegisterModule<DailyPricingModule>();
-        });
+        }, connect: false);
+        // Made before the connections start, as on the UI thread its injected services are set before the first load.
         var vm = host.Get<IDailyPricingViewModelController>().ViewModel;
+        await host.ConnectAsync();
         // The row and band edit handlers are switched on last, after the busy flag is cleared.
         await Until(() => vm.GridLoaded && !vm.IsBusy
                           && ManualCurve(vm).EfpBand.SubscribeUpdates);

@@ -2,8 +2,6 @@ using System.Reactive.Linq;
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Common.PriceGrid;
-using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.Settings;
@@ -59,8 +57,7 @@ public class MarketsDashboardTests
             settings.UpdateFilterSettings([new FilterSettingsItem(Brent)], page, false);
         }
         settings.LoadSettings();
-        host.Get<IInitializeConnectionsService>().InitializeConnections();
-        await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));
+        await host.ConnectAsync();
         return host;
     }
 

@@ -1,10 +1,8 @@
 using System.Reactive.Disposables;
-using System.Reactive.Linq;
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.DerivedCurves;
 using Jalrenor.Gui.Common.PriceGrid;
 using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services.Settings;
 using Jalrenor.Gui.Markets.Common;
 using Jalrenor.Gui.Markets.Common.Common;
@@ -55,8 +53,7 @@ internal sealed class PriceGridPage : IDisposable
             registerModules?.Invoke(s);
         }, connect: false, reconnectDelaysSeconds: reconnectDelaysSeconds);
         PriceByExpiryDates(host.State);
-        host.Get<IInitializeConnectionsService>().InitializeConnections();
-        await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(Wait);
+        await host.ConnectAsync();
         return host;
     }
 

@@ -77,10 +77,18 @@ public sealed class DashboardTestHost : IAsyncDisposable
         var host = new DashboardTestHost(server, services.BuildServiceProvider());
         if (connect)
         {
-            host.Get<IInitializeConnectionsService>().InitializeConnections();
-            await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));
+            await host.ConnectAsync();
         }
         return host;
+    }
+
+    /// <summary>
+    /// Starts the hub connections, as App does once the Shell is shown, and waits until the current user has arrived.
+    /// </summary>
+    public async Task ConnectAsync()
+    {
+        Get<IInitializeConnectionsService>().InitializeConnections();
+        await Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(Wait.Timeout);
     }
 
     /// <summary>Stops the server: the client's connections drop and new ones are refused.</summary>

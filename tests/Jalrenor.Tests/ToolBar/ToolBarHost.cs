@@ -1,8 +1,6 @@
-using System.Reactive.Linq;
 using Jalrenor.DataContracts;
 using Jalrenor.DataContracts.Configuration;
 using Jalrenor.Gui.Common.Services;
-using Jalrenor.Gui.Common.Services.Connection;
 using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.ToolBar;
 using Jalrenor.Gui.Dashboard.ToolBar.MonthEnd.ViewModels;
@@ -25,8 +23,7 @@ internal static class ToolBarHost
     {
         var host = await DashboardTestHost.StartAsync(s => s.RegisterModule<ToolBarModule>(), userName, connect: false);
         before?.Invoke(host.State);
-        host.Get<IInitializeConnectionsService>().InitializeConnections();
-        await host.Get<ICurveControlService>().CurrentUser.FirstAsync().Timeout(TimeSpan.FromSeconds(20));
+        await host.ConnectAsync();
         return host;
     }
 
