@@ -32,7 +32,6 @@ namespace Jalrenor.Tests.PriceGrid;
 internal sealed class PriceGridPage : IDisposable
 {
     public const int PageNumber = 1;
-    public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
     public static readonly LinkedCurve Brent = new(1, PriceCurveDefinitionType.PriceCurve);
     public static readonly LinkedCurve Gasoil = new(2, PriceCurveDefinitionType.PriceCurve);
     public static readonly LinkedCurve BrentManual = new(3, PriceCurveDefinitionType.Manual);
