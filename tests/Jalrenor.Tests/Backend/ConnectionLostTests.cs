@@ -20,7 +20,7 @@ public class ConnectionLostTests
     [Fact]
     public async Task ServerDrop_ShowsReconnecting_ThenConnectedAgain_AndSubscriptionsAreRenewed()
     {
-        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: [0, 1, 1, 1, 1]);
+        await using var host = await DashboardTestHost.StartAsync(reconnectDelaysSeconds: DashboardTestHost.RetriesUntilRestarted);
         var dialog = host.Get<IConnectionRunStateController>().ViewModel;
         var states = Record(host.Get<IConnectionRunStateMonitor>().RunState);
         var curves = host.Get<ICurveControlService>();

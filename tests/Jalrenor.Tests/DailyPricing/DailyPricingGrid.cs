@@ -23,13 +23,14 @@ internal static class DailyPricingGrid
     /// Opens the daily grid of Dated Brent Daily (1292, published by admin; seeded override 74.2 on 14 Dec 2026,
     /// live mids from 74.0 up by 0.05 a business day, margin child curve 1293) once it has loaded.
     /// </summary>
-    internal static async Task<(DashboardTestHost Host, DailyPricingViewModel ViewModel)> Start()
+    /// <param name="reconnectDelaysSeconds">The automatic reconnect's delays (the test host's default if null).</param>
+    internal static async Task<(DashboardTestHost Host, DailyPricingViewModel ViewModel)> Start(List<int>? reconnectDelaysSeconds = null)
     {
         var host = await DashboardTestHost.StartAsync(s =>
         {
             s.RegisterModule<PriceGridCommonModule>();
             s.RegisterModule<DailyPricingModule>();
-        }, connect: false);
+        }, connect: false, reconnectDelaysSeconds: reconnectDelaysSeconds);
         // Made before the connections start, as on the UI thread its injected services are set before the first load.
         var vm = host.Get<IDailyPricingViewModelController>().ViewModel;
         await host.ConnectAsync();

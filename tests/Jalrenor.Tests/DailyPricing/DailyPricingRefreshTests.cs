@@ -127,7 +127,7 @@ public class DailyPricingRefreshTests
     [Fact]
     public async Task Reconnect_ReloadsTheGridFromTheRestartedServer()
     {
-        var (host, vm) = await Start();
+        var (host, vm) = await Start(DashboardTestHost.RetriesUntilRestarted);
         await using var _ = host;
         await PushOverrides(host, (14, 74.6));
         await Until(() => Day(vm, 14).ManualPriceCell.MidPrice == 74.6m);

@@ -36,7 +36,7 @@ public class PriceGridJobTests
     [Fact]
     public async Task Live_prices_and_validity_reach_the_grid_which_reloads_after_a_month_end_roll_and_a_reconnect()
     {
-        await using var host = await StartHostAsync(reconnectDelaysSeconds: [0, 1, 1, 1, 1]);
+        await using var host = await StartHostAsync(reconnectDelaysSeconds: DashboardTestHost.RetriesUntilRestarted);
         using var page = new PriceGridPage(host, Brent);
         await page.Shown();
         var popups = new List<string>();

@@ -29,6 +29,13 @@ public sealed class DashboardTestHost : IAsyncDisposable
     /// </summary>
     public static readonly TimeProvider Clock = new FixedTimeProvider(new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero));
 
+    /// <summary>
+    /// The automatic reconnect's delays for a test that restarts the server: SignalR raises Reconnecting and Reconnected
+    /// each on the thread pool, so the first retry waits a second for Reconnecting to be handled before it can succeed,
+    /// and five retries leave the restarted server time to start.
+    /// </summary>
+    public static List<int> RetriesUntilRestarted => [1, 1, 1, 1, 1];
+
     private bool _serverRunning = true;
 
     private DashboardTestHost(StartedServer server, ServiceProvider services)
