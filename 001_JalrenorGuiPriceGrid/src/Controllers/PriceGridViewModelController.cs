@@ -269,8 +269,10 @@ namespace Jalrenor.Gui.PriceGrid.Controllers
             PerformanceLogger.Log(_log, GetType().Name, "PrepareGridRefresh [START]");
 
             // Clearing the text goes through the 300 ms throttle, so OnMarketsFilterText runs
-            // later, not inline.
+            // later, not inline. The previous filter is cleared too, so that later run finds no
+            // change and does not filter the reloaded grid.
             ViewModel.ToolBar.MarketsFilterText = null;
+            _previousFilterText = null;
             ViewModel.ShowGrid = false;
             ViewModel.ShowAddRowButton = false;
             SetIsBusy(true, "Loading Price Curves...");
