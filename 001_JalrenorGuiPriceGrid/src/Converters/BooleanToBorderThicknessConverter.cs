@@ -17,7 +17,7 @@ public class BooleanToBorderThicknessConverter : IValueConverter
         }
 
         // True gives a thickness of 3 and false gives 0.
-        return boolValue ? ThickBorder : ThinBorder;
+        return new Thickness(boolValue ? ThickBorder : ThinBorder);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
