@@ -96,6 +96,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums
             _monitor.MonitorSpinUpdate(tenorPremiums)
                 .Do(tenorMargin => UpdateLinkedPremiums(tenorMargin, tenorPremiums))
                 .Throttle(TimeSpan.FromMilliseconds(250), _schedulerProvider.TaskPool)
+                .ObserveOn(_schedulerProvider.Dispatcher)
                 .Subscribe(tenorMargin => OnMarginSpinChanged(bandInfo.Details().LinkedCurve, tenorMargin, priceCells))
                 .AddTo(_disposables);
 
@@ -146,6 +147,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums
             // Replacing the SerialDisposable's inner value disposes the previous request's
             // subscription, so only the latest request clears busy or reports back.
             _tenorPremiumsUpdateDisposable.Disposable = _tenorPremiumsUpdateCommandService.UpdatePremiums(linkedCurve, priceCells)
+                .ObserveOn(_schedulerProvider.Dispatcher)
                 .SubscribeWithEx(
                     _ => { },
                     ex => OnServerUpdateError(ex, priceCells),
