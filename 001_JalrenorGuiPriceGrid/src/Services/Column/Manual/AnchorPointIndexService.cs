@@ -62,14 +62,15 @@ internal sealed class AnchorPointIndexService : IAnchorPointIndexService
                                                              .Select(kvp => kvp?.Value)
                                                              .Where(setting => setting != null);
 
-        // Settings published by another user are dropped; if none ever matches, the combined
+        // Settings published by another user close the gate; if none ever matches, the combined
         // stream below never emits.
         var privateCurves = privateCurveSetting.CombineLatest(user, (s, u) => new { Setting = s, User = u })
-                                               .Where(r => r.Setting.PublisherId == r.User.Id);
+                                               .Select(r => r.Setting.PublisherId == r.User.Id);
 
         // The private curve value takes no part in the result; it only gates emission.
         return flatPriceCurves.CombineLatest(privateCurves, manualCurveOverrides,
-                                             (fp, p, o) => new { FlatPriceCurves = fp, Overrides = o })
+                                             (fp, p, o) => new { IsPublisher = p, FlatPriceCurves = fp, Overrides = o })
+                              .Where(r => r.IsPublisher)
                               .Select(r => GetAnchorPointIndices(r.FlatPriceCurves, r.Overrides))
                               .DistinctUntilChanged(new AnchorPointDefinitionListComparer());
     }
