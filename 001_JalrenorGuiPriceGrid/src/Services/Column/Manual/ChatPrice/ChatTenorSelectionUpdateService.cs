@@ -93,8 +93,8 @@ internal sealed class ChatTenorSelectionUpdateService : IChatTenorSelectionUpdat
 
 	private void OnChanged(List<PriceCellViewModel> priceCells, PriceCellViewModel priceCell)
 	{
-		// Only the changed cell is flagged, and it stays flagged until the save completes or
-		// fails.
+		// Only the changed cell is flagged, and it stays flagged until its save completes, fails
+		// or is replaced by a newer one.
 		priceCell.ManualOverride.Model().InTenorEditUpdate = true;
 
 		priceCells.ForEach(cell => { cell.ManualOverride.IsBusy = true; });
@@ -107,8 +107,10 @@ internal sealed class ChatTenorSelectionUpdateService : IChatTenorSelectionUpdat
 			priceCells);
 
 		// Assigning the SerialDisposable disposes any earlier save subscription. A newer change
-		// therefore replaces a pending save, and the old callbacks never run.
+		// therefore replaces a pending save, and the old callbacks never run, though the old
+		// cell's edit flag is still cleared.
 		_updateDisposable.Disposable = _usersChatTenorsAdminUpdateService.UpdateUserChatTenors(user, _schedulerProvider.TaskPool)
+			.Finally(() => { priceCell.ManualOverride.Model().InTenorEditUpdate = false; })
 			.Subscribe(_ => { OnUserUpdateCompleted(priceCells, priceCell.ManualOverride); },
 					ex => { OnUserUpdateError(priceCells, priceCell.ManualOverride, ex); });
 	}
