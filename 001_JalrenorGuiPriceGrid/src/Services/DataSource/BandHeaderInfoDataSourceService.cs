@@ -50,7 +50,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.DataSource
         [ExcludeFromCodeCoverage]
         ~BandHeaderInfoDataSourceService()
         {
-            Dispose();
+            Dispose(false);
         }
 
         /// <summary>
