@@ -81,21 +81,25 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridUpdate
         {
             // Math.Round uses round-half-to-even, so with precision 2, 41.255 becomes 41.26 and
             // 41.245 becomes 41.24.
-            priceCell.LivePrice.Model().MidPriceServer = Math.Round(Convert.ToDecimal(midPrice, CultureInfo.InvariantCulture), priceCell.LivePrice.Precision);
+            priceCell.LivePrice.Model().MidPriceServer = midPrice is null
+                ? (decimal?)null
+                : Math.Round(Convert.ToDecimal(midPrice.Value, CultureInfo.InvariantCulture), priceCell.LivePrice.Precision);
             priceCell.LivePrice.Model().IsStale = stale;
             // This compares the cell's current MidPrice with the server price set above, so it
             // must run after that assignment.
             priceCell.LivePrice.Model().PriceDirection = GetPriceDirection(priceCell.LivePrice.MidPrice.Value, priceCell.LivePrice.Model().MidPriceServer);
-            priceCell.ChangeOnClose.Model().PriceChange = Math.Round(Convert.ToDecimal(changeOnClose, CultureInfo.InvariantCulture), priceCell.ChangeOnClose.Precision);
+            priceCell.ChangeOnClose.Model().PriceChange = changeOnClose is null
+                ? (decimal?)null
+                : Math.Round(Convert.ToDecimal(changeOnClose.Value, CultureInfo.InvariantCulture), priceCell.ChangeOnClose.Precision);
         }
 
         /// <summary>
-        /// Equal values give None. When either value is null, the lifted comparison is false and
-        /// the result is Down.
+        /// Equal values, or no server price, give None. When only the current price is null, the
+        /// lifted comparison is false and the result is Down.
         /// </summary>
         private static Markets.Common.Common.PriceDirection GetPriceDirection(decimal? midPrice, decimal? midPriceServer)
         {
-            if (midPrice is not null && midPriceServer is not null && midPrice == midPriceServer)
+            if (midPriceServer is null || midPrice == midPriceServer)
             {
                 return Markets.Common.Common.PriceDirection.None;
             }
