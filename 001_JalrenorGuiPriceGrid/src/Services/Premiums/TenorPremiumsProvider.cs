@@ -61,7 +61,7 @@ internal class TenorPremiumsProvider : ITenorPremiumsProvider
                         tenorPremiumsObs,
                         publisherId,
                         (t, tp, p) => GetPublisherTenorPremium(t, tp, p, linkedCurveId))
-                    .Subscribe(obs.OnNext, obs.OnCompleted);
+                    .Subscribe(obs.OnNext, obs.OnError, obs.OnCompleted);
 
                 return Disposable.Create(
                     () =>
