@@ -89,7 +89,10 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
 		//exit if selection cleared or user has no edit rights on fx curve
 		if(ViewModel.SelectedFxPipsBufferPeriodGui == null
 		   || !ViewModel.SelectedFxCurvePipsGui.AllowEdit)
+        {
+            UpdateCanExecuteRemoveCommand(false);
             return;
+        }
         UpdateCanExecuteRemoveCommand(true);
     }
 
@@ -215,10 +218,10 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
             fxCurvePipsBufferGui.CurrencyPair = fxCurveDefinition.Description;
             fxCurvePipsBufferGui.AllowEdit = fxCurveSetting.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
 
-            // This runs for each curve kept, so the last curve's rights set Add and Remove until
-            // ResetControl or a selection change overrides them.
-            UpdateCanExecuteAddCommand(fxCurvePipsBufferGui.AllowEdit);
-            UpdateCanExecuteRemoveCommand(fxCurvePipsBufferGui.AllowEdit);
+            // This runs for each curve kept, so while a curve is selected the last curve's rights
+            // set Add and Remove until ResetControl or a selection change overrides them.
+            UpdateCanExecuteAddCommand(ViewModel.SelectedFxCurvePipsGui != null && fxCurvePipsBufferGui.AllowEdit);
+            UpdateCanExecuteRemoveCommand(ViewModel.SelectedFxCurvePipsGui != null && fxCurvePipsBufferGui.AllowEdit);
 
             foreach (var pipsBufferPeriod in fxCurvePip.PipsBufferPeriods)
             {
