@@ -46,12 +46,13 @@ namespace Jalrenor.Gui.CurveSettings.Services.Filter
 				return;
 			}
 
-			// When a specific source is chosen, the visibility flags below are never consulted.
+			// When a specific source is chosen, the row must also match that source.
 			if (curveSource != CurveSource.All)
 			{
 				var isExternal = curvePublisher.IsExternallySourced;
 
-				curvePublisher.IsInFilter = ( isExternal && curveSource == CurveSource.External ) || ( !isExternal && curveSource == CurveSource.Internal );
+				curvePublisher.IsInFilter = ( ( isExternal && curveSource == CurveSource.External ) || ( !isExternal && curveSource == CurveSource.Internal ) )
+					&& ( curvePublisher.CanSeeIsVisible || curvePublisher.IsVisible );
 
 				return;
 			}
