@@ -40,17 +40,17 @@ public static class GridCellSelectedBehavior
 
         gridControl.SelectionChanged += (_, _) =>
         {
-            // Row handles are used as indexes, so selection is ignored unless the items source is
+            // Row handles are mapped to list indexes, so selection is ignored unless the items source is
             // a list of daily price rows.
             if (gridControl.ItemsSource is not IList<DailyPriceRowViewModel> items)
             {
                 return;
             }
 
-            // Several cells in one row add that row once per cell. Handles below zero or at or
+            // Several cells in one row add that row once per cell. List indexes below zero or at or
             // past the item count are dropped, so an empty selection sends an empty list.
             var selectedRows = ((TreeListView)gridControl.View).GetSelectedCells()
-                .Select(cell => cell.RowHandle)
+                .Select(cell => gridControl.GetRowListIndex(cell.RowHandle))
                 .Where(h => h >= 0 && h < items.Count)
                 .Select(h => items[h])
                 .ToList();

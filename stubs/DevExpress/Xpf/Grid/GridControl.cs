@@ -61,6 +61,9 @@ namespace DevExpress.Xpf.Grid
 
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
 
+        /// <summary>The index in ItemsSource of the row at the handle, which follows the view's sorting.</summary>
+        public int GetRowListIndex(int rowHandle) => ItemsSource is IList list ? list.IndexOf(Items[rowHandle]) : rowHandle;
+
         /// <summary>
         /// DevExpress batches the updates made until EndDataUpdate into one; the stand-in's rows follow their source
         /// as it changes, so there is nothing to hold back, and the rows can be read throughout.
