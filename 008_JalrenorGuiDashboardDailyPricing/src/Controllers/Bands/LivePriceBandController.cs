@@ -29,6 +29,8 @@ internal sealed class LivePriceBandController : ILivePriceBandController
 
     private readonly CompositeDisposable _disposables = new();
 
+    private CompositeDisposable _liveUpdateDisposables = new();
+
     private bool _disposed;
 
     public LivePriceBandController(
@@ -72,26 +74,34 @@ internal sealed class LivePriceBandController : ILivePriceBandController
 
     private void OnSubscribeLivePriceUpdates()
     {
+        _liveUpdateDisposables.Dispose();
+        _liveUpdateDisposables = new CompositeDisposable();
+        if (!ViewModel.SubscribeLivePriceUpdates)
+        {
+            _toggleIsTradeableService.UnsubscribeUpdates();
+            return;
+        }
+
         // Setting handlers run on the dispatcher scheduler because they write view-model
         // properties. Null settings are dropped.
         _priceCurveSettingObserver.Observe(ViewModel.LinkedCurve.Id)
             .ObserveOn(_schedulerProvider.Dispatcher)
             .Where(setting => setting != null)
             .Subscribe(OnPriceCurveSetting)
-            .AddTo(_disposables);
+            .AddTo(_liveUpdateDisposables);
 
         // Only need to subscribe to live price stream of required linkedCurve
         _livePriceStreamLookupService.LivePriceStreams
             .Where(streams => streams is not null && streams.ContainsKey(ViewModel.LinkedCurve))
             .Select(streams => streams[ViewModel.LinkedCurve])
             .Subscribe(SubscribeLivePriceStream)
-            .AddTo(_disposables);
+            .AddTo(_liveUpdateDisposables);
 
         // The publisher flag is marshalled to the dispatcher before it reaches the view model.
         _currentUserIsPublisherObserver.Observe(ViewModel.LinkedCurve.Id)
             .ObserveOn(_schedulerProvider.Dispatcher)
             .Subscribe(value => ViewModel.CurrentUserIsPublisher = value)
-            .AddTo(_disposables);
+            .AddTo(_liveUpdateDisposables);
 
         _toggleIsTradeableService.SubscribeUpdates();
     }
@@ -114,7 +124,7 @@ internal sealed class LivePriceBandController : ILivePriceBandController
         priceStream.PriceCurve
             .Where(curve => curve is not null)
             .Subscribe(curve => OnPriceCurve(curve, priceStream.GetDetails().LinkedCurve))
-            .AddTo(_disposables);
+            .AddTo(_liveUpdateDisposables);
     }
 
     private void OnPriceCurve(PriceCurve priceCurve, LinkedCurve priceCurveId)
@@ -147,8 +157,9 @@ internal sealed class LivePriceBandController : ILivePriceBandController
 
         if (disposing)
         {
-            // Stream, setting and publisher subscriptions all live in this one
+            // Stream, setting and publisher subscriptions live in the live update
             // CompositeDisposable.
+            _liveUpdateDisposables.Dispose();
             _disposables.Dispose();
             _toggleIsTradeableService.Dispose();
         }
