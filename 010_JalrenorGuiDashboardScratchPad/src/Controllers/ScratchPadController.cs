@@ -313,8 +313,8 @@ internal sealed class ScratchPadController : IScratchPadController, IDisposable
     {
         var topLeft = new CellPoint(importTarget.LeftColumnIndex, importTarget.TopRowIndex);
         // The cleared span runs along the top row only. A one-column target at column 2 with 3
-        // headers clears bindings in columns 2 to 5.
-        var bottomRight = new CellPoint(importTarget.RightColumnIndex + headers.Count, importTarget.TopRowIndex);
+        // headers clears bindings in columns 2 to 4.
+        var bottomRight = new CellPoint(importTarget.LeftColumnIndex + headers.Count - 1, importTarget.TopRowIndex);
 
         RemovePriceCellBindings(worksheetId, topLeft, bottomRight, worksheetDataBindings);
 
