@@ -127,10 +127,14 @@ public class SpreadsheetControlEx : SpreadsheetControl
         DependencyProperty.Register(nameof(DragFillRangeCommand), typeof(DelegateCommand<DragFillRangeArgs>),
             typeof(SpreadsheetControlEx), new PropertyMetadata(null, OnDragFillRangeCommandChanged));
 
+    private bool _dragFillHandlerAttached;
+
     private static void OnDragFillRangeCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs a)
     {
-        if (obj is not SpreadsheetControlEx spreadsheet)
+        if (obj is not SpreadsheetControlEx spreadsheet || spreadsheet._dragFillHandlerAttached)
             return;
+
+        spreadsheet._dragFillHandlerAttached = true;
 
         // The fill is done here rather than by the control. When the target reaches below the
         // source it is a downward fill and its first row is dropped; otherwise its last row is
@@ -205,10 +209,14 @@ public class SpreadsheetControlEx : SpreadsheetControl
         DependencyProperty.Register(nameof(OnLoadedCommand), typeof(DelegateCommand<object>),
             typeof(SpreadsheetControlEx), new PropertyMetadata(OnLoadedCommandChanged));
 
+    private bool _loadedHandlerAttached;
+
     private static void OnLoadedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs a)
     {
-        if (obj is not SpreadsheetControlEx spreadsheet)
+        if (obj is not SpreadsheetControlEx spreadsheet || spreadsheet._loadedHandlerAttached)
             return;
+
+        spreadsheet._loadedHandlerAttached = true;
 
         // Loaded can fire more than once in WPF, and each time the command runs with this control
         // as its parameter.
@@ -230,10 +238,14 @@ public class SpreadsheetControlEx : SpreadsheetControl
         DependencyProperty.Register(nameof(WorksheetRemovedCommand), typeof(DelegateCommand<object>),
             typeof(SpreadsheetControlEx), new PropertyMetadata(null, OnWorksheetRemovedCommandChanged));
 
+    private bool _sheetRemovedHandlersAttached;
+
     private static void OnWorksheetRemovedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs a)
     {
-        if (obj is not SpreadsheetControlEx spreadsheet)
+        if (obj is not SpreadsheetControlEx spreadsheet || spreadsheet._sheetRemovedHandlersAttached)
             return;
+
+        spreadsheet._sheetRemovedHandlersAttached = true;
 
         // SheetRemoved does not say which sheet went, so its id is captured here by matching the
         // name. If no sheet matches, SheetRemovingId keeps whatever value it held before.
@@ -264,10 +276,14 @@ public class SpreadsheetControlEx : SpreadsheetControl
         DependencyProperty.Register(nameof(CellValueChangedCommand), typeof(DelegateCommand<CellEndEditArgs>),
             typeof(SpreadsheetControlEx), new FrameworkPropertyMetadata(OnCellValueChangeCommandChanged));
 
+    private bool _cellEndEditHandlerAttached;
+
     private static void OnCellValueChangeCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs a)
     {
-        if (obj is not SpreadsheetControlEx spreadsheet)
+        if (obj is not SpreadsheetControlEx spreadsheet || spreadsheet._cellEndEditHandlerAttached)
             return;
+
+        spreadsheet._cellEndEditHandlerAttached = true;
 
         // Reports the edited cell's position with the active sheet's id and a copy of its
         // bindings.
