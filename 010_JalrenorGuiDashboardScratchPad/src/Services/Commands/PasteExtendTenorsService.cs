@@ -104,12 +104,12 @@ internal class PasteExtendTenorsService : IPasteExtendTenorsService
             var collection = new List<DateTime>(rowCount);
             // Going backwards, exactly the target's rows are filled, oldest first. A first date of
             // Apr 15 with 3 target rows gives Jan 15, Feb 15, Mar 15.
-            DateTime first = firstCell.Value.DateTimeValue.AddMonths(-rowCount);
+            DateTime first = firstCell.Value.DateTimeValue;
             for (int i = 0; i < rowCount; i++)
             {
-                // Every date is offset from the earliest one, so a clamp there carries on: May 31
-                // with 3 rows gives Feb 28, Mar 28, Apr 28.
-                collection.Add(first.AddMonths(i));
+                // Every date is offset from the same first date, so month-end clamping does not
+                // build up: May 31 with 3 rows gives Feb 28 or 29, Mar 31, Apr 30.
+                collection.Add(first.AddMonths(i - rowCount));
             }
 
             tenorCollections.Add(columnRange, collection);
