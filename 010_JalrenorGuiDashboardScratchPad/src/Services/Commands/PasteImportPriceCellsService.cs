@@ -114,8 +114,13 @@ internal class PasteImportPriceCellsService : IPasteImportPriceCellsService
             return null;
         }
 
-        // First throws if the row has no live price for the curve.
-        var tenorPriceCellVm = row.PriceCells.First(cell => cell.LivePrice != null && cell.PriceCellInfo().Id.Id == curveId);
+        // Yields null if the row has no live price for the curve.
+        var tenorPriceCellVm = row.PriceCells.FirstOrDefault(cell => cell.LivePrice != null && cell.PriceCellInfo().Id.Id == curveId);
+        if (tenorPriceCellVm == null)
+        {
+            return null;
+        }
+
         var priceInfo = tenorPriceCellVm.PriceCellInfo();
         return new TenorPriceCell(priceInfo.Id.Id, priceInfo.TenorValue, tenorPriceCellVm.LivePrice!.MidPrice);
     }
