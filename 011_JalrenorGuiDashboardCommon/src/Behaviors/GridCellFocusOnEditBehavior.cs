@@ -61,7 +61,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Behaviors {
         }
 
         public static void FocusNextEditableCell(GridControl gridControl) {
-            var nextVisibleRowHande = gridControl.GetRowHandleByVisibleIndex(gridControl.View.FocusedRowHandle) + 1;
+            var nextVisibleRowHande = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) + 1;
             // At the last visible row nothing moves and no editor opens, but the caller still
             // marks the key as handled.
             if (nextVisibleRowHande == gridControl.VisibleRowCount) {
@@ -75,7 +75,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Behaviors {
         }
 
         public static void FocusPreviousEditableCell(GridControl gridControl) {
-            var nextVisibleRowHande = gridControl.GetRowHandleByVisibleIndex(gridControl.View.FocusedRowHandle) - 1;
+            var nextVisibleRowHande = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) - 1;
             // Above the first row nothing moves, and Up is still consumed.
             if (nextVisibleRowHande < 0) {
                 return;

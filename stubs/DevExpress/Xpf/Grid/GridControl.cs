@@ -61,6 +61,8 @@ namespace DevExpress.Xpf.Grid
 
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
 
+        public int GetRowVisibleIndexByHandle(int rowHandle) => rowHandle;
+
         /// <summary>The index in ItemsSource of the row at the handle, which follows the view's sorting.</summary>
         public int GetRowListIndex(int rowHandle) => ItemsSource is IList list ? list.IndexOf(Items[rowHandle]) : rowHandle;
 
