@@ -89,9 +89,6 @@ namespace Jalrenor.Gui.Dashboard.Common.Controllers
             if (ViewModel.JalrenorGuiSystemStatus == null || ViewModel.PriceFeedDsxStatus == null)
                 return JalrenorSystemStatus.Error;
 
-            if (ViewModel.ChatScraperStatus == null)
-                return JalrenorSystemStatus.Ok;
-
             // An Error in the GUI or price feed outranks everything else. A chat scraper Error
             // only raises the summary to Warning.
             if (ViewModel.JalrenorGuiSystemStatus.Status == JalrenorSystemStatus.Error ||
@@ -102,7 +99,8 @@ namespace Jalrenor.Gui.Dashboard.Common.Controllers
 
             if (ViewModel.JalrenorGuiSystemStatus.Status == JalrenorSystemStatus.Warning ||
                 ViewModel.PriceFeedDsxStatus.Status == JalrenorSystemStatus.Warning ||
-                ViewModel.ChatScraperStatus.Status.In(JalrenorSystemStatus.Error, JalrenorSystemStatus.Warning))
+                (ViewModel.ChatScraperStatus != null &&
+                 ViewModel.ChatScraperStatus.Status.In(JalrenorSystemStatus.Error, JalrenorSystemStatus.Warning)))
             {
                 return JalrenorSystemStatus.Warning;
             }
