@@ -51,6 +51,8 @@ namespace Jalrenor.Gui.Dashboard.Common.Controllers
                 .Where(_ => !ViewModel.ShowDialog && IsOutsideDisabledTimeWindow(localTimeProvider.LocalTime))
                 .Select(_ => checkPackageUpdatesService.GetPackageUpdateAvailability())
                 .Switch()
+                .Do(_ => { }, ex => _log.Info($"Package update check error: {ex.Message}"))
+                .Retry()
                 .Subscribe(OnPackageUpdateAvailability);
         }
 
