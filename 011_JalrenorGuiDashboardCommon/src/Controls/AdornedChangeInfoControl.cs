@@ -138,6 +138,8 @@ public static class AdornedChangeInfoControl
             return;
         }
 
+        HideAdornerInternal(fe);
+
         // A null template gives a Control with no visual tree, so the overlay draws nothing.
         var adornerTemplate = (ControlTemplate)fe.GetValue(AdornerTemplateProperty);
 
