@@ -55,7 +55,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Controls
 
             // Enter moves focus to the next control, wrapping round to the first after the last.
             var request = new TraversalRequest(FocusNavigationDirection.Next) { Wrapped = true };
-            MoveFocus(request);
+            (Keyboard.FocusedElement as UIElement ?? (UIElement)sender).MoveFocus(request);
         }
     }
 }
