@@ -54,6 +54,8 @@ public class DuplicateItemsService<T, TM> : IDuplicateItemsService<T>
     {
         // Example: keys A, A, B give two duplicate A rows and a non-duplicate B row.
         var groupItems = items.Where(r => !r.IsDeleted).Where(_condition).GroupBy(_grouping).ToList();
+        // mark items failing the condition as not duplicate
+        items.Where(r => !r.IsDeleted && !_condition(r)).ToList().ForEach(r => r.IsDuplicate = false);
         // mark single valid items as not duplicate
         groupItems.Where(g => g.Count() == 1).SelectMany(g => g).ToList().ForEach(r => r.IsDuplicate = false);
         // mark multiple valid items as duplicate
