@@ -113,6 +113,7 @@ public class EditableItemCollectionService<T> : IEditableItemCollectionService<T
         _items!.Remove(item);
 
         RecalculateCommandsCanExecute();
+        UpdateValidation();
 
         _duplicateItemsService.RefreshItems(_items);
     }
