@@ -68,7 +68,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Services
 
                 var resultDisposable = _priceCurveSettingsUpdateService
                     .UpdateSettings(_schedulerProvider.TaskPool, newPriceCurveSettings)
-                    .Subscribe(obs.OnNext, obs.OnError);
+                    .Subscribe(obs.OnNext, obs.OnError, obs.OnCompleted);
 
                 return Disposable.Create(() =>
                 {
