@@ -155,7 +155,7 @@ public class DashboardSettingsService : IDashboardSettingsService
 					_dashboardSettingsCollection!.DashboardSettings.Add(newDashBoardSettings);
 					_fileProvider.SaveDashboardSettings(_dashboardSettingsCollection);
 					PublishDashboardSettings();
-					PublishDashboardAdded(newDashBoardSettings);
+					PublishDashboardAdded((DashboardSettings)newDashBoardSettings.Clone());
 				}
 				catch (Exception ex)
 				{
