@@ -89,6 +89,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Services
 
       var actionMessages = notifications.Where(n => n.SubSystemStatus == SubSystemStatus.ActionRequired)
         .Select(n => n.StatusMessages)
+        .Where(m => m != null)
         .SelectMany(m => m)
         .ToList();
 
