@@ -105,7 +105,8 @@ public sealed class ManualCurveDraftController : IManualCurveDraftController
         ViewModel.ActionedBy = _navigationService.ManualCurveDraftParams.UserName;
 
         var curveGroups = _curveControlService.CurveGroups
-            .Where(groups => groups != null);
+            .Where(groups => groups != null)
+            .ObserveOn(_schedulerProvider.Dispatcher);
 
         var currencyCodes = ObserveCurrencyCodes();
 
