@@ -402,6 +402,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
 
             var curveGroups = _curveControlService.CurveGroups
                 .Where(cg => cg != null);
+            var isEditWired = false;
 
             // Product choices are limited to those sharing the selected curve's PricingTenorGroup.
             // The selected definition must therefore have a ProductDefinition.
@@ -436,8 +437,9 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
                     ViewModel.IsReadonly =
                         item.IsDraftOtherUser || item.IsActivePendingApproval;
 
-                    if (!ViewModel.IsReadonly)
+                    if (!ViewModel.IsReadonly && !isEditWired)
                     {
+                        isEditWired = true;
                         EditChangesService.ObserveChanged(item.CurveDefinition, ViewModel.EditChanges).Subscribe(_ => OnChanged())
                             .AddTo(_changedDisposables);
 
@@ -551,6 +553,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
                 Transformer.ClearPriceCurve();
                 ViewModel.PriceCurve.DsxLotSize = DefaultDsxLotSize;
 
+                EnablePropertyChangedAndValidation();
                 ResetAndSubscribeUnsetFields().AddTo(_changedDisposables);
             }
             else
