@@ -22,7 +22,9 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes
 
         public bool Compare(PriceCurveViewModel viewModel, PriceCurveDefinition? curveDefinition)
         {
-            var curveValue = _getter!(curveDefinition!);
+            if (curveDefinition == null)
+                return false;
+            var curveValue = _getter!(curveDefinition);
             var compare = _comparer.Invoke(viewModel, curveValue);
             return compare;
         }
