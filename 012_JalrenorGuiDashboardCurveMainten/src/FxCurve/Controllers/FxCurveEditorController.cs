@@ -238,6 +238,8 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Controllers
                 ViewModel.CurrencyPairRequired = false;
                 ViewModel.CurveFieldsEnabled = false;
                 ViewModel.CanAddCurrency = false;
+                ViewModel.HasChanged = false;
+                UpdateToolBar();
             }
 
             // CanExecute reads CanAddCurrency, a plain property, so the button must be told to
