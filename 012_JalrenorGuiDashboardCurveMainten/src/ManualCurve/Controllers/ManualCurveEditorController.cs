@@ -582,6 +582,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             // unset-field list.
             Transformer!.ClearPriceCurve(ViewModel);
             ViewModel.ManualPriceCurve.DsxLotSize = DefaultDsxLotSize;
+            EnablePropertyChangedAndValidation();
             ResetAndSubscribeUnsetFields()
                 .AddTo(_changedDisposables);
         }
