@@ -40,7 +40,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services
                 {
                     obs.OnNext(draft);
                     obs.OnCompleted();
-                });
+                }, obs.OnError);
 
                 return () => { disposable.Dispose(); };
             });
