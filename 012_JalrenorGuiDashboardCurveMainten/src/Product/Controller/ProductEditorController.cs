@@ -440,14 +440,16 @@ internal sealed class ProductEditorController : IProductEditorController
         using (new UpdateStateContextSection(updating => _isAutoUpdateCreateNewProduct = updating))
         {
             string selectedProductDefinitionName = ViewModel.Product.Name;
+            int? selectedProductDefinitionId = ViewModel.SelectedProductDefinition?.Id;
             ViewModel.ProductDefinitions = System.Windows.Data.CollectionViewSource.GetDefaultView(items);
 
             if (!string.IsNullOrEmpty(selectedProductDefinitionName))
             {
                 // The selection is matched by name, so the product being edited stays selected
-                // when the definition list is refreshed.
+                // when the definition list is refreshed; a renamed product is found by its id.
                 ViewModel.SelectedProductDefinition =
-                    items.First(i => i.Name == selectedProductDefinitionName);
+                    items.FirstOrDefault(i => i.Name == selectedProductDefinitionName)
+                    ?? items.FirstOrDefault(i => i.Id == selectedProductDefinitionId);
             }
 
             ViewModel.IsBusy = false;
