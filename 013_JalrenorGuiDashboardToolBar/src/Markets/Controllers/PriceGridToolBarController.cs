@@ -45,7 +45,8 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.Markets.Controllers
             // because _multipleDashboards is false.
             dashboardSettingsService.DashboardSettings.Where(settings =>  settings != null)
                              .Select(settings => settings.DashboardSettings)
-                             .Subscribe(OnDashboardSettings);
+                             .Subscribe(OnDashboardSettings)
+                             .AddTo(_disposables);
 
             ViewModel.ObservePropertiesChanged(
                     vm => vm.ShowMarketsFilter,
