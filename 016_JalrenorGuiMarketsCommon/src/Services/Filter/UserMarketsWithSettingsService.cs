@@ -91,16 +91,16 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
                 var disposables = new CompositeDisposable();
                  
                 var markets = _userMarketsProvider.UserMarkets.Where(m => m != null);
-                // The first non-null list seeds the snapshot and later lists become updates, so a
-                // list is never handled by both paths.
-                var take = markets.Take(1); //Start with user markets.
+                // The latest list when the other sources have all arrived seeds the snapshot. Lists
+                // after the first also go through the update path; the snapshot overwrites any of
+                // them stored before it.
                 var skip = markets.Skip(1);//follow the updates.
 
                 var publicationIds = _userPublicationsProvider.PublicationCurveIds.Where(ids => ids != null);
                 var priceCurveSettings = _priceCurveSettingsProvider.PriceCurveSettings.Where(settings => settings != null)
                     .Select(kvp => kvp.Values.ToList());
 
-                var userMarketsWithSettingsSnapshot = GetUserMarketsWithSettingsSnapshot(take, publicationIds, priceCurveSettings);
+                var userMarketsWithSettingsSnapshot = GetUserMarketsWithSettingsSnapshot(markets, publicationIds, priceCurveSettings);
                 var updates = GetUpdates(dataSource, skip, publicationIds, priceCurveSettings);
                 
                 // The snapshot is emitted first and then completes. Only then does Concat
@@ -110,7 +110,7 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
                 // Starts the merged update sources straight away, independent of Concat's
                 // subscription. The handlers still see a null snapshot until the first combined
                 // list is stored.
-                updates.Connect();
+                updates.Connect().AddTo(disposables);
 
                 return () => { disposables.Dispose(); };
             });
@@ -128,10 +128,10 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
                 // CombineLatest waits until all four sources have produced a value. Take(1) then
                 // keeps only that first combination.
                 var disposable = userMarkets.CombineLatest(dashboardSettingsSnapshot, publicationCurveIds,
-                        priceCurveSettings, UserMarketsWithSettings)
-                    .Take(1).SubscribeSynch(_synch, um =>
+                        priceCurveSettings, (um, filter, ids, settings) => (um, filter, ids, settings))
+                    .Take(1).SubscribeSynch(_synch, x =>
                     {
-                        _userMarketsSnapshot = um;
+                        _userMarketsSnapshot = UserMarketsWithSettings(x.um, x.filter, x.ids, x.settings);
                         obs.OnNext(_userMarketsSnapshot);
                         obs.OnCompleted();
                     });
@@ -310,6 +310,11 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
                     .SubscribeSynch(_synch,
                         id =>
                         {
+                            if (_userMarketsSnapshot == null)
+                            {
+                                return;
+                            }
+
                             // The list is changed in place and then re-emitted, so subscribers get
                             // a fresh clone without the removed band.
                             _userMarketsSnapshot = RemovePriceBandFromUserMarkets(id, _userMarketsSnapshot);
