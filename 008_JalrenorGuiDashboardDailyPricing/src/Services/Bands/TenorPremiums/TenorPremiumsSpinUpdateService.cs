@@ -86,6 +86,7 @@ internal sealed class TenorPremiumsSpinUpdateService : ITenorPremiumsSpinUpdateS
         _premiumsChangedMonitor.MonitorSpinUpdate(tenorPremiums)
             .Do(row => UpdateLinkedChildrenIfParent(row, dailyPriceRows))
             .Throttle(TimeSpan.FromMilliseconds(250), _schedulerProvider.TaskPool)
+            .ObserveOn(_schedulerProvider.Dispatcher)
             .Subscribe(tp => OnSpinUpdate(tp, dailyPriceRows))
             .AddTo(_disposables);
     }
@@ -148,6 +149,7 @@ internal sealed class TenorPremiumsSpinUpdateService : ITenorPremiumsSpinUpdateS
             PublisherTenorPremiumBuilder.CreatePublisherTenorPremium(_band.Details().PublisherTenorPremium, dailyPrices);
         _tenorPremiumUpdateService
             .Update(publisherMargins, _schedulerProvider.TaskPool)
+            .ObserveOn(_schedulerProvider.Dispatcher)
             .Subscribe(_ => OnUpdateComplete(), OnUpdateError)
             .AddTo(_disposables);
     }
