@@ -470,7 +470,8 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
         private void EnablePropertyChangedAndValidation()
         {
             var curveGroups = _curveControlService.CurveGroups
-                .Where(groups => groups != null);
+                .Where(groups => groups != null)
+                .ObserveOn(_schedulerProvider.Dispatcher);
 
             var productDefinition = ViewModel.PriceCurve.ObservePropertyChanged(vm => vm.ProductDefinition)
                 .Where(vm => vm.ProductDefinition != null)

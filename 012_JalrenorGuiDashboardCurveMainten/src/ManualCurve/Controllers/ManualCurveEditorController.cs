@@ -492,7 +492,8 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
     {
         var curveGroups = _curveControlService
             .CurveGroups
-            .Where(groups => groups != null);
+            .Where(groups => groups != null)
+            .ObserveOn(_schedulerProvider.Dispatcher);
 
         var selectedProductDefinitionObservable = ViewModel
             .ManualPriceCurve
