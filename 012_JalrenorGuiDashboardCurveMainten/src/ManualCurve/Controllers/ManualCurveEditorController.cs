@@ -414,6 +414,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
         var curveGroups = _curveControlService
             .CurveGroups
             .Where(cg => cg != null);
+        var isEditWired = false;
 
         // Product choices are narrowed to the PricingTenorGroup of the selected curve's product.
         var productDefinitions = _curveControlService
@@ -452,8 +453,9 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
                 // For another user's draft or a curve pending approval, no change tracking or
                 // validation is subscribed.
                 ViewModel.IsReadonly = item.IsDraftOtherUser || item.IsActivePendingApproval;
-                if (!ViewModel.IsReadonly)
+                if (!ViewModel.IsReadonly && !isEditWired)
                 {
+                    isEditWired = true;
                     EditChangesService!
                         .ObserveChanged(
                             ViewModel.ManualPriceCurve,

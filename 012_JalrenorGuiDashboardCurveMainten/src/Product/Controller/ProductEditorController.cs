@@ -376,6 +376,7 @@ internal sealed class ProductEditorController : IProductEditorController
 
         var currencyCodes = _curveControlService.CurrencyCodes.Where(currencies => currencies != null);
         var curveGroups = _curveControlService.CurveGroups.Where(groups => groups != null);
+        var isEditWired = false;
 
         // Nothing loads until both currency codes and curve groups have a non-null value, and the
         // product is transformed again whenever either list emits.
@@ -390,12 +391,16 @@ internal sealed class ProductEditorController : IProductEditorController
                     o.CurrencyCodes
                 );
 
-                EditChangesService.ObserveChanged(ViewModel.Product, item.ProductDefinition, ViewModel.EditChanges)
-                    .Subscribe(_ => OnChanged())
-                    .AddTo(_changedDisposables);
+                if (!isEditWired)
+                {
+                    isEditWired = true;
+                    EditChangesService.ObserveChanged(ViewModel.Product, item.ProductDefinition, ViewModel.EditChanges)
+                        .Subscribe(_ => OnChanged())
+                        .AddTo(_changedDisposables);
+                    SubscribeToValidation();
+                }
 
                 ViewModel.ProductFieldsEnabled = true;
-                SubscribeToValidation();
                 UpdateCanEditRestrictedFields(item.ProductDefinition.Id);
             })
             .AddTo(_changedDisposables);
