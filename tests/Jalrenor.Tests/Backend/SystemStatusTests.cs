@@ -37,4 +37,20 @@ public class SystemStatusTests
 
         Assert.Equal(["Brent Manual requires 1 or more overrides"], status.ValidationActions);
     }
+
+    [Fact]
+    public async Task PriceFeedErrorWithoutAChatScraperRow_MakesTheSummaryError()
+    {
+        await using var host = await DashboardTestHost.StartAsync(connect: false);
+        host.State.ServiceStatusNotifications =
+        [
+            new() { SubSystem = SubSystem.JalrenorGui, SubSystemStatus = SubSystemStatus.Ok, ServiceName = "JalrenorGui" },
+            new() { SubSystem = SubSystem.PriceFeed, SubSystemStatus = SubSystemStatus.Unavailable, ServiceName = "PriceFeed" }
+        ];
+        var status = host.Get<IJalrenorSystemStatusViewModelController>().ViewModel;
+        await host.ConnectAsync();
+
+        await Until(() => status.PriceFeedDsxStatus != null);
+        Assert.Equal(JalrenorSystemStatus.Error, status.SummaryStatus);
+    }
 }

@@ -106,4 +106,21 @@ public class CurveSettingsTests
         Assert.DoesNotContain(vm.CurvePublishers, r => r.PriceCurveName == "Brent Monthly");
         await Until(() => _refreshes > 0 && Row(vm, "Gasoil Monthly").InheritMargins);
     }
+
+    [Fact]
+    public async Task CurveHiddenFromATraderWhoCannotSeeTheToggle_StaysOutUnderTheInternalSource()
+    {
+        var (host, vm, _) = await Start("trader");
+        await using var _ = host;
+        var gasoil = Row(vm, "Gasoil Monthly");
+        Assert.True(gasoil.IsInFilter);
+
+        var refreshes = _refreshes;
+        await UpdateSetting(host, 2, s => new PriceCurveSetting(2, s.PublisherId, s.IsPublishable, s.IsTradeable, false, false, false, null) { Id = s.Id });
+        await Until(() => _refreshes > refreshes && !gasoil.IsVisible);
+        Assert.False(gasoil.IsInFilter);
+
+        vm.SelectedCurveSourceItem = vm.CurveSourceItems.Single(i => i.CurveSource == CurveSource.Internal);
+        Assert.False(gasoil.IsInFilter);
+    }
 }

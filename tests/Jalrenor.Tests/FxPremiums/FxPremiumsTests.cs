@@ -47,6 +47,8 @@ public class FxPremiumsTests
         vm.SelectedFxPipsBufferPeriodGui = eurUsd.FxCurvePips[4];
         Assert.True(vm.RemoveFxCurvePeriodCommand.CanExecute());
         vm.RemoveFxCurvePeriodCommand.Execute();
+        vm.SelectedFxPipsBufferPeriodGui = null;
+        Assert.False(vm.RemoveFxCurvePeriodCommand.CanExecute());
         vm.AddNewFxCurvePeriodCommand.Execute();
         eurUsd.FxCurvePips[4].StartTime = TimeSpan.FromHours(12);
         eurUsd.FxCurvePips[4].PipsBuffer = 7;

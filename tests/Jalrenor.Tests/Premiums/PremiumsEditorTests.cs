@@ -42,6 +42,8 @@ public class PremiumsEditorTests
         Assert.True(added.IsDuplicate);
         Assert.False(toolBar.UpdateCommand.CanExecute());
         Assert.Equal("Duplicate threshold 1000", toolBar.ValidationText);
+        added.Threshold = null;
+        Assert.False(added.IsDuplicate);
 
         added.Threshold = 500;
         added.BidMargin = 0.02;

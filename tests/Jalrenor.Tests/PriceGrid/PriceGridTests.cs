@@ -1,5 +1,8 @@
+using Jalrenor.Gui.Markets.Common.Common;
 using Jalrenor.Gui.PriceGrid.ViewModels.Column;
 using Jalrenor.Tests.MarketsCommon;
+using JalrenorServer;
+using Microsoft.Extensions.DependencyInjection;
 using static Jalrenor.Tests.PriceGrid.PriceGridPage;
 using static Jalrenor.Tests.Support.Wait;
 
@@ -77,5 +80,26 @@ public class PriceGridTests
 
         await Until(() => host.State.Users.Single(u => u.UserName == "admin").ChatTenorSelections
             .Any(s => s.PriceCurveDefinitionId == 3 && s.Tenor == month.PriceCellInfo().Tenor.Key));
+    }
+
+    [Fact]
+    public async Task A_month_the_server_sends_without_a_price_shows_no_price_and_no_change()
+    {
+        await using var host = await StartHostAsync();
+        using var page = new PriceGridPage(host, Brent);
+        await page.Shown();
+        var month = page.Months(Brent)[0];
+        await Until(() => month.LivePrice.MidPrice.Value == 76m);
+
+        lock (host.State.Sync)
+        {
+            var prices = host.State.CurvePrices.Single(p => p.Curve == Brent).Monthly;
+            prices[0] = new(prices[0].Tenor, null);
+        }
+        await host.Server.App.Services.GetRequiredService<Broadcaster>().Reprice();
+
+        await Until(() => month.LivePrice.MidPrice.Value == null && month.ChangeOnClose.PriceChange.Value == null,
+            () => $"{month.LivePrice.MidPrice.Value} {month.ChangeOnClose.PriceChange.Value}");
+        Assert.Equal(PriceDirection.None, month.LivePrice.PriceDirection);
     }
 }

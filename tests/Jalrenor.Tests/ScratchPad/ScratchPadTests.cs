@@ -259,4 +259,46 @@ public class ScratchPadTests
         vm.ClearContentsCommand.Execute(new ClearContentsArgs(pad.Sheet.Id, pad.Bind(), pad.Sheet.Range.FromLTRB(1, 2, 1, 6)));
         Assert.Empty(pad.Saved());
     }
+
+    [Fact]
+    public async Task Drag_fill_down_over_a_month_without_a_live_price_binds_the_months_that_have_one()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        var brent = Import(pad);
+        pad.Rows.RefreshItems([Row(202603, 71.5m), Row(202604), Row(202605, 72.5m)]);
+
+        pad.Controller.ViewModel.DragFillRangeCommand.Execute(FillDown(pad));
+        Assert.Equal([Saved(1, 2, brent), "(1,6): 1/202605"], pad.Saved());
+    }
+
+    [Fact]
+    public async Task Importing_headers_alone_keeps_the_binding_in_the_next_column()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        var brent = Import(pad);
+
+        pad.Clipboard.CopyToClipboard([], [], ["Gasoil"]);
+        pad.Controller.ViewModel.ImportPriceGridCommand.Execute(new ImportPriceGridArgs(pad.Sheet.Id, pad.Bind(), pad.Sheet.Range.FromLTRB(0, 2, 0, 2)));
+
+        Assert.Equal(["Gasoil"], pad.Controller.ViewModel.WorksheetHeadersUpdate.Headers);
+        Assert.Equal([Saved(1, 2, brent)], pad.Saved());
+    }
+
+    [Fact]
+    public async Task Pasting_a_month_end_date_upwards_gives_each_month_its_own_end()
+    {
+        using var app = new TempAppFolder();
+        var pad = await Pad.StartAsync(app);
+        await using var _ = pad.Host;
+        pad.Sheet.Cells[5, 0].Value = new DateTime(2026, 5, 31);
+
+        pad.Controller.ViewModel.CopyPasteCommand.Execute(new CopyPasteArgs(pad.Sheet.Id, pad.Sheet.Range.FromLTRB(0, 5, 0, 5), pad.Sheet.Range.FromLTRB(0, 2, 0, 4), []));
+
+        var dates = Assert.Single(pad.Controller.ViewModel.WorksheetTenorsUpdate.TenorCellRanges).Value;
+        Assert.Equal([new DateTime(2026, 2, 28), new DateTime(2026, 3, 31), new DateTime(2026, 4, 30)], dates);
+    }
 }
