@@ -79,7 +79,7 @@ namespace Jalrenor.Gui.Dashboard.Common.Services
             // signal, hence the periodic re-check.
             Observable.Interval(TimeSpan.FromSeconds(60), schedulerProvider.TaskPool)
                .Select(_ => GetMonthEndRollPriceStatusOnInterval())
-               .Where(status => status == MonthEndRollPricesStatus.WindowClosed || (int)status == (int)MonthEndRollPricesStatus.Completed || status == MonthEndRollPricesStatus.NotRolled || status == MonthEndRollPricesStatus.ValidationFailed)
+               .Where(status => status == MonthEndRollPricesStatus.WindowClosed || status == MonthEndRollPricesStatus.Completed || status == MonthEndRollPricesStatus.NotRolled || status == MonthEndRollPricesStatus.ValidationFailed)
                .DistinctUntilChanged()
                .SubscribeWithEx(status =>
                {
