@@ -61,27 +61,27 @@ namespace Jalrenor.Gui.Dashboard.Common.Behaviors {
         }
 
         public static void FocusNextEditableCell(GridControl gridControl) {
-            var nextVisibleRowHande = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) + 1;
+            var nextVisibleIndex = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) + 1;
             // At the last visible row nothing moves and no editor opens, but the caller still
             // marks the key as handled.
-            if (nextVisibleRowHande == gridControl.VisibleRowCount) {
+            if (nextVisibleIndex == gridControl.VisibleRowCount) {
                 return;
             }
 
-            gridControl.View.FocusedRowHandle = gridControl.GetRowHandleByVisibleIndex(nextVisibleRowHande);
+            gridControl.View.FocusedRowHandle = gridControl.GetRowHandleByVisibleIndex(nextVisibleIndex);
             // Opening the editor on the newly focused row keeps the grid in edit mode as the user
             // moves from row to row.
             gridControl.View.ShowEditor();
         }
 
         public static void FocusPreviousEditableCell(GridControl gridControl) {
-            var nextVisibleRowHande = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) - 1;
+            var previousVisibleIndex = gridControl.GetRowVisibleIndexByHandle(gridControl.View.FocusedRowHandle) - 1;
             // Above the first row nothing moves, and Up is still consumed.
-            if (nextVisibleRowHande < 0) {
+            if (previousVisibleIndex < 0) {
                 return;
             }
 
-            gridControl.View.FocusedRowHandle = gridControl.GetRowHandleByVisibleIndex(nextVisibleRowHande);
+            gridControl.View.FocusedRowHandle = gridControl.GetRowHandleByVisibleIndex(previousVisibleIndex);
             gridControl.View.ShowEditor();
         }
     }
