@@ -658,8 +658,7 @@ namespace Jalrenor.Gui.Dashboard.Premiums.Services
         private VolumePremiumItemViewModel GetDefaultVolumePremiumRow()
         {
             VolumePremium volumePremium = new(0, 0, 0);
-            VolumePremiumItemViewModel volumePremiumItemViewModel = CreateVolumePremiumRow(volumePremium);
-            return volumePremiumItemViewModel;
+            return CreateVolumePremiumRow(volumePremium);
         }
 
         private VolumePremiumItemViewModel GetRowFromVolumePremium(VolumePremium volumePremium)

@@ -31,8 +31,7 @@ internal class WorksheetClearCellsUpdateService : IWorksheetClearCellsUpdateServ
         var priceCells = Combine(priceCells2, priceCells1);
 
 
-        var update = new WorksheetClearCellsUpdate(worksheetId, priceCells);
-        return update;
+        return new WorksheetClearCellsUpdate(worksheetId, priceCells);
     }
 
     private static int LastPriceIndex(KeyValuePair<CellPoint, IList<TenorPriceCell>> kvp)

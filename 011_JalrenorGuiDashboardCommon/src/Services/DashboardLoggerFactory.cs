@@ -33,14 +33,12 @@ public class DashboardLoggerFactory : ILoggerFactory
 
     public ILogger Create(Type type)
     {
-        var log = new Logger(LogManager.GetLogger(type));
-        return log;
+        return new Logger(LogManager.GetLogger(type));
     }
 
     public ILogger Create(string loggerName)
     {
-        var log = new Logger(LogManager.GetLogger(loggerName));
-        return log;
+        return new Logger(LogManager.GetLogger(loggerName));
     }
 
     #region Note: Cannot implement on the client

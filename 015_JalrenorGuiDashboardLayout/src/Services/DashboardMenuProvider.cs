@@ -39,8 +39,7 @@ internal class DashboardMenuProvider : IDashboardMenuProvider
 
         // CombineLatest waits until both sources have emitted once, then rebuilds the whole list
         // whenever either one changes.
-        var menuItemsChanged = dashboardSettings.CombineLatest( isCrude, GetDashboardMenuItems );
-        return menuItemsChanged;
+        return dashboardSettings.CombineLatest( isCrude, GetDashboardMenuItems );
     }
 
     private static IList<NavigationMenuItemViewModel> GetDashboardMenuItems( ICollection<DashboardSettings> dashboardSettings, bool isCrude )

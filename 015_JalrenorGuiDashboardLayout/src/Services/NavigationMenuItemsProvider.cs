@@ -29,8 +29,7 @@ namespace Jalrenor.Gui.Dashboard.Layout.Services
             // in either one rebuilds every group.
             var groupItemsChanged = _dashboardMenuProvider.MenuItems().CombineLatest( _userPermissionMenuItemsProvider.MenuItems(), ( m, u ) => new { Markets = m, User = u } );
 
-            var menuItemsChanged = groupItemsChanged.Select( items => BuildMenuItems( items.Markets, items.User ) );
-            return menuItemsChanged;
+            return groupItemsChanged.Select( items => BuildMenuItems( items.Markets, items.User ) );
         }
 
         private static IList<NavigationMenuItemGroupViewModel> BuildMenuItems( IList<NavigationMenuItemViewModel> marketItems, IEnumerable<NavigationMenuItemGroupViewModel> userItems )

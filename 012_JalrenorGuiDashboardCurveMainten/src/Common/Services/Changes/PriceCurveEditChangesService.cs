@@ -81,8 +81,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes
             {
                 // Remove returns false when the name is absent, so a field that keeps matching
                 // raises nothing.
-                var removed = editChanges.Remove(propertyName);
-                return removed;
+                return editChanges.Remove(propertyName);
             }
 
             if (!editChanges.Contains(propertyName))

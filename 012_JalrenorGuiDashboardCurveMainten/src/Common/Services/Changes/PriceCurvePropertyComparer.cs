@@ -25,8 +25,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes
             if (curveDefinition == null)
                 return false;
             var curveValue = _getter!(curveDefinition);
-            var compare = _comparer.Invoke(viewModel, curveValue);
-            return compare;
+            return _comparer.Invoke(viewModel, curveValue);
         }
 
         public object GetValue(PriceCurveDefinition curveDefinition)
