@@ -17,21 +17,21 @@ internal class WorksheetClearCellsUpdateService : IWorksheetClearCellsUpdateServ
         Dictionary<CellPoint, IList<TenorPriceCell>> cellRangesToAdd)
     {
         // A range starting at or above the target top row produces nothing above it.
-        var priceCells1 = cellRangesToAdd.Keys
+        var rangesAbove = cellRangesToAdd.Keys
             .Where(cp => cp.RowIndex > targetTopRowIndex)
             .Select(cp => new ColumnCellRange(cp.ColumnIndex, targetTopRowIndex, cp.RowIndex - 1));
 
 
-        var priceCells2 = cellRangesToAdd
+        var rangesBelow = cellRangesToAdd
             .Where(cp => LastPriceIndex(cp) < targetBottomRowIndex)
             .Select(cp => new ColumnCellRange(cp.Key.ColumnIndex, LastPriceIndex(cp) + 1, targetBottomRowIndex));
 
 
         // The ranges below come first in the result.
-        var priceCells = Combine(priceCells2, priceCells1);
+        var rangesToClear = Combine(rangesBelow, rangesAbove);
 
 
-        return new WorksheetClearCellsUpdate(worksheetId, priceCells);
+        return new WorksheetClearCellsUpdate(worksheetId, rangesToClear);
     }
 
     private static int LastPriceIndex(KeyValuePair<CellPoint, IList<TenorPriceCell>> kvp)
@@ -39,12 +39,12 @@ internal class WorksheetClearCellsUpdateService : IWorksheetClearCellsUpdateServ
         return kvp.Key.RowIndex + kvp.Value.Count - 1;
     }
 
-    private static List<ColumnCellRange> Combine(IEnumerable<ColumnCellRange> priceCells1,
-        IEnumerable<ColumnCellRange> priceCells2)
+    private static List<ColumnCellRange> Combine(IEnumerable<ColumnCellRange> first,
+        IEnumerable<ColumnCellRange> second)
     {
-        var priceCellsCombined = priceCells1.ToList();
-        priceCellsCombined.AddRange(priceCells2);
+        var combined = first.ToList();
+        combined.AddRange(second);
 
-        return priceCellsCombined;
+        return combined;
     }
 }
