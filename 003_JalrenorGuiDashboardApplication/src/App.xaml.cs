@@ -187,8 +187,8 @@ public partial class App : System.Windows.Application
         // Startup event, runs only through the success callback.
         _applicationStartupService.Initialize(() => OnInitialized(e), () => OnDuplicateInstance(shell));
 
-        var priceGridLookupProvider = _serviceProvider.GetRequiredService<IUserDetailsLookupProvider>();
-        priceGridLookupProvider.Initialize();
+        var userDetailsLookupProvider = _serviceProvider.GetRequiredService<IUserDetailsLookupProvider>();
+        userDetailsLookupProvider.Initialize();
 
         var initializeConnectionsService = _serviceProvider.GetRequiredService<IInitializeConnectionsService>();
 

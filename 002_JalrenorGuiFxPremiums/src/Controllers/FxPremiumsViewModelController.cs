@@ -241,9 +241,9 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
     {
         foreach (var fx in ViewModel.FxCurvePipsGui)
         {
-            var fxDef = fxCurveSettings.FirstOrDefault(x => x.FxCurveDefinitionId == fx.CurveId);
-            if (fxDef == null) continue;
-            fx.AllowEdit = fxDef.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
+            var fxCurveSetting = fxCurveSettings.FirstOrDefault(x => x.FxCurveDefinitionId == fx.CurveId);
+            if (fxCurveSetting == null) continue;
+            fx.AllowEdit = fxCurveSetting.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
 
             UpdateCanExecuteRemoveCommand(fx.AllowEdit);
             UpdateCanExecuteAddCommand(fx.AllowEdit);
@@ -320,9 +320,9 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
     private List<PipsBufferPeriod> GetSelectedPipsBufferPeriod()
     {
 	    var periodList = new List<PipsBufferPeriod>();
-        foreach (var fxCurvePipsBufferGui in ViewModel.SelectedFxCurvePipsGui.FxCurvePips)
+        foreach (var fxPipsBufferPeriodGui in ViewModel.SelectedFxCurvePipsGui.FxCurvePips)
         {
-	        var pipsBufferPeriod = new PipsBufferPeriod(fxCurvePipsBufferGui.IsBusinessDay, fxCurvePipsBufferGui.StartTime, fxCurvePipsBufferGui.PipsBuffer);
+	        var pipsBufferPeriod = new PipsBufferPeriod(fxPipsBufferPeriodGui.IsBusinessDay, fxPipsBufferPeriodGui.StartTime, fxPipsBufferPeriodGui.PipsBuffer);
 	        periodList.Add(pipsBufferPeriod);
         }
         return periodList;

@@ -295,8 +295,8 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
             UpdateCommands();
 
             // Only Daily tenor streams feed the lookup service and the rebuild.
-            var occurLivePriceStreams = livePriceStreams.Where(s => s.GetDetails().TenorType == TenorType.Daily).ToList();
-            LivePriceStreamLookupService.Update(occurLivePriceStreams);
+            var dailyLivePriceStreams = livePriceStreams.Where(s => s.GetDetails().TenorType == TenorType.Daily).ToList();
+            LivePriceStreamLookupService.Update(dailyLivePriceStreams);
 
             // Manual override and tenor premium subscriptions are always dropped before the grid
             // is rebuilt or updated. Below, they are restored only for publishers, and manual
@@ -313,7 +313,7 @@ namespace Jalrenor.Gui.Dashboard.DailyPricing.Controllers
 
             if (args.RefreshAction == DailyPriceDataRefreshAction.Rebuild)
             {
-                RebuildPriceGrid(args, occurLivePriceStreams, efpMonthItems);
+                RebuildPriceGrid(args, dailyLivePriceStreams, efpMonthItems);
             }
             else
             {

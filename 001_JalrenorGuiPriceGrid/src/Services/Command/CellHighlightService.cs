@@ -94,14 +94,14 @@ internal class CellHighlightService : ICellHighlightService
     private static void UpdatePriceCurveColumns(Dictionary<LinkedCurve, List<PriceCellViewModel>> priceCurveLookup, bool isHighlighted)
     {
         // Several selected cells in one curve yield one Id, so each column is updated once.
-        IEnumerable<LinkedCurve> lowerPanelProjections = GetSelectedCells(priceCurveLookup)
+        IEnumerable<LinkedCurve> selectedCurves = GetSelectedCells(priceCurveLookup)
             .Select(pc => pc.PriceCellInfo().Id)
             .Distinct();
 
-        foreach (LinkedCurve projection in lowerPanelProjections)
+        foreach (LinkedCurve curve in selectedCurves)
         {
             // Throws KeyNotFoundException if a selected cell's Id is not a key of the lookup.
-            priceCurveLookup[projection]
+            priceCurveLookup[curve]
                 .ForEach(pc => pc.LivePrice.IsHighlighted = isHighlighted);
         }
     }

@@ -21,7 +21,7 @@ internal class PriceCellProvider : IPriceCellProvider {
     /// same precision.
     /// </summary>
     public PriceCellViewModel CreatePriceCell(TenorEnvelope tenorEnvelope, LinkedCurve linkedCurve, int precision) {
-        var pciState = new PriceCellInfo(linkedCurve, ColumnType.LivePrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
+        var priceCellInfo = new PriceCellInfo(linkedCurve, ColumnType.LivePrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
         PriceCellViewModel priceCellVm = PriceCellFactory.Create().ViewModel;
 
         LivePriceViewModel lp = priceCellVm.LivePrice;
@@ -41,7 +41,7 @@ internal class PriceCellProvider : IPriceCellProvider {
         tp.BidMargin.Precision = precision;
         tp.AskMargin.Precision = precision;
 
-        priceCellVm.SetPriceCellInfo(pciState);
+        priceCellVm.SetPriceCellInfo(priceCellInfo);
 
         return priceCellVm;
     }
@@ -51,7 +51,7 @@ internal class PriceCellProvider : IPriceCellProvider {
     /// PriceCellFactory. None of the live price or margin setup above applies to them.
     /// </summary>
     public PriceCellViewModel CreateManualPriceCell(TenorEnvelope tenorEnvelope, LinkedCurve linkedCurve, int precision) {
-        PriceCellInfo pciState = new(linkedCurve, ColumnType.ManualPrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
+        PriceCellInfo priceCellInfo = new(linkedCurve, ColumnType.ManualPrice, tenorEnvelope.TenorType, tenorEnvelope.Tenor.GetTenorValue(), tenorEnvelope.Tenor);
         ManualOverrideViewModel manualOverrideViewModel = ManualOverrideFactory.Create().ViewModel;
         manualOverrideViewModel.Precision = precision;
         // A new manual cell starts out valid and allowed to use a chat price.
@@ -59,7 +59,7 @@ internal class PriceCellProvider : IPriceCellProvider {
         manualOverrideViewModel.IsValid = true;
 
         PriceCellViewModel priceCellVm = new(manualOverrideViewModel);
-        priceCellVm.SetPriceCellInfo(pciState);
+        priceCellVm.SetPriceCellInfo(priceCellInfo);
         return priceCellVm;
     }
 }

@@ -151,12 +151,13 @@ internal sealed class PriceGridRefreshService : IPriceGridRefreshService
         // Linked curves are taken from every market in the filter, live and manual alike.
         var linkedCurves             = filter.Select(c => c.LinkedCurve).ToList();
 
-        var pageState                = PriceGridBuilder!.GenerateTenorPriceRows(priceGridRows, livePriceStreams, manualPriceStreams, linkedCurves);
+        var tenorPriceRowEnvelopes   = PriceGridBuilder!.GenerateTenorPriceRows(priceGridRows, livePriceStreams, manualPriceStreams, linkedCurves);
         var bandHeaderInfoResult     = BandInfoBuilder!.GetBandHeaderInfos(priceGrid.Model().PageNumber, filter, priceGrid);
 
         // Only rows marked Add or Retain feed the curve lookup and band allocation. Rows with any
-        // other status are left out there, but pageState in the args still carries every row.
-        var tenorPriceRows           = pageState.Where(env => env.RefreshStatus.In(RowRefreshStatus.Add, RowRefreshStatus.Retain))
+        // other status are left out there, but tenorPriceRowEnvelopes in the args still carries
+        // every row.
+        var tenorPriceRows           = tenorPriceRowEnvelopes.Where(env => env.RefreshStatus.In(RowRefreshStatus.Add, RowRefreshStatus.Retain))
                                                 .Select(env => env.TenorPriceRow)
                                                 .ToList();
 
@@ -177,7 +178,7 @@ internal sealed class PriceGridRefreshService : IPriceGridRefreshService
                                             bandHeaderInfoResult.BandHeaderInfos,
                                             bandHeaderInfoResult.LivePriceHeaderBandInfos,
                                             bandHeaderInfoResult.ManualPriceHeaderBandInfos,
-                                            pageState,
+                                            tenorPriceRowEnvelopes,
                                             curveLookup);
 
         PerformanceLogger.Log(_log, GetType().Name, "OnPriceStreamsReady [END]");

@@ -43,8 +43,8 @@ internal sealed class PriceColumnWidthService : IPriceColumnWidthService
 		gridDisplaySettings.ColumnWidth = priceGridSettings.ColumnWidth ?? defaultWidth;
 		// Adjusted widths are only emitted after a one-second pause on the given scheduler, so a
 		// drag saves once.
-		IObservable<IList<ColumnInfo>> columnInfos2 = _columnsWidthMonitor.ObserveColumnsAdjustedWidth(columnInfos, TimeSpan.FromSeconds(1.0), scheduler);
-		_adjustedWidthService.MonitorAdjustedColumnWidths(columnInfos2, pageNumber);
+		IObservable<IList<ColumnInfo>> adjustedColumnInfos = _columnsWidthMonitor.ObserveColumnsAdjustedWidth(columnInfos, TimeSpan.FromSeconds(1.0), scheduler);
+		_adjustedWidthService.MonitorAdjustedColumnWidths(adjustedColumnInfos, pageNumber);
 		_widthDisplayService.MonitorAdjustedColumnWidths(gridDisplaySettings, pageNumber, columnInfos);
 	}
 

@@ -36,20 +36,20 @@ internal class PriceGridSettingsRestorationService : IPriceGridSettingsRestorati
 
 	public void RestoreColumnWidths(IList<ColumnInfo> columnInfos, DashboardPriceGridSettings priceGridSettings, int defaultWidth)
 	{
-		int num = priceGridSettings.ColumnWidth ?? defaultWidth;
+		int gridWidth = priceGridSettings.ColumnWidth ?? defaultWidth;
 		// ToDictionary throws if the saved settings hold the same LinkedCurve twice.
-		Dictionary<Jalrenor.DataContracts.DerivedCurves.LinkedCurve, double?> dictionary = priceGridSettings.PriceColumnSettings.ToDictionary((PriceColumnSetting s) => s.LinkedCurve, (PriceColumnSetting s) => s.ColumnWidth);
+		Dictionary<Jalrenor.DataContracts.DerivedCurves.LinkedCurve, double?> savedWidths = priceGridSettings.PriceColumnSettings.ToDictionary((PriceColumnSetting s) => s.LinkedCurve, (PriceColumnSetting s) => s.ColumnWidth);
 		foreach (ColumnInfo item in columnInfos)
 		{
-			if (dictionary.TryGetValue(item.LinkedCurve, out var value))
+			if (savedWidths.TryGetValue(item.LinkedCurve, out var value))
 			{
 				// The column's own width wins, then the grid width, then the default. With no grid
 				// width and a default of 80, columns without a saved width get 80.
-				item.Width = value ?? num;
+				item.Width = value ?? gridWidth;
 			}
 			else
 			{
-				item.Width = num;
+				item.Width = gridWidth;
 			}
 		}
 	}

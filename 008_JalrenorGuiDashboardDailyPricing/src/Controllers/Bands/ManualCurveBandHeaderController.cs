@@ -101,17 +101,17 @@ internal sealed class ManualCurveBandHeaderController : IManualCurveBandHeaderCo
             .Subscribe(value => ViewModel.CanUpdateCurve = value)
             .AddTo(_disposables);
 
-        var priceActive = ViewModel.ManualOverridesBand
+        var priceErrorText = ViewModel.ManualOverridesBand
                                    .ObservePropertyChanged(vm => vm.ErrorText)
                                    .StartWith(ViewModel.ManualOverridesBand)
                                    .Select(vm => vm.ErrorText);
-        var efpActive = ViewModel.EfpBand
+        var efpErrorText = ViewModel.EfpBand
                                  .ObservePropertiesChanged(vm => vm.ErrorText)
                                  .StartWith(ViewModel.EfpBand)
                                  .Select(vm => vm.ErrorText);
 
-        priceActive
-            .CombineLatest(efpActive, GetErrorText)
+        priceErrorText
+            .CombineLatest(efpErrorText, GetErrorText)
             .Subscribe(value => ViewModel.ErrorText = value)
             .AddTo(_disposables);
     }

@@ -78,13 +78,13 @@ internal class DailyPriceCurveUpdateService : IDailyPriceCurveUpdateService
         IEnumerable<EfpNarrative<DailyTenor>>? efpNarratives,
         IList<EfpMonthItem> efpMonthItems)
     {
-        var curve = efpNarratives?.FirstOrDefault(efp => efp?.Tenor == priceRow.DailyTenor);
-        if (curve is not null)
+        var efpNarrative = efpNarratives?.FirstOrDefault(efp => efp?.Tenor == priceRow.DailyTenor);
+        if (efpNarrative is not null)
         {
             // A stored month missing from the current month items becomes null, while the stored
             // value is still applied.
-            var efp = efpMonthItems.FirstOrDefault(m => m.Tenor == curve.EfpMonth);
-            UpdateEfp(priceRow, efp, curve.EfpValue is null ? null : Convert.ToDecimal(curve.EfpValue), efpMonthItems);
+            var efpMonth = efpMonthItems.FirstOrDefault(m => m.Tenor == efpNarrative.EfpMonth);
+            UpdateEfp(priceRow, efpMonth, efpNarrative.EfpValue is null ? null : Convert.ToDecimal(efpNarrative.EfpValue), efpMonthItems);
             return;
         }
 

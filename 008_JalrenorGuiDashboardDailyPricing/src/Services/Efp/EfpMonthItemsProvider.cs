@@ -25,12 +25,12 @@ internal class EfpMonthItemsProvider : IEfpMonthItemsProvider
     /// </summary>
     public IObservable<List<EfpMonthItem>> GetEfpMonthItems(ILivePriceStreamService livePriceStream)
     {
-        IObservable<DateTime> systemModReplay = _systemDateProvider.SystemDate
+        IObservable<DateTime> systemDate = _systemDateProvider.SystemDate
                                                                    .Where(date => date != null)
                                                                    .Select(date => date!.Value);
 
         return MinTenor(livePriceStream)
-               .CombineLatest(systemModReplay, GetEfpMonthItems)
+               .CombineLatest(systemDate, GetEfpMonthItems)
                .Do(values => _efpMonthItems = values);
     }
 
