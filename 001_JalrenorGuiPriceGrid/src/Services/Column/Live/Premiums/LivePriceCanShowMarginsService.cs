@@ -91,7 +91,6 @@ namespace Jalrenor.Gui.PriceGrid.Services.Column.Live.Premiums
         private static bool CheckIsUserAuthorizedForUpdate(User user, PriceCurveDefinition definition)
         {
             //hide premiums for the Univers for the time being
-            //FX388-344
             if (definition.MarginParentCurveId is not null)
             {
                 return false;
