@@ -379,9 +379,9 @@ internal sealed class DailyPriceRowViewModelController :
         {
             _subscribeUpdates.Dispose();
             _manualCurveDisposables?.Dispose();
-            ((IDisposable)_tenorPremiumPresentationService).Dispose();
-            ((IDisposable)_tenorPremiumChangedService).Dispose();
-            ((IDisposable)_tenorMarginsValidationService).Dispose();
+            _tenorPremiumPresentationService.Dispose();
+            _tenorPremiumChangedService.Dispose();
+            _tenorMarginsValidationService.Dispose();
             _coerceMarginEditValuesService.Dispose();
         }
         _disposed = true;
