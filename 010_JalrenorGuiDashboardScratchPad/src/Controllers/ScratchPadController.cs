@@ -717,13 +717,13 @@ internal sealed class ScratchPadController : IScratchPadController, IDisposable
 
         var cellRangesToRemoveAsc = cellRangesToRemove.OrderBy(cp => cp, new CellPointComparer()).ToList();
 
-        var chartCellRangesToAdd = new Dictionary<CellPoint, IList<TenorPriceCell>>(priceBindingsUpdate.CellRangesToAdd);
+        var cellRangesToAdd = new Dictionary<CellPoint, IList<TenorPriceCell>>(priceBindingsUpdate.CellRangesToAdd);
         foreach((CellPoint location, IList<TenorPriceCell> priceCells) in tenorBindingsUpdate.CellRangesToAdd)
         {
-            chartCellRangesToAdd.Add(location, priceCells);
+            cellRangesToAdd.Add(location, priceCells);
         }
 
-        return new(chartCellRangesToAdd, cellRangesToRemoveAsc);
+        return new(cellRangesToAdd, cellRangesToRemoveAsc);
     }
 
     /// <summary>

@@ -320,9 +320,9 @@ public class SpreadsheetControlEx : SpreadsheetControl
             return;
 
 
-        foreach (var (tenorColumnIndex, tenors) in update.TenorCellRanges)
+        foreach (var (columnCellRange, tenors) in update.TenorCellRanges)
         {
-            UpdateTenorRange(worksheet, tenorColumnIndex, tenors);
+            UpdateTenorRange(worksheet, columnCellRange, tenors);
         }
     }
 

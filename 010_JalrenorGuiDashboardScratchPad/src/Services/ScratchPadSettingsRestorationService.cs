@@ -19,10 +19,10 @@ internal class ScratchPadSettingsRestorationService : IScratchPadSettingsRestora
         Dictionary<LinkedCurve, List<TenorPriceCell>> priceCurveLookup)
     {
         var dictionary = new Dictionary<int, Dictionary<CellPoint, IList<TenorPriceCell>>>();
-        scratchPadSettings.WorksheetSettingsList.ForEach(wsl =>
+        scratchPadSettings.WorksheetSettingsList.ForEach(worksheetSettings =>
         {
-            var sortedList = new Dictionary<CellPoint, IList<TenorPriceCell>>();
-            wsl.WorksheetBindingListCollection.ForEach(list =>
+            var priceCellsByCellPoint = new Dictionary<CellPoint, IList<TenorPriceCell>>();
+            worksheetSettings.WorksheetBindingListCollection.ForEach(list =>
             {
                 var cellPoint = new CellPoint(list.ColumnIndex, list.RowIndex);
                 var priceCells = list.BindingListItems
@@ -33,11 +33,11 @@ internal class ScratchPadSettingsRestorationService : IScratchPadSettingsRestora
                 {
                     // A duplicate cell point in one worksheet, or a duplicate worksheet id, makes
                     // Add throw.
-                    sortedList.Add(cellPoint, priceCells);
+                    priceCellsByCellPoint.Add(cellPoint, priceCells);
                 }
             }
             );
-            if (sortedList.Any()) dictionary.Add(wsl.WorksheetId, sortedList);
+            if (priceCellsByCellPoint.Any()) dictionary.Add(worksheetSettings.WorksheetId, priceCellsByCellPoint);
         });
         return dictionary;
     }

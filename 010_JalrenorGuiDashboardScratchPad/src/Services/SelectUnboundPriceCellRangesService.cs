@@ -33,34 +33,34 @@ internal class SelectUnboundPriceCellRangesService : ISelectUnboundPriceCellRang
         IList<TenorPriceCell> priceCells, ICollection<int> curveIds)
     {
         var list = new List<ColumnCellRange>();
-        var previousLinked = false;
+        var previousUnbound = false;
 
-        var cellIndex = 0;
+        var runTopRowIndex = 0;
         for (var i = 0; i < priceCells.Count; i++)
         {
             var isLastIteration = i == priceCells.Count - 1;
 
             var tenorPriceCell = priceCells[i];
-            var isLinked = !curveIds.Contains(tenorPriceCell.CurveId);
-            if (isLinked)
+            var isUnbound = !curveIds.Contains(tenorPriceCell.CurveId);
+            if (isUnbound)
             {
-                if (!previousLinked)
+                if (!previousUnbound)
                 {
-                    cellIndex = topRowIndex + i;
+                    runTopRowIndex = topRowIndex + i;
                 }
 
                 // The last cell has no successor to end its run, so the run is closed here.
                 if (isLastIteration)
                 {
-                    list.Add(new ColumnCellRange(columnIndex, cellIndex, topRowIndex + i));
+                    list.Add(new ColumnCellRange(columnIndex, runTopRowIndex, topRowIndex + i));
                 }
             }
-            else if (previousLinked)
+            else if (previousUnbound)
             {
                 // The run ends on the row before the current cell.
-                list.Add(new ColumnCellRange(columnIndex, cellIndex, topRowIndex + i - 1));
+                list.Add(new ColumnCellRange(columnIndex, runTopRowIndex, topRowIndex + i - 1));
             }
-            previousLinked = isLinked;
+            previousUnbound = isUnbound;
         }
 
         return list;

@@ -202,10 +202,10 @@ internal class ImportPriceCellsService : IImportPriceCellsService
 
         // With a header, this drops the placeholder. An anchor at row 5 with a header binds the
         // prices from row 6.
-        var trimmedPriceCells = new CellPoint(columnCellRange.ColumnIndex, columnCellRange.TopRowIndex + firstPriceCellCellIndex);
-        var trimmedPriceCellRange = tenorPriceCells.Skip(firstPriceCellCellIndex).ToList();
+        var trimmedTopCell = new CellPoint(columnCellRange.ColumnIndex, columnCellRange.TopRowIndex + firstPriceCellCellIndex);
+        var trimmedPriceCells = tenorPriceCells.Skip(firstPriceCellCellIndex).ToList();
 
-        return new KeyValuePair<CellPoint, IList<TenorPriceCell>>(trimmedPriceCells, trimmedPriceCellRange);
+        return new KeyValuePair<CellPoint, IList<TenorPriceCell>>(trimmedTopCell, trimmedPriceCells);
     }
 
     /// <summary>

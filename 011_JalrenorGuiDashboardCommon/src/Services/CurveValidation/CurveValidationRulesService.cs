@@ -32,8 +32,8 @@ public class CurveValidationRulesService : ICurveValidationRulesService
     /// </summary>
     public List<string> ValidateManualCurves(IList<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions)
     {
-        List<ManualCurveDefinition<MonthlyTenor>> manualCurveDefinitions1 =
+        List<ManualCurveDefinition<MonthlyTenor>> nonFlatPriceCurveDefinitions =
             manualCurveDefinitions.Where(curve => curve.EomRollAction != EomRollAction.SetToFlatPriceCurve).ToList();
-        return _monthEndRollValidationService.ValidateManualCurvesLength(manualCurveDefinitions1);
+        return _monthEndRollValidationService.ValidateManualCurvesLength(nonFlatPriceCurveDefinitions);
     }
 }

@@ -47,9 +47,9 @@ namespace Jalrenor.Gui.Dashboard.Common.Services.ToolBar
       _canUpdate = value;
       _toolBar?.UpdateCommand.RaiseCanExecuteChanged();
 
-      var disableNav = !value; // if we are updating, we now have to disable navigation
+      var enableNavigation = !value; // if we are updating, we now have to disable navigation
       // Passing true to SetCanUpdate disables navigation, and passing false enables it again.
-      _navigationMenuService.SetNavigationEnabled(disableNav);
+      _navigationMenuService.SetNavigationEnabled(enableNavigation);
     }
 
     public void SetCanUndo(bool value)

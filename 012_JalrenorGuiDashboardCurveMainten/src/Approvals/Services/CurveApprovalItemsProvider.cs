@@ -165,22 +165,22 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
         /// </summary>
         private bool TryGetExitingItem(ICurveApprovalItemsDataSource dataSource, int curveId, out CurveApprovalItem item)
         {
-            var d = dataSource.Items()?.FirstOrDefault(i => i.Id == curveId);
-            if (d is null)
+            var existing = dataSource.Items()?.FirstOrDefault(i => i.Id == curveId);
+            if (existing is null)
             {
                 item = null;
                 return false;
             }
 
             item = _factory.Create().ViewModel;
-            item.Id = d.Id;
-            item.CurveName = d.CurveName;
-            item.ActionedByUserName = d.ActionedByUserName;
-            item.ItemType = d.ItemType;
-            item.Status = d.Status;
-            item.ActionType = d.ActionType;
-            item.HasChanged = d.HasChanged;
-            item.IsReadOnly = d.IsReadOnly;
+            item.Id = existing.Id;
+            item.CurveName = existing.CurveName;
+            item.ActionedByUserName = existing.ActionedByUserName;
+            item.ItemType = existing.ItemType;
+            item.Status = existing.Status;
+            item.ActionType = existing.ActionType;
+            item.HasChanged = existing.HasChanged;
+            item.IsReadOnly = existing.IsReadOnly;
             return true;
         }
 

@@ -529,10 +529,10 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
         private void UpdateToolBar()
         {
             var canUndoChanges = ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors || ViewModel.IsDeleteCurve;
-            var canUpdate = (ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors);
+            var hasPendingEdits = (ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors);
             // Switching between create and edit is blocked while edits or errors are pending,
             // except in delete mode.
-            ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !canUpdate;
+            ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasPendingEdits;
             ToolBar.SetCanUndoChanges(canUndoChanges);
 
             var canUpdateCurve = ((ViewModel.HasChanged && !ViewModel.PriceCurve.HasErrors

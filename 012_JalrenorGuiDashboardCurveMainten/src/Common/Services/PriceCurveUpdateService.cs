@@ -73,9 +73,7 @@ public class PriceCurveUpdateService : IPriceCurveUpdateService
     /// </summary>
     static PriceCurveDefinitionOverride GetPriceCurveDefinitionOverride(PriceCurveViewModel priceCurve, ManualCurveOptionalFlags optionalFlags)
     {
-        // This holds OverrideUnitOfMeasure, gated by ApplyOverrideUnitOfMeasure, and goes in as
-        // the first argument.
-        UnitOfMeasure? overrideDensityUnitOfVolume = !optionalFlags.ApplyOverrideUnitOfMeasure ? null : priceCurve.OverrideUnitOfMeasure;
+        UnitOfMeasure? overrideUnitOfMeasure = !optionalFlags.ApplyOverrideUnitOfMeasure ? null : priceCurve.OverrideUnitOfMeasure;
         // Density needs both its flag and a unit of volume, while the factor may be null.
         Density? overrideDensity = optionalFlags.ApplyOverrideDensity && priceCurve.OverrideDensityUnitOfVolume != null
             ? new Density(priceCurve.OverrideDensityUnitOfVolume.Value, priceCurve.OverrideDensityFactor)
@@ -85,6 +83,6 @@ public class PriceCurveUpdateService : IPriceCurveUpdateService
         // With the currency flag set, OverrideCurrencyCode must be non-null.
         int? currencyCodeId = !optionalFlags.ApplyOverrideCurrency ? null : priceCurve.OverrideCurrencyCode!.Id;
 
-        return new PriceCurveDefinitionOverride(overrideDensityUnitOfVolume, overrideDensity, currencyDenominationFactor, lotSize, currencyCodeId);
+        return new PriceCurveDefinitionOverride(overrideUnitOfMeasure, overrideDensity, currencyDenominationFactor, lotSize, currencyCodeId);
     }
 }

@@ -561,8 +561,8 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
         // HasErrors=false, UnsetFields=["Description"] gives undo on, update off and curve
         // selection locked.
         var canUndo = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors || ViewModel.IsDeleteCurve;
-        var hasValidationIssues = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors;
-        ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasValidationIssues;
+        var hasPendingEdits = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors;
+        ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasPendingEdits;
         _toolBar.SetCanUndoChanges(canUndo);
         var canUpdate =
             (ViewModel.HasChanged && !ViewModel.ManualPriceCurve.HasErrors && ViewModel.UnsetFields.Count == 0) ||

@@ -290,10 +290,10 @@ internal sealed class ProductEditorController : IProductEditorController
     {
         // While edits are unsaved or invalid, another product can't be selected. Update also needs
         // no errors and an empty UnsetFields list.
-        bool hasErrors = ViewModel.HasChanged || ViewModel.Product.HasErrors;
+        bool hasPendingEdits = ViewModel.HasChanged || ViewModel.Product.HasErrors;
         bool canUndo = ViewModel.HasChanged || ViewModel.Product.HasErrors;
         _toolBar.SetCanUndoChanges(canUndo);
-        ViewModel.CanSelectProductAction = !hasErrors;
+        ViewModel.CanSelectProductAction = !hasPendingEdits;
         bool canUpdate = ViewModel.HasChanged && !ViewModel.Product.HasErrors && ViewModel.UnsetFields.Count == 0;
         _toolBar.SetCanUpdate(canUpdate);
     }

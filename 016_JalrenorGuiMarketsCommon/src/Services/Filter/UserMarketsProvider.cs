@@ -45,10 +45,10 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
         {
             _userMarkets = Observable.Create<IList<UserMarket>>(obs =>
             {
-                var djo = Subscribe(obs);
+                var subscription = Subscribe(obs);
                 return () =>
                 {
-                    djo.Dispose();
+                    subscription.Dispose();
                 };
 
             }).Multicast(new BehaviorSubject<IList<UserMarket>>(default(IList<UserMarket>)) );

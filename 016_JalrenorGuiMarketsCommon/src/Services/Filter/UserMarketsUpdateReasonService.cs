@@ -126,11 +126,11 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
         {
             // ToDictionary throws if two markets share a LinkedCurve, so LinkedCurve must be
             // unique within a list.
-            var previousLatest = previous.ToDictionary(um => um.LinkedCurve);
+            var previousByCurve = previous.ToDictionary(um => um.LinkedCurve);
 
             foreach (var current in latest)
             {
-                if (previousLatest.TryGetValue(current.LinkedCurve, out var prev))
+                if (previousByCurve.TryGetValue(current.LinkedCurve, out var prev))
                 {
                     // A CanSelect flip only matters when the market is selected before or after
                     // it.
@@ -149,16 +149,16 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
             var previousWithManual = previous.Where(m => m.CanSelect)
                 .ToDictionary(um => um.LinkedCurve);
 
-            var addedManuals = new List<UserMarket>();
+            var selectionChanged = new List<UserMarket>();
             foreach (var current in latest.Where(m => m.CanSelect))
             {
                 if (previousWithManual.TryGetValue(current.LinkedCurve, out var prev))
                 {
-                    if (current.IsSelected != prev.IsSelected) addedManuals.Add(current);
+                    if (current.IsSelected != prev.IsSelected) selectionChanged.Add(current);
                 }
             }
 
-            if (addedManuals.Count == 0)
+            if (selectionChanged.Count == 0)
             {
                 hasNewSelected = false;
                 return false;
@@ -167,7 +167,7 @@ namespace Jalrenor.Gui.Markets.Common.Services.Filter
             // If one market was deselected and none newly selected, the reason is
             // ManualSelectionRemovedCurvesOnly. Any newly selected market makes it
             // ManualSelection.
-            hasNewSelected = addedManuals.Any(m => m.IsSelected);
+            hasNewSelected = selectionChanged.Any(m => m.IsSelected);
 
             return true;
         }

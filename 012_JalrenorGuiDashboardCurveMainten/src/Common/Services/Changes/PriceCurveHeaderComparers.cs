@@ -30,14 +30,14 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes
             return string.Equals(name, activeCurveName, StringComparison.InvariantCultureIgnoreCase);
         }
 
-        private static bool CompareDescription(PriceCurveViewModel viewModel, string activeCurveName)
+        private static bool CompareDescription(PriceCurveViewModel viewModel, string activeCurveDescription)
         {
             var oldDescription = viewModel.Description;
             var description = oldDescription.TryParseDraft(out var oldPartialDescription)
                                   ? oldPartialDescription
                                   : oldDescription;
 
-            return string.Equals(description, activeCurveName, StringComparison.InvariantCultureIgnoreCase);
+            return string.Equals(description, activeCurveDescription, StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }

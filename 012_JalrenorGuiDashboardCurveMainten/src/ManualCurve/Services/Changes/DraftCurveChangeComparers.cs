@@ -32,9 +32,9 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.ManualCurve.Services.Changes
         /// <summary>
         /// The description gets the same draft stripping as the name.
         /// </summary>
-        private static bool CompareDescription(ManualPriceCurveViewModel viewModel, string activeCurveName)
+        private static bool CompareDescription(ManualPriceCurveViewModel viewModel, string activeCurveDescription)
         {
-            return string.Equals(CurveNameUtils.TryParseDraft(viewModel.Description, out string curveName) ? curveName : viewModel.Description, activeCurveName, StringComparison.InvariantCultureIgnoreCase);
+            return string.Equals(CurveNameUtils.TryParseDraft(viewModel.Description, out string description) ? description : viewModel.Description, activeCurveDescription, StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }
