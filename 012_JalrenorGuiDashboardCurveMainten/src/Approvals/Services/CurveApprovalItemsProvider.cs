@@ -150,8 +150,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
                 else if (TryGetDraftActionType(priceCurveDefinition.Status, out var draftActionType))
                 {
                     // The item is a new draft item
-                    var d = GetCurveApprovalItem(priceCurveDefinition.Id, curveApprovalItemType, draftActionType, priceCurveDefinition.Name, priceCurveDefinition.ActionedByUserId);
-                    items.Add(d);
+                    items.Add(GetCurveApprovalItem(priceCurveDefinition.Id, curveApprovalItemType, draftActionType, priceCurveDefinition.Name, priceCurveDefinition.ActionedByUserId));
                 }
             }
 
@@ -195,8 +194,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
             {
                 if (TryGetDraftActionType(fxCurveDefinition.Status, out var actionType))
                 {
-                    var i = GetCurveApprovalItem(fxCurveDefinition.Id, CurveApprovalItemType.Fx, actionType, fxCurveDefinition.Name, fxCurveDefinition.ActionedByUserId);
-                    items.Add(i);
+                    items.Add(GetCurveApprovalItem(fxCurveDefinition.Id, CurveApprovalItemType.Fx, actionType, fxCurveDefinition.Name, fxCurveDefinition.ActionedByUserId));
                 }
             }
 
