@@ -44,8 +44,8 @@ internal sealed class CurveApprovalItemController : ICurveApprovalItemController
         ViewModel.UndoCommand = new Prism.Commands.DelegateCommand(OnUndo, CanUndo);
         ViewModel.ViewDraftCommand = new Prism.Commands.DelegateCommand(OnNavigateCurve);
 
-        // This must run after the commands are assigned, because RaiseCommands casts each of them
-        // to DelegateCommandBase.
+        // This must run after the commands are assigned, because RaiseCommands calls each of
+        // them.
         UpdateCommandsEnabled();
     }
 
@@ -96,9 +96,9 @@ internal sealed class CurveApprovalItemController : ICurveApprovalItemController
 
     private void RaiseCommands()
     {
-        ((Prism.Commands.DelegateCommandBase)ViewModel.ApproveCommand).RaiseCanExecuteChanged();
-        ((Prism.Commands.DelegateCommandBase)ViewModel.RejectCommand).RaiseCanExecuteChanged();
-        ((Prism.Commands.DelegateCommandBase)ViewModel.UndoCommand).RaiseCanExecuteChanged();
+        ViewModel.ApproveCommand!.RaiseCanExecuteChanged();
+        ViewModel.RejectCommand!.RaiseCanExecuteChanged();
+        ViewModel.UndoCommand!.RaiseCanExecuteChanged();
     }
 
     private bool CanExecute() => _canUpdate;

@@ -115,10 +115,10 @@ namespace Jalrenor.Gui.Dashboard.ToolBar.SpreadAdjustment.Controllers
             // Call this after every change to _isBusy or SpreadMultiplier. CanExecute reads these
             // cached flags, not the live values.
             _canIncrement = !_isBusy && ViewModel.SpreadMultiplier < MaximumSpreadMultiplier;
-            ((Prism.Commands.DelegateCommandBase)ViewModel.IncrementSpreadMultiplierCommand).RaiseCanExecuteChanged();
+            ViewModel.IncrementSpreadMultiplierCommand.RaiseCanExecuteChanged();
 
             _canDecrement = !_isBusy && ViewModel.SpreadMultiplier > MinimumSpreadMultiplier;
-            ((Prism.Commands.DelegateCommandBase)ViewModel.DecrementSpreadMultiplierCommand).RaiseCanExecuteChanged();
+            ViewModel.DecrementSpreadMultiplierCommand.RaiseCanExecuteChanged();
         }
 
         private void UpdateSpreadMultiplier()
