@@ -46,12 +46,10 @@ internal class RemovePriceCurveBindingsService : IRemovePriceCurveBindingsServic
             
             rangesToRemove.AddRange(clearBindingUpdate.CellRangesToRemove);
             
-            //We need to deconstruct the cell range outputs into tuples and add them back to the ranges to add dict
             foreach (var (key, value) in clearBindingUpdate.CellRangesToAdd)
             {
-                var (recCellPointKey, recTenorPriceCellValue) = (key, value);
                 // Add throws if two clears return a range with the same top cell.
-                rangesToAdd.Add(recCellPointKey, recTenorPriceCellValue);
+                rangesToAdd.Add(key, value);
             }
         });
 
