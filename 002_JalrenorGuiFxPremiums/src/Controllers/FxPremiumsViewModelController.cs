@@ -89,7 +89,10 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
 		//exit if selection cleared or user has no edit rights on fx curve
 		if(ViewModel.SelectedFxPipsBufferPeriodGui == null
 		   || !ViewModel.SelectedFxCurvePipsGui.AllowEdit)
+        {
+            UpdateCanExecuteRemoveCommand(false);
             return;
+        }
         UpdateCanExecuteRemoveCommand(true);
     }
 
@@ -215,10 +218,10 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
             fxCurvePipsBufferGui.CurrencyPair = fxCurveDefinition.Description;
             fxCurvePipsBufferGui.AllowEdit = fxCurveSetting.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
 
-            // This runs for each curve kept, so the last curve's rights set Add and Remove until
-            // ResetControl or a selection change overrides them.
-            UpdateCanExecuteAddCommand(fxCurvePipsBufferGui.AllowEdit);
-            UpdateCanExecuteRemoveCommand(fxCurvePipsBufferGui.AllowEdit);
+            // This runs for each curve kept, so while a curve is selected the last curve's rights
+            // set Add and Remove until ResetControl or a selection change overrides them.
+            UpdateCanExecuteAddCommand(ViewModel.SelectedFxCurvePipsGui != null && fxCurvePipsBufferGui.AllowEdit);
+            UpdateCanExecuteRemoveCommand(ViewModel.SelectedFxCurvePipsGui != null && fxCurvePipsBufferGui.AllowEdit);
 
             foreach (var pipsBufferPeriod in fxCurvePip.PipsBufferPeriods)
             {
@@ -238,9 +241,9 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
     {
         foreach (var fx in ViewModel.FxCurvePipsGui)
         {
-            var fxDef = fxCurveSettings.FirstOrDefault(x => x.FxCurveDefinitionId == fx.CurveId);
-            if (fxDef == null) continue;
-            fx.AllowEdit = fxDef.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
+            var fxCurveSetting = fxCurveSettings.FirstOrDefault(x => x.FxCurveDefinitionId == fx.CurveId);
+            if (fxCurveSetting == null) continue;
+            fx.AllowEdit = fxCurveSetting.PublisherId == _curveControlService.CurrentUserSnapshot.Id;
 
             UpdateCanExecuteRemoveCommand(fx.AllowEdit);
             UpdateCanExecuteAddCommand(fx.AllowEdit);
@@ -317,9 +320,9 @@ public sealed class FxPremiumsViewModelController : IFxPremiumsViewModelControll
     private List<PipsBufferPeriod> GetSelectedPipsBufferPeriod()
     {
 	    var periodList = new List<PipsBufferPeriod>();
-        foreach (var fxCurvePipsBufferGui in ViewModel.SelectedFxCurvePipsGui.FxCurvePips)
+        foreach (var fxPipsBufferPeriodGui in ViewModel.SelectedFxCurvePipsGui.FxCurvePips)
         {
-	        var pipsBufferPeriod = new PipsBufferPeriod(fxCurvePipsBufferGui.IsBusinessDay, fxCurvePipsBufferGui.StartTime, fxCurvePipsBufferGui.PipsBuffer);
+	        var pipsBufferPeriod = new PipsBufferPeriod(fxPipsBufferPeriodGui.IsBusinessDay, fxPipsBufferPeriodGui.StartTime, fxPipsBufferPeriodGui.PipsBuffer);
 	        periodList.Add(pipsBufferPeriod);
         }
         return periodList;

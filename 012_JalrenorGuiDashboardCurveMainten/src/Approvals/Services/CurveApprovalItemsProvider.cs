@@ -150,8 +150,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
                 else if (TryGetDraftActionType(priceCurveDefinition.Status, out var draftActionType))
                 {
                     // The item is a new draft item
-                    var d = GetCurveApprovalItem(priceCurveDefinition.Id, curveApprovalItemType, draftActionType, priceCurveDefinition.Name, priceCurveDefinition.ActionedByUserId);
-                    items.Add(d);
+                    items.Add(GetCurveApprovalItem(priceCurveDefinition.Id, curveApprovalItemType, draftActionType, priceCurveDefinition.Name, priceCurveDefinition.ActionedByUserId));
                 }
             }
 
@@ -165,22 +164,22 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
         /// </summary>
         private bool TryGetExitingItem(ICurveApprovalItemsDataSource dataSource, int curveId, out CurveApprovalItem item)
         {
-            var d = dataSource.Items()?.FirstOrDefault(i => i.Id == curveId);
-            if (d is null)
+            var existing = dataSource.Items()?.FirstOrDefault(i => i.Id == curveId);
+            if (existing is null)
             {
                 item = null;
                 return false;
             }
 
             item = _factory.Create().ViewModel;
-            item.Id = d.Id;
-            item.CurveName = d.CurveName;
-            item.ActionedByUserName = d.ActionedByUserName;
-            item.ItemType = d.ItemType;
-            item.Status = d.Status;
-            item.ActionType = d.ActionType;
-            item.HasChanged = d.HasChanged;
-            item.IsReadOnly = d.IsReadOnly;
+            item.Id = existing.Id;
+            item.CurveName = existing.CurveName;
+            item.ActionedByUserName = existing.ActionedByUserName;
+            item.ItemType = existing.ItemType;
+            item.Status = existing.Status;
+            item.ActionType = existing.ActionType;
+            item.HasChanged = existing.HasChanged;
+            item.IsReadOnly = existing.IsReadOnly;
             return true;
         }
 
@@ -195,8 +194,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services
             {
                 if (TryGetDraftActionType(fxCurveDefinition.Status, out var actionType))
                 {
-                    var i = GetCurveApprovalItem(fxCurveDefinition.Id, CurveApprovalItemType.Fx, actionType, fxCurveDefinition.Name, fxCurveDefinition.ActionedByUserId);
-                    items.Add(i);
+                    items.Add(GetCurveApprovalItem(fxCurveDefinition.Id, CurveApprovalItemType.Fx, actionType, fxCurveDefinition.Name, fxCurveDefinition.ActionedByUserId));
                 }
             }
 

@@ -402,6 +402,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
 
             var curveGroups = _curveControlService.CurveGroups
                 .Where(cg => cg != null);
+            var isEditWired = false;
 
             // Product choices are limited to those sharing the selected curve's PricingTenorGroup.
             // The selected definition must therefore have a ProductDefinition.
@@ -436,8 +437,9 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
                     ViewModel.IsReadonly =
                         item.IsDraftOtherUser || item.IsActivePendingApproval;
 
-                    if (!ViewModel.IsReadonly)
+                    if (!ViewModel.IsReadonly && !isEditWired)
                     {
+                        isEditWired = true;
                         EditChangesService.ObserveChanged(item.CurveDefinition, ViewModel.EditChanges).Subscribe(_ => OnChanged())
                             .AddTo(_changedDisposables);
 
@@ -468,7 +470,8 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
         private void EnablePropertyChangedAndValidation()
         {
             var curveGroups = _curveControlService.CurveGroups
-                .Where(groups => groups != null);
+                .Where(groups => groups != null)
+                .ObserveOn(_schedulerProvider.Dispatcher);
 
             var productDefinition = ViewModel.PriceCurve.ObservePropertyChanged(vm => vm.ProductDefinition)
                 .Where(vm => vm.ProductDefinition != null)
@@ -526,10 +529,10 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
         private void UpdateToolBar()
         {
             var canUndoChanges = ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors || ViewModel.IsDeleteCurve;
-            var canUpdate = (ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors);
+            var hasPendingEdits = (ViewModel.HasChanged || ViewModel.PriceCurve.HasErrors);
             // Switching between create and edit is blocked while edits or errors are pending,
             // except in delete mode.
-            ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !canUpdate;
+            ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasPendingEdits;
             ToolBar.SetCanUndoChanges(canUndoChanges);
 
             var canUpdateCurve = ((ViewModel.HasChanged && !ViewModel.PriceCurve.HasErrors
@@ -551,6 +554,7 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Controllers
                 Transformer.ClearPriceCurve();
                 ViewModel.PriceCurve.DsxLotSize = DefaultDsxLotSize;
 
+                EnablePropertyChangedAndValidation();
                 ResetAndSubscribeUnsetFields().AddTo(_changedDisposables);
             }
             else

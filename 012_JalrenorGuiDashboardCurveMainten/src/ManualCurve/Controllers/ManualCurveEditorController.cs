@@ -414,6 +414,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
         var curveGroups = _curveControlService
             .CurveGroups
             .Where(cg => cg != null);
+        var isEditWired = false;
 
         // Product choices are narrowed to the PricingTenorGroup of the selected curve's product.
         var productDefinitions = _curveControlService
@@ -452,8 +453,9 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
                 // For another user's draft or a curve pending approval, no change tracking or
                 // validation is subscribed.
                 ViewModel.IsReadonly = item.IsDraftOtherUser || item.IsActivePendingApproval;
-                if (!ViewModel.IsReadonly)
+                if (!ViewModel.IsReadonly && !isEditWired)
                 {
+                    isEditWired = true;
                     EditChangesService!
                         .ObserveChanged(
                             ViewModel.ManualPriceCurve,
@@ -492,7 +494,8 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
     {
         var curveGroups = _curveControlService
             .CurveGroups
-            .Where(groups => groups != null);
+            .Where(groups => groups != null)
+            .ObserveOn(_schedulerProvider.Dispatcher);
 
         var selectedProductDefinitionObservable = ViewModel
             .ManualPriceCurve
@@ -558,8 +561,8 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
         // HasErrors=false, UnsetFields=["Description"] gives undo on, update off and curve
         // selection locked.
         var canUndo = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors || ViewModel.IsDeleteCurve;
-        var hasValidationIssues = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors;
-        ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasValidationIssues;
+        var hasPendingEdits = ViewModel.HasChanged || ViewModel.ManualPriceCurve.HasErrors;
+        ViewModel.CanSelectCurveAction = ViewModel.IsDeleteCurve || !hasPendingEdits;
         _toolBar.SetCanUndoChanges(canUndo);
         var canUpdate =
             (ViewModel.HasChanged && !ViewModel.ManualPriceCurve.HasErrors && ViewModel.UnsetFields.Count == 0) ||
@@ -582,6 +585,7 @@ internal sealed class ManualCurveEditorController: IManualCurveEditorController,
             // unset-field list.
             Transformer!.ClearPriceCurve(ViewModel);
             ViewModel.ManualPriceCurve.DsxLotSize = DefaultDsxLotSize;
+            EnablePropertyChangedAndValidation();
             ResetAndSubscribeUnsetFields()
                 .AddTo(_changedDisposables);
         }

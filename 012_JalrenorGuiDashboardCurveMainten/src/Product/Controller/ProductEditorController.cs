@@ -290,10 +290,10 @@ internal sealed class ProductEditorController : IProductEditorController
     {
         // While edits are unsaved or invalid, another product can't be selected. Update also needs
         // no errors and an empty UnsetFields list.
-        bool hasErrors = ViewModel.HasChanged || ViewModel.Product.HasErrors;
+        bool hasPendingEdits = ViewModel.HasChanged || ViewModel.Product.HasErrors;
         bool canUndo = ViewModel.HasChanged || ViewModel.Product.HasErrors;
         _toolBar.SetCanUndoChanges(canUndo);
-        ViewModel.CanSelectProductAction = !hasErrors;
+        ViewModel.CanSelectProductAction = !hasPendingEdits;
         bool canUpdate = ViewModel.HasChanged && !ViewModel.Product.HasErrors && ViewModel.UnsetFields.Count == 0;
         _toolBar.SetCanUpdate(canUpdate);
     }
@@ -376,6 +376,7 @@ internal sealed class ProductEditorController : IProductEditorController
 
         var currencyCodes = _curveControlService.CurrencyCodes.Where(currencies => currencies != null);
         var curveGroups = _curveControlService.CurveGroups.Where(groups => groups != null);
+        var isEditWired = false;
 
         // Nothing loads until both currency codes and curve groups have a non-null value, and the
         // product is transformed again whenever either list emits.
@@ -390,12 +391,16 @@ internal sealed class ProductEditorController : IProductEditorController
                     o.CurrencyCodes
                 );
 
-                EditChangesService.ObserveChanged(ViewModel.Product, item.ProductDefinition, ViewModel.EditChanges)
-                    .Subscribe(_ => OnChanged())
-                    .AddTo(_changedDisposables);
+                if (!isEditWired)
+                {
+                    isEditWired = true;
+                    EditChangesService.ObserveChanged(ViewModel.Product, item.ProductDefinition, ViewModel.EditChanges)
+                        .Subscribe(_ => OnChanged())
+                        .AddTo(_changedDisposables);
+                    SubscribeToValidation();
+                }
 
                 ViewModel.ProductFieldsEnabled = true;
-                SubscribeToValidation();
                 UpdateCanEditRestrictedFields(item.ProductDefinition.Id);
             })
             .AddTo(_changedDisposables);
@@ -440,14 +445,16 @@ internal sealed class ProductEditorController : IProductEditorController
         using (new UpdateStateContextSection(updating => _isAutoUpdateCreateNewProduct = updating))
         {
             string selectedProductDefinitionName = ViewModel.Product.Name;
+            int? selectedProductDefinitionId = ViewModel.SelectedProductDefinition?.Id;
             ViewModel.ProductDefinitions = System.Windows.Data.CollectionViewSource.GetDefaultView(items);
 
             if (!string.IsNullOrEmpty(selectedProductDefinitionName))
             {
                 // The selection is matched by name, so the product being edited stays selected
-                // when the definition list is refreshed.
+                // when the definition list is refreshed; a renamed product is found by its id.
                 ViewModel.SelectedProductDefinition =
-                    items.First(i => i.Name == selectedProductDefinitionName);
+                    items.FirstOrDefault(i => i.Name == selectedProductDefinitionName)
+                    ?? items.FirstOrDefault(i => i.Id == selectedProductDefinitionId);
             }
 
             ViewModel.IsBusy = false;

@@ -22,9 +22,10 @@ namespace Jalrenor.Gui.Dashboard.CurveMaintenance.Common.Services.Changes
 
         public bool Compare(PriceCurveViewModel viewModel, PriceCurveDefinition? curveDefinition)
         {
-            var curveValue = _getter!(curveDefinition!);
-            var compare = _comparer.Invoke(viewModel, curveValue);
-            return compare;
+            if (curveDefinition == null)
+                return false;
+            var curveValue = _getter!(curveDefinition);
+            return _comparer.Invoke(viewModel, curveValue);
         }
 
         public object GetValue(PriceCurveDefinition curveDefinition)
