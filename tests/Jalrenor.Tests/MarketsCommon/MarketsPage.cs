@@ -84,10 +84,12 @@ internal sealed class MarketsPage : IDisposable
     /// The page's markets once a list gave <paramref name="reason"/>. Subscribed after the page's services, so they
     /// have all handled the list; the test goes on off the emitting thread, as the view's commands come from the UI
     /// thread and never from inside an emission. Asked for before the change that gives the list: a list still being
-    /// handled on another thread when asked would be seen here before its reason is set.
+    /// handled on another thread when asked would be seen here before its reason is set. The reason is read off the
+    /// thread that gave the list: both streams replay to a new subscriber while holding their subject, so reading it
+    /// there, while the test asks for the next list on another thread, could make each thread wait for the other's.
     /// </summary>
     public Task<UserMarketsFilterArgs> Next(UserMarketsFilterUpdateReason reason) =>
-        Markets.UserMarkets.Where(m => m != null).SelectMany(_ => Reasons.UserMarketsFilter.Take(1))
+        Markets.UserMarkets.Where(m => m != null).ObserveOn(TaskPoolScheduler.Default).SelectMany(_ => Reasons.UserMarketsFilter.Take(1))
             .FirstAsync(a => a.Reason == reason).Timeout(Wait).ObserveOn(TaskPoolScheduler.Default).ToTask();
 
     public IEnumerable<LinkedCurve> SavedFilter() =>
