@@ -50,7 +50,8 @@ public class SystemStatusTests
         var status = host.Get<IJalrenorSystemStatusViewModelController>().ViewModel;
         await host.ConnectAsync();
 
-        await Until(() => status.PriceFeedDsxStatus != null);
+        // The summary is set after the rows.
+        await Until(() => status.SummaryStatus != JalrenorSystemStatus.NotSet);
         Assert.Equal(JalrenorSystemStatus.Error, status.SummaryStatus);
     }
 }
