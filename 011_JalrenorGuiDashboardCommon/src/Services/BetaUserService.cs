@@ -30,11 +30,11 @@ public sealed class BetaUserService : IBetaUserService
     public BetaUserService(ICurrentBaseUserProvider currentBaseUserProvider)
     {
         _isBetaUser = new BehaviorSubject<bool>(false);
-        // Updates with a null user are dropped. StartWith emits the current user first, so the
-        // flag is checked without waiting for an update.
+        // StartWith emits the current user first, so the flag is checked without waiting for an
+        // update. A null user, the current one included, is dropped.
         _disposable = currentBaseUserProvider.GetCurrentBaseUser()
-            .Where(user => user is not null)
             .StartWith(currentBaseUserProvider.CurrentBaseUser)
+            .Where(user => user is not null)
             .Select(GetIsBetaUser)
             .Subscribe(value => _isBetaUser.OnNext(value));
     }

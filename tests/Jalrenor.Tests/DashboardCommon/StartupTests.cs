@@ -1,5 +1,6 @@
 using System.Reactive.Linq;
 using Jalrenor.Gui.Common.Services;
+using Jalrenor.Gui.Dashboard.Common.Services;
 using Jalrenor.Gui.Dashboard.Common.Services.Application;
 using Jalrenor.Gui.Dashboard.Common.Services.Settings;
 using Jalrenor.Tests.Support;
@@ -41,5 +42,16 @@ public class StartupTests
         Assert.True(duplicate);
         Assert.False(initialized);
         Assert.False(await host.Get<IDashboardSettingsService>().DashboardSettingsLoaded.FirstAsync());
+    }
+
+    [Fact]
+    public async Task BetaUserFlag_IsReadBeforeTheUserArrives_AndFollowsTheUser()
+    {
+        await using var host = await DashboardTestHost.StartAsync(connect: false);
+        var isBetaUser = host.Get<IBetaUserService>().IsBetaUser;
+        Assert.False(await isBetaUser.FirstAsync());
+
+        await host.ConnectAsync();
+        Assert.False(await isBetaUser.FirstAsync());
     }
 }
