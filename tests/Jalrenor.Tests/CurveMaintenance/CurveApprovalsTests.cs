@@ -6,6 +6,7 @@ using Jalrenor.Gui.Dashboard.Common.Services.ToolBar;
 using Jalrenor.Gui.Dashboard.Common.ViewModels.ToolBar;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Controllers;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Enum;
+using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.Services;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.Approvals.ViewModels;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.Services.CurveUpdate;
 using Jalrenor.Gui.Dashboard.CurveMaintenance.FxCurve.ViewModels;
@@ -53,6 +54,14 @@ public class CurveApprovalsTests
         await Until(() => host.State.FxCurveDefinitions.Count(c => c.Status == EntityStatus.Active) == 3);
         Assert.DoesNotContain(host.State.PriceCurveDefinitions, c => c.Name == "Brent Draft_DRAFT");
         await Until(() => vm.CurveApprovalItems!.Count == 0);
+    }
+
+    [Fact]
+    public async Task NullItems_SendAnEmptyUpdate()
+    {
+        await using var host = await Start();
+        var completed = await host.Get<ICurveApprovalsUpdateService>().UpdateCurveApprovals(null, Scheduler.Immediate).ToList();
+        Assert.Single(completed);
     }
 
     private static async Task CreateManualDraft(DashboardTestHost host, string name)

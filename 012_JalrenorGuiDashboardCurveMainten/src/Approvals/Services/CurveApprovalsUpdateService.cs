@@ -15,11 +15,11 @@ public class CurveApprovalsUpdateService : ICurveApprovalsUpdateService
         _actionService = actionService;
     }
 
-    public IObservable<AdminApiActionCompleted> UpdateCurveApprovals(IList<CurveApprovalItem> items, IScheduler scheduler)
+    public IObservable<AdminApiActionCompleted> UpdateCurveApprovals(IList<CurveApprovalItem>? items, IScheduler scheduler)
     {
         // ToList builds every action before the service is called, so one unmappable item throws
-        // here and nothing is sent.
-        var actions = items.Select(GetAction).ToList();
+        // here and nothing is sent. Null items send an empty list.
+        var actions = (items ?? []).Select(GetAction).ToList();
         return _actionService.Update(actions, scheduler);
     }
 
