@@ -27,12 +27,13 @@ internal sealed class ToolBarMenuProgressViewModelController : IToolBarMenuProgr
             .Subscribe(OnProgress)
             .AddTo(_disposables);
         
-        // Idle updates are sampled every 2 seconds on the task pool. If idle arrives at 0.3s and
-        // at 1.1s, only the 1.1s update is shown, at the 2s tick. A window with no idle update
+        // Updates are sampled every 2 seconds on the task pool, and only an idle sample is shown.
+        // If idle arrives at 0.3s and at 1.1s, only the 1.1s update is shown, at the 2s tick. An
+        // idle update that a busy one follows within the window, or a window with no update,
         // shows nothing.
         progressUpdateService.Progress
-            .Where(args => !args.IsBusy)
             .Sample(TimeSpan.FromSeconds(2), schedulerProvider.TaskPool)
+            .Where(args => !args.IsBusy)
             .ObserveOn(schedulerProvider.Dispatcher)
             .Subscribe(OnProgress)
             .AddTo(_disposables);

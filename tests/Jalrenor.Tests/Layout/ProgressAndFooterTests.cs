@@ -36,5 +36,11 @@ public class ProgressAndFooterTests
 
         await Until(() => !progress.IsBusy);
         Assert.Equal("Done", progress.ProgressText);
+
+        // An idle update that a busy one follows before the tick is stale: the busy state stays.
+        updates.UpdateProgress(new ProgressUpdateArgs(false, "Idle"));
+        updates.UpdateProgress(new ProgressUpdateArgs(true, "Loading..."));
+        await Task.Delay(TimeSpan.FromSeconds(2.5));
+        Assert.Equal((true, "Loading..."), (progress.IsBusy, progress.ProgressText));
     }
 }
