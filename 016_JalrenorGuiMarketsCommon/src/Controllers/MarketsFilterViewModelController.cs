@@ -191,15 +191,16 @@ public sealed class MarketsFilterViewModelController : IMarketsFilterViewModelCo
     {
         if (_disposed)
         {
-            _dataSource.Dispose();
             return;
         }
 
-        // Subscriptions are released only on an explicit Dispose, never from the finalizer.
+        // Subscriptions and the owned data source are released only on an explicit Dispose, never
+        // from the finalizer.
         if (disposing)
         {
             _disposables.Dispose();
             _dataSourceDisposable.Dispose();
+            _dataSource.Dispose();
         }
 
         _disposed = true;

@@ -25,5 +25,10 @@ public class MarketsFilterTests
         Assert.Equal([MarketsPage.Gasoil], args.UserMarkets.Select(m => m.LinkedCurve));
         Assert.Equal([MarketsPage.Gasoil], page.SavedFilter());
         Assert.False(vm.ShowDialog);
+
+        var released = false;
+        using var connection = page.Filter.DataSource.Connect().Subscribe(_ => { }, () => released = true);
+        page.Filter.Dispose();
+        Assert.True(released);
     }
 }
