@@ -229,13 +229,14 @@ public partial class App : System.Windows.Application
         sb.AppendLine(exception.Source);
         sb.AppendLine(exception.StackTrace);
 
-        // Covers crashes before OnStartup created the logger.
+        // Covers crashes before OnStartup created the logger. Before the host has built the
+        // service provider there is no logger, and only the message is shown.
         if (_log is null)
         {
-            _log = _serviceProvider.GetService<ILoggerFactory>()!.Create(GetType());
+            _log = _serviceProvider?.GetService<ILoggerFactory>()?.Create(GetType())!;
         }
 
-        _log.Error(sb.ToString());
+        _log?.Error(sb.ToString());
         MessageBox.Show("JALRENOR had encountered a problem and needs to close.", "JALRENOR Critical Error", MessageBoxButton.OK, MessageBoxImage.Error);
         Current.Shutdown();
     }
