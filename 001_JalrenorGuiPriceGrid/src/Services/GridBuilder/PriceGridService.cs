@@ -178,13 +178,14 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
             return Observable.Create<PriceGridRefreshArgs>(obs =>
             {
                 var taken = 0;
+                var inner = new SingleAssignmentDisposable();
                 var disposable = Scheduler.Schedule(_schedulerProvider.TaskPool, () =>
                 {
                     try
                     {
                         ObtainSemaphore(timeout);
                         if (Interlocked.Exchange(ref taken, 1) == 2) { ReleaseSemaphore(); return; }
-                        _priceGridRefreshService.RefreshPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService, userMarkets, priceGrid, priceGridRows, refreshAllPrices)
+                        inner.Disposable = _priceGridRefreshService.RefreshPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService, userMarkets, priceGrid, priceGridRows, refreshAllPrices)
                             .SubscribeWithEx(obs.OnNext, ex =>
                             {
                                 _log.Error($"Error Refreshing Price Grid: {ex.Message}");
@@ -200,9 +201,10 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
 
                 // Rx runs this disposer once the sequence completes or errors, or when the
                 // subscriber unsubscribes. The semaphore is held until then, not only while
-                // RefreshPriceGrid is running.
+                // RefreshPriceGrid is running, and the refresh is stopped before it is released.
                 return () =>
                 {
+                    inner.Dispose();
                     if (Interlocked.Exchange(ref taken, 2) == 1) ReleaseSemaphore();
                     disposable.Dispose();
                 };
@@ -233,13 +235,14 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
             return Observable.Create<Unit>(obs =>
             {
                 var taken = 0;
+                var inner = new SingleAssignmentDisposable();
                 var disposable = Scheduler.Schedule(_schedulerProvider.TaskPool, () =>
                 {
                     try
                     {
                         ObtainSemaphore(timeout);
                         if (Interlocked.Exchange(ref taken, 1) == 2) { ReleaseSemaphore(); return; }
-                        _priceGridReconnectService.ReconnectPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService,
+                        inner.Disposable = _priceGridReconnectService.ReconnectPriceGrid(_livePriceStreamSubscriptionService, _manualPriceStreamSubscriptionService,
                             userMarkets, livePriceBands, manualPriceBands, curveLookup)
                             .SubscribeWithEx(_ => { obs.OnNext(Unit.Default); },
                                 ex =>
@@ -257,6 +260,7 @@ namespace Jalrenor.Gui.PriceGrid.Services.GridBuilder
 
                 return () =>
                 {
+                    inner.Dispose();
                     if (Interlocked.Exchange(ref taken, 2) == 1) ReleaseSemaphore();
                     disposable.Dispose();
                 };
