@@ -45,7 +45,7 @@ public class StartupTests
     }
 
     [Fact]
-    public async Task BetaUserFlag_IsReadBeforeTheUserArrives_AndFollowsTheUser()
+    public async Task BetaUserFlag_IsReadBeforeTheUserArrives_AndStaysOffForAUserWithoutThePermission()
     {
         await using var host = await DashboardTestHost.StartAsync(connect: false);
         var isBetaUser = host.Get<IBetaUserService>().IsBetaUser;
